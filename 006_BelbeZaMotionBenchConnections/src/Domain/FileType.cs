@@ -1,0 +1,16 @@
+using System;
+using System.CodeDom.Compiler;
+using System.Xml.Serialization;
+
+
+namespace BelbeZa.MotionBench.Connections.Domain
+{
+   [Serializable]
+   [GeneratedCode( "xsd", "4.8.3928.0" )]
+   [XmlType( Namespace = "http://schemas.motionbench.example/FirmwarePackageDescription/2020/02" )]
+   public enum FileType
+   {
+      Application = 0,
+      Bootloader = 1,
+   }
+}

@@ -1,0 +1,110 @@
+using System;
+using BelbeZa.MotionBench.Infrastructure;
+using LORREVEX.DB;
+
+namespace BelbeZa.MotionBench.Devices.Domain
+{
+    /// <summary>
+    /// Reads raw device values by address and caches them in the profile's AddressCache, so each
+    /// address is fetched from the device only once until ResetProfile clears the cache.
+    /// </summary>
+    public static class AddressReader
+    {
+        /// Used as an input to call LORREVEX_RTLink.ReadRaw()
+        private static int[] addresses = new int[1];
+        /// Used as an input to call LORREVEX_RTLink.ReadRaw() 
+        private static int[] sizes = new int[1];
+        /// Used as an input to call LORREVEX_RTLink.ReadRaw() 
+        private static byte[] addressExtensions = new byte[1];
+        /// Used as an output to call LORREVEX_RTLink.ReadRaw() 
+        private static byte[][] returnedByteArrays = new byte[1][];
+        
+        public static uint ReadUInt32(IConversionData conversionData, int address)
+        {
+            CoEProfileData profile = conversionData.ProfileData as CoEProfileData;
+            uint returnValue;
+            // The cache is keyed by address alone, not by size, so a value cached by one width is
+            // returned by the others at the same address.
+            if (!profile.AddressCache.ContainsKey(address))
+            {
+                addresses[0] = address;
+                sizes[0] = sizeof(uint);
+                // Only element 0 is filled, so each call reads exactly one value of the requested
+                // size.
+                returnedByteArrays = conversionData.RtDevice.rtLink.ReadRaw(addresses, addressExtensions, sizes);
+                returnValue = BitConverter.ToUInt32(returnedByteArrays[0], 0);
+                // The cached value is boxed as uint; the unboxing cast on a later hit must match
+                // the type that was stored.
+                profile.AddressCache.Add(address, returnValue);
+
+            }
+            else
+            {
+                returnValue = (uint)profile.AddressCache[address];
+            }
+            return returnValue;
+        }
+
+        public static int ReadInt32(IConversionData conversionData, int address)
+        {
+            CoEProfileData profile = conversionData.ProfileData as CoEProfileData;
+            int returnValue;
+            if (!profile.AddressCache.ContainsKey(address))
+            {
+                addresses[0] = address;
+                sizes[0] = sizeof(int);
+                returnedByteArrays = conversionData.RtDevice.rtLink.ReadRaw(addresses, addressExtensions, sizes);
+                returnValue = BitConverter.ToInt32(returnedByteArrays[0], 0);
+                profile.AddressCache.Add(address, returnValue);
+            }
+            else
+            {
+                // Unboxing throws InvalidCastException if this address was first cached by
+                // ReadUInt32 or ReadUInt16, because those store a uint.
+                returnValue = (int)profile.AddressCache[address];
+            }
+            return returnValue;
+        }
+
+        public static uint ReadUInt16(IConversionData conversionData, int address)
+        {
+            CoEProfileData profile = conversionData.ProfileData as CoEProfileData;
+            uint returnValue;
+            if (!profile.AddressCache.ContainsKey(address))
+            {
+                addresses[0] = address;
+                sizes[0] = sizeof(ushort);
+                returnedByteArrays = conversionData.RtDevice.rtLink.ReadRaw(addresses, addressExtensions, sizes);
+                // The ushort widens to uint before caching, so ReadUInt16 and ReadUInt32 hits on
+                // the same address unbox without error.
+                returnValue = BitConverter.ToUInt16(returnedByteArrays[0], 0);
+                profile.AddressCache.Add(address, returnValue);
+            }
+            else
+            {
+                returnValue = (uint)profile.AddressCache[address];
+            }
+            return returnValue;
+        }
+
+        public static int ReadInt16(IConversionData conversionData, int address)
+        {
+            CoEProfileData profile = conversionData.ProfileData as CoEProfileData;
+            int returnValue;
+            if (!profile.AddressCache.ContainsKey(address))
+            {
+                addresses[0] = address;
+                sizes[0] = sizeof(short);
+                returnedByteArrays = conversionData.RtDevice.rtLink.ReadRaw(addresses, addressExtensions, sizes);
+                // The short is sign-extended to int, for example raw bytes FF FF give -1.
+                returnValue = BitConverter.ToInt16(returnedByteArrays[0], 0);
+                profile.AddressCache.Add(address, returnValue);
+            }
+            else
+            {
+                returnValue = (int)profile.AddressCache[address];
+            }
+            return returnValue;
+        }
+    }
+}
