@@ -372,7 +372,8 @@ namespace BrightIdeasSoftware
         /// </summary>
         private void StartCellEdit(Point location)
         {
-            ListViewItem item = this.GetItemAt(location.X, location.Y);
+            // Without full-row selection only the first column hits the row.
+            ListViewItem item = this.GetItemAt(location.X, location.Y) ?? this.GetItemAt(0, location.Y);
             if (item == null)
             {
                 return;
