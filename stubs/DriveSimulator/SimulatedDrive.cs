@@ -11,9 +11,13 @@ namespace DriveSimulator
 {
     /// <summary>
     /// Listens on one loopback address. Each UDP datagram holds XCP messages framed as LEN(2) CTR(2)
-    /// little-endian, then the packet. A command packet may hold several SHORT_UPLOAD, SET_MTA,
-    /// DOWNLOAD or SHORT_DOWNLOAD commands back to back; they get one combined reply. DAQ lists
-    /// send one DTO per datagram at the rate of their event.
+    /// little-endian, then the packet; replies go back to the sender. Addresses and sizes count
+    /// address units of the description's granularity; data is little-endian. A command packet may
+    /// hold several SHORT_UPLOAD, SET_MTA, DOWNLOAD or SHORT_DOWNLOAD commands back to back; they
+    /// get one combined reply. A started DAQ list sends, at its event's rate, one DTO per ODT and
+    /// datagram to the master that started it: the identification field (the absolute ODT number
+    /// as PID), in the first ODT the timestamp when the list mode asks for it, then each entry's
+    /// WRITE_DAQ size in address units.
     /// </summary>
     public sealed class SimulatedDrive : IDisposable
     {
@@ -578,10 +582,6 @@ namespace DriveSimulator
                     default:
                         dto.AddRange(new[] { (byte)odt, (byte)0, (byte)number, (byte)(number >> 8) });
                         break;
-                }
-                while (dto.Count % ag != 0)
-                {
-                    dto.Add(0);
                 }
                 if (odt == 0 && (list.Mode & ModeTimestamp) != 0 && Description.TimestampSize > 0)
                 {
