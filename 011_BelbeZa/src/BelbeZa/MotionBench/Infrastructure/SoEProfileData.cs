@@ -126,7 +126,7 @@ namespace BelbeZa.MotionBench.Infrastructure
 						scalingAddresses.SercosUnitDynAddressPointer = Convert.ToUInt32(soeDescription.display_information.Item, 16);
 					}
 					this.conversionFactorType = soeDescription.display_information.Item1ElementName;
-					if (this.conversionFactorType == Item1ChoiceType.sercos_scaling_dyn_conversion)
+					if (this.conversionFactorType == Item1ChoiceType.sercos_conversion_factor_dyn_address)
 					{	//Set the sercos scaling addr of conversion factor dyn
 						scalingAddresses.SercosScalingConversionFactorDynAddress = Convert.ToUInt32(soeDescription.display_information.Item1, 16);
 					}
@@ -136,7 +136,7 @@ namespace BelbeZa.MotionBench.Infrastructure
 						// above is hex.
 						scalingAddresses.SercosScalingConversionFactorStat = uint.Parse(soeDescription.display_information.Item1);
 					}
-					if (soeDescription.display_information.Item2ElementName == Item2ChoiceType.sercos_scaling_dyn_decimals)
+					if (soeDescription.display_information.Item2ElementName == Item2ChoiceType.sercos_decimal_display_dyn_address)
 					{	//Set the sercos decimal factor addr
 						scalingAddresses.SercosScalingDecimalDisplayDynAddress = Convert.ToUInt32(soeDescription.display_information.Item2, 16);
 					}

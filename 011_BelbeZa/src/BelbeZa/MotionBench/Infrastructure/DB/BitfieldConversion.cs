@@ -54,5 +54,33 @@ namespace BelbeZa.MotionBench.Infrastructure.DB
 
             return bitFieldValue;
         }
+
+        /// <summary>
+        /// Converts an integer to a struct, the reverse of ToLong: each member with a
+        /// BitfieldLengthAttribute takes the next bit field of the required length.
+        /// </summary>
+        /// <typeparam name="T">The structure that is to be filled.</typeparam>
+        /// <param name="value">The bit field value.</param>
+        /// <returns>The structure holding the bit fields of value</returns>
+        public static T CreateFromInt<T>(uint value) where T : struct
+        {
+            object t = new T();
+
+            int numBitsSoFar = 0;
+            foreach (FieldInfo field in typeof(T).GetFields())
+            {
+                object[] attrs = field.GetCustomAttributes(typeof(BitfieldLengthAttribute), false);
+
+                if (attrs.Length == 1)
+                {
+                    uint fieldLength = ((BitfieldLengthAttribute)attrs[0]).Length;
+
+                    field.SetValue(t, (uint)((value >> numBitsSoFar) & CreateMask(fieldLength)));
+                    numBitsSoFar += (int)fieldLength;
+                }
+            }
+
+            return (T)t;
+        }
     }
 }
