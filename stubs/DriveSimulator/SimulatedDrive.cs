@@ -179,11 +179,17 @@ namespace DriveSimulator
                     var physical = v.InitialValues.Length == 0 ? 0 : v.InitialValues[Math.Min(i, v.InitialValues.Length - 1)];
                     Memory.Write(v.Address + (uint)(i * Memory.Stride(v.Size)), Encode(v, v.Conversion.ToRaw(physical)));
                 }
-                // Signed quantities a measurement reports move over time, so measurements show something.
-                if (v.IsMeasurement && v.Count == 1 && v.IsSigned && !v.Conversion.IsTable && v.Max > v.Min)
+                // Signed quantities a measurement reports move over time, so measurements show
+                // something; the elements of a short array are a quarter period apart.
+                if (v.IsMeasurement && v.Count <= 4 && v.IsSigned && !v.Conversion.IsTable && v.Max > v.Min)
                 {
                     var n = animated.Count;
-                    animated.Add(new Animated(v, v.InitialValues.FirstOrDefault(), (v.Max - v.Min) / 20, 0.5 + (n % 4) * 0.5, n * 0.9));
+                    for (int i = 0; i < v.Count; i++)
+                    {
+                        var centre = v.InitialValues.Length == 0 ? 0 : v.InitialValues[Math.Min(i, v.InitialValues.Length - 1)];
+                        var address = v.Address + (uint)(i * Memory.Stride(v.Size));
+                        animated.Add(new Animated(v, address, centre, (v.Max - v.Min) / 20, 0.5 + (n % 4) * 0.5, n * 0.9 + i * Math.PI / 2));
+                    }
                 }
                 // A procedure command's acknowledgement follows the command: the command completes at once.
                 var ack = v.Name.EndsWith("_ProcCmd", StringComparison.Ordinal) ? Description.Find(v.Name + "_Ack") : null;
@@ -213,7 +219,7 @@ namespace DriveSimulator
             foreach (var a in animated)
             {
                 var physical = a.Centre + a.Amplitude * Math.Sin(2 * Math.PI * seconds / a.Period + a.Phase);
-                Memory.Write(a.Variable.Address, Encode(a.Variable, a.Variable.Conversion.ToRaw(physical)));
+                Memory.Write(a.Address, Encode(a.Variable, a.Variable.Conversion.ToRaw(physical)));
             }
         }
 
@@ -627,9 +633,10 @@ namespace DriveSimulator
 
         private sealed class Animated
         {
-            public Animated(DriveDescription.Variable variable, double centre, double amplitude, double period, double phase)
+            public Animated(DriveDescription.Variable variable, uint address, double centre, double amplitude, double period, double phase)
             {
                 Variable = variable;
+                Address = address;
                 Centre = centre;
                 Amplitude = amplitude;
                 Period = period;
@@ -637,6 +644,8 @@ namespace DriveSimulator
             }
 
             public DriveDescription.Variable Variable { get; }
+
+            public uint Address { get; }
 
             public double Centre { get; }
 
