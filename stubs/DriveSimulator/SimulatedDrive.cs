@@ -16,8 +16,9 @@ namespace DriveSimulator
     /// hold several SHORT_UPLOAD, SET_MTA, DOWNLOAD or SHORT_DOWNLOAD commands back to back; they
     /// get one combined reply. A started DAQ list sends, at its event's rate, one DTO per ODT and
     /// datagram to the master that started it: the identification field (the absolute ODT number
-    /// as PID), in the first ODT the timestamp when the list mode asks for it, then each entry's
-    /// WRITE_DAQ size in address units.
+    /// as PID) filled up to a whole address unit, in the first ODT the timestamp when the list mode
+    /// asks for it, then each entry's WRITE_DAQ size in address units. An element of an array takes
+    /// at least one address unit.
     /// </summary>
     public sealed class SimulatedDrive : IDisposable
     {
@@ -588,6 +589,10 @@ namespace DriveSimulator
                     default:
                         dto.AddRange(new[] { (byte)odt, (byte)0, (byte)number, (byte)(number >> 8) });
                         break;
+                }
+                while (dto.Count % ag != 0)
+                {
+                    dto.Add(0);
                 }
                 if (odt == 0 && (list.Mode & ModeTimestamp) != 0 && Description.TimestampSize > 0)
                 {
