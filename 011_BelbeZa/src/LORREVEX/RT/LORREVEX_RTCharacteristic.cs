@@ -83,10 +83,16 @@ namespace LORREVEX.RT
         /// <summary>Bytes of one element.</summary>
         public int ElementSize { get { return dbCharacteristic.DbRecordLayout.Size; } }
 
+        /// <summary>Address units one element takes (a byte element takes a whole unit).</summary>
+        private int ElementStride
+        {
+            get { return (ElementSize + rtDevice.rtLink.AddressGranularity - 1) / rtDevice.rtLink.AddressGranularity; }
+        }
+
         /// <summary>Device address of element x.</summary>
         public int ElementAddress(int x)
         {
-            return (int)dbCharacteristic.Address + x * ElementSize / rtDevice.rtLink.AddressGranularity;
+            return (int)dbCharacteristic.Address + x * ElementStride;
         }
 
         /// <summary>
@@ -267,12 +273,13 @@ namespace LORREVEX.RT
 
         protected int ReadElements(int count)
         {
-            byte[] data = rtDevice.rtLink.ReadBlock(ElementAddress(0), dbCharacteristic.AddressExtension, count * ElementSize, ElementSize);
+            int step = ElementStride * rtDevice.rtLink.AddressGranularity;
+            byte[] data = rtDevice.rtLink.ReadBlock(ElementAddress(0), dbCharacteristic.AddressExtension, count * step, step);
             bool changed = false;
             for (int x = 0; x < count; x++)
             {
                 byte[] element = new byte[ElementSize];
-                Array.Copy(data, x * ElementSize, element, 0, ElementSize);
+                Array.Copy(data, x * step, element, 0, ElementSize);
                 changed |= Store(x, element);
             }
             AfterRead(changed);
@@ -281,12 +288,13 @@ namespace LORREVEX.RT
 
         protected void WriteElements(int count)
         {
-            byte[] data = new byte[count * ElementSize];
+            int step = ElementStride * rtDevice.rtLink.AddressGranularity;
+            byte[] data = new byte[count * step];
             for (int x = 0; x < count; x++)
             {
-                Array.Copy(Cache.GetValue(x).Data, 0, data, x * ElementSize, ElementSize);
+                Array.Copy(Cache.GetValue(x).Data, 0, data, x * step, ElementSize);
             }
-            rtDevice.rtLink.WriteBlock(data, ElementAddress(0), dbCharacteristic.AddressExtension, ElementSize);
+            rtDevice.rtLink.WriteBlock(data, ElementAddress(0), dbCharacteristic.AddressExtension, step);
             AfterWrite(0, count);
         }
 

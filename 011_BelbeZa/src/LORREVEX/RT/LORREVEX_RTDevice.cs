@@ -1,7 +1,6 @@
 using System.Net;
 using System.Xml;
 using LORREVEX.DB;
-using LORREVEX.RT.DAQClock;
 
 namespace LORREVEX.RT
 {
@@ -14,7 +13,6 @@ namespace LORREVEX.RT
         public LORREVEX_DBDevice dbDevice;
         public LORREVEX_RTLink rtLink;
         public LORREVEX_IndexedList<LORREVEX_RTCharacteristic> rtCharacteristics = new LORREVEX_IndexedList<LORREVEX_RTCharacteristic>();
-        public ClockDevice rtDeviceClock;
 
         public LORREVEX_RTDevice(LORREVEX_DBDevice newDbDevice)
         {
@@ -27,7 +25,6 @@ namespace LORREVEX.RT
                 rtCharacteristics.Add(LORREVEX_RTCharacteristic.Create(this, dbCharacteristic));
             }
 
-            rtDeviceClock = new ClockDevice(this);
             rtLink = new LORREVEX_RTLink(this);
         }
 

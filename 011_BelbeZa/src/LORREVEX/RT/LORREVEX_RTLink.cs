@@ -10,7 +10,9 @@ namespace LORREVEX.RT
     /// <summary>
     /// The link of one device over XcpProtocol: memory reads and writes, and DAQ measurements. A
     /// DAQ download makes one DAQ list per event of the enabled measurement items of this device;
-    /// items on an internal event (Polling) are read on each PollUpdateMeasurements instead.
+    /// items on an internal event (Polling) are read on each PollUpdateMeasurements instead. Each
+    /// list unwraps its timestamps with its own ClockDevice, as lists of different events arrive
+    /// interleaved.
     /// </summary>
     public class LORREVEX_RTLink : LinkBase
     {
@@ -163,15 +165,16 @@ namespace LORREVEX.RT
                     item.rtMeasurementItemBuffer.ClearBuffer();
                 }
 
-                // Fill ODTs up to MAX_DTO: PID, the timestamp in the first ODT of a list, the data.
+                // Fill ODTs up to MAX_DTO: PID (with fill bytes to a whole address unit), the timestamp
+                // in the first ODT of a list, the data.
                 foreach (var group in daqItems.Where(x => !x.DbEvent.isInternalEvent).GroupBy(x => x.DbEvent))
                 {
-                    DaqList list = new DaqList { DbEvent = group.Key, Clock = new DaqListClock { dbEvent = group.Key, rtDeviceClock = Device.rtDeviceClock } };
+                    DaqList list = new DaqList { DbEvent = group.Key, Clock = new DaqListClock { dbEvent = group.Key, rtDeviceClock = new ClockDevice(Device) } };
                     DaqOdt odt = null;
                     foreach (LORREVEX_RTMeasurementItem item in group)
                     {
                         int size = EntrySize(item);
-                        if (odt == null || odt.Bytes + size > DeviceInfo.MAX_DTO - 1 - (odt.Number == 0 ? TimestampSize : 0))
+                        if (odt == null || odt.Bytes + size > DeviceInfo.MAX_DTO - AddressGranularity - (odt.Number == 0 ? TimestampSize : 0))
                         {
                             odt = new DaqOdt { List = list, Number = list.Odts.Count };
                             list.Odts.Add(odt);
@@ -227,7 +230,10 @@ namespace LORREVEX.RT
         /// <summary>Starts the selected DAQ lists and the heartbeat.</summary>
         public void DaqStart()
         {
-            Device.rtDeviceClock.Reset();
+            foreach (DaqList list in daqLists)
+            {
+                list.Clock.rtDeviceClock.Reset();
+            }
             if (daqLists.Count > 0)
             {
                 protocol.Start_Stop_Sync(DAQ_Start_Stop_Sync.Start_Selected);
@@ -294,17 +300,17 @@ namespace LORREVEX.RT
                 }
             }
 
-            int offset = 1;
+            int offset = AddressGranularity;
             DaqList list = odt.List;
             if (odt.Number == 0)
             {
                 int timestampSize = TimestampSize;
-                if (timestampSize > 0 && packet.Length >= 1 + timestampSize)
+                if (timestampSize > 0 && packet.Length >= offset + timestampSize)
                 {
                     long raw = 0;
                     for (int i = timestampSize - 1; i >= 0; i--)
                     {
-                        raw = (raw << 8) | packet[1 + i];
+                        raw = (raw << 8) | packet[offset + i];
                     }
                     offset += timestampSize;
                     list.Timestamp = list.Clock.Process_timestamp(raw);

@@ -93,12 +93,12 @@ namespace LORREVEX.RT.DAQClock
         /// </summary>
         public long Process_timestamp(long new_timestamp_represented)
         {
-            // A value below the previous raw value is read as one wrap, so one more period of
-            // maximumRepresentedTime is added. A jump of two or more wraps between calls counts as
-            // one here.
+            // A value below the previous raw value is read as one wrap, so one period of the
+            // counter (maximumRepresentedTime + 1) is added. A jump of two or more wraps between
+            // calls counts as one here.
             if (new_timestamp_represented < this.Timestamp_represented_previous)
             {
-                this.Timestamp_represented_offset += this.rtDevice.dbDevice.dbDAQTimestamp.maximumRepresentedTime;
+                this.Timestamp_represented_offset += this.rtDevice.dbDevice.dbDAQTimestamp.maximumRepresentedTime + 1;
             }
 
             // The raw, unadjusted value is stored so that the next call's wrap check compares raw
