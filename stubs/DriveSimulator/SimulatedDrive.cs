@@ -90,6 +90,16 @@ namespace DriveSimulator
             return value;
         }
 
+        /// <summary>
+        /// Sets element index of a characteristic or measurement to a raw value, as the drive itself
+        /// would; a measurement that moves takes its next value at the next command or sample.
+        /// </summary>
+        public void WriteRaw(string name, double raw, int index = 0)
+        {
+            var v = Description.Find(name) ?? throw new KeyNotFoundException(name);
+            Memory.Write(v.Address + (uint)(index * Memory.Stride(v.Size)), Encode(v, raw));
+        }
+
         public void Start()
         {
             if (running)
