@@ -7,7 +7,9 @@ using System.Threading;
 using System.Xml;
 using DriveSimulator;
 using LORREVEX;
+using LORREVEX.DB;
 using LORREVEX.RT;
+using LORREVEX.RT.DAQClock;
 using Xunit;
 
 namespace MotionBench.Tests.Lorrevex
@@ -15,23 +17,23 @@ namespace MotionBench.Tests.Lorrevex
     /// <summary>The LORREVEX jobs against the simulated drive on a loopback port.</summary>
     public class LorrevexTests
     {
-        private static readonly string Folder = Path.Combine(Root(), "tests", "MotionBench.Tests", "Lorrevex");
-        private static readonly string Description = Path.Combine(Folder, "TestDrive.xml");
-        private static readonly string Profile = Path.Combine(Folder, "TestDrive.profile.xml");
+        private static readonly string Description = Path.Combine(Root(), "stubs", "DriveSimulator", "Drives", "SoEDrive.xml");
+        private static readonly string Profile = Path.Combine(Root(), "005_BelbeZaMotionBench", "Profiles", "SoECommsProfile.xml");
 
         [Fact]
         public void DescriptionConvertsBetweenRawAndPhysical()
         {
             var device = LORREVEX_RTDevice.Load(Description, Profile);
 
-            var speed = new LORREVEX_Value(device.rtCharacteristics["P_Speed"]) { Physical = 12.5 };
-            Assert.Equal(new byte[] { 125, 0 }, speed.Data);
-            speed.Data = new byte[] { 0x9C, 0xFF };
-            Assert.Equal(-10.0, speed.Physical);
+            Assert.Equal(162, device.rtCharacteristics.Count);
+            var amplitude = new LORREVEX_Value(device.rtCharacteristics["OSSTIM_s32Stimulus_Amplitude"]) { Physical = 1.25 };
+            Assert.Equal(new byte[] { 0xE2, 0x04, 0, 0 }, amplitude.Data);
+            amplitude.Data = new byte[] { 0x18, 0xFC, 0xFF, 0xFF };
+            Assert.Equal(-1.0, amplitude.Physical);
 
-            var table = new LORREVEX_ValueArray(device.rtCharacteristics["P_Table"]) { Physical = new double[] { 1, -2 } };
-            Assert.Equal(new byte[] { 0xFE, 0xFF, 0xFF, 0xFF }, table.Raw[1]);
-            Assert.Equal(4, table.Size);
+            var gains = new LORREVEX_ValueArray(device.rtCharacteristics["PEST__as16EncoderCosSin_Gain_External"]) { Physical = new double[] { 1, -2 } };
+            Assert.Equal(new byte[] { 0xFE, 0xFF }, gains.Raw[1]);
+            Assert.Equal(2, gains.Size);
         }
 
         [Fact]
@@ -41,24 +43,24 @@ namespace MotionBench.Tests.Lorrevex
             {
                 var device = Connect(drive);
 
-                var speed = (LORREVEX_RTCharacteristic_Scalar)device.rtCharacteristics["P_Speed"];
-                Assert.Equal(12.5, speed.Read_physical());
-                device.GetCharacteristic_COM("P_Speed").Value = -20;
-                Assert.Equal(-200, drive.ReadRaw("P_Speed"));
+                var amplitude = (LORREVEX_RTCharacteristic_Scalar)device.rtCharacteristics["OSSTIM_s32Stimulus_Amplitude"];
+                Assert.Equal(0.4, amplitude.Read_physical());
+                device.GetCharacteristic_COM("OSSTIM_s32Stimulus_Amplitude").Value = -2;
+                Assert.Equal(-2000, drive.ReadRaw("OSSTIM_s32Stimulus_Amplitude"));
 
-                var table = device.rtCharacteristics["P_Table"];
-                table.Read(new[] { 2 });
-                Assert.Equal(3, table.GetCachedValue(new[] { 2 }).Physical);
-                table.SetCachedValue(new LORREVEX_Value(table) { Physical = -7 }, new[] { 2 });
-                table.Write(new[] { 2 });
-                Assert.Equal(-7, drive.ReadRaw("P_Table", 2));
+                var gains = device.rtCharacteristics["PEST__as16EncoderCosSin_Gain_External"];
+                gains.Read(new[] { 1 });
+                Assert.Equal(4096, gains.GetCachedValue(new[] { 1 }).Physical);
+                gains.SetCachedValue(new LORREVEX_Value(gains) { Physical = -7 }, new[] { 1 });
+                gains.Write(new[] { 1 });
+                Assert.Equal(new double[] { 4096, -7 }, new[] { drive.ReadRaw("PEST__as16EncoderCosSin_Gain_External", 0), drive.ReadRaw("PEST__as16EncoderCosSin_Gain_External", 1) });
 
-                var name = device.rtCharacteristics["VER__au8Name"];
-                name.ReadAll();
-                Assert.Equal("Drive", name.ArrayString);
-                name.ArrayString = "Bench";
-                name.WriteAll();
-                Assert.Equal("Bench", new string(Enumerable.Range(0, 6).Select(i => (char)drive.ReadRaw("VER__au8Name", i)).ToArray()).TrimEnd('\0'));
+                var identifier = device.rtCharacteristics["VER__au8DriveIdentifier"];
+                identifier.ReadAll();
+                Assert.Equal("Stand-in SoE drive", identifier.ArrayString);
+                identifier.ArrayString = "Bench";
+                identifier.WriteAll();
+                Assert.Equal("Bench\0", new string(Enumerable.Range(0, 6).Select(i => (char)drive.ReadRaw("VER__au8DriveIdentifier", i)).ToArray()));
 
                 device.Disconnect();
             }
@@ -79,7 +81,7 @@ namespace MotionBench.Tests.Lorrevex
             {
                 var device = Connect(drive);
                 var items = new RTMeasurementItemList();
-                var item = new LORREVEX_RTMeasurementItem(device.rtCharacteristics["M_Position"]);
+                var item = new LORREVEX_RTMeasurementItem(device.rtCharacteristics["PEST_s32Position_Estim"]);
                 items.Add(item);
 
                 device.rtLink.DaqDownload(items);
@@ -92,11 +94,23 @@ namespace MotionBench.Tests.Lorrevex
                 double[] values;
                 cursor.GetRange(out timestamps, out values);
                 Assert.True(timestamps.Length > 100, timestamps.Length + " samples");
-                // The 1 ms event in 100 ns ticks, across several wraps of the 16-bit timestamp.
-                Assert.All(timestamps.Zip(timestamps.Skip(1), (a, b) => b - a), step => Assert.Equal(10000, step));
+                // The default event, 250 us, in 100 ns ticks.
+                Assert.All(timestamps.Zip(timestamps.Skip(1), (a, b) => b - a), step => Assert.Equal(2500, step));
                 Assert.All(values, value => Assert.InRange(value, -1000, 1000));
                 Assert.True(values.Distinct().Count() > 1);
             }
+        }
+
+        [Fact]
+        public void TimestampWrapAddsOneCounterPeriod()
+        {
+            var device = LORREVEX_RTDevice.Load(Description, Profile);
+            device.dbDevice.dbDAQTimestamp.size = Address_Size.Word;
+            device.dbDevice.dbDAQTimestamp.CalculateParameters();
+            var clock = new ClockDevice(device);
+
+            long before = clock.Process_timestamp(65000);
+            Assert.Equal((65536 - 65000 + 500) * 10, clock.Process_timestamp(500) - before);
         }
 
         [Fact]
@@ -112,16 +126,17 @@ namespace MotionBench.Tests.Lorrevex
                 var root = document.AppendChild(document.CreateElement("set"));
                 Assert.Equal(0, set.SaveToXml(root));
 
-                device.GetCharacteristic_COM("P_Speed").Value = 99;
-                device.rtCharacteristics["P_Table"].SetCachedValue(new LORREVEX_Value(device.rtCharacteristics["P_Table"]) { Physical = 0 }, new[] { 3 });
-                device.rtCharacteristics["P_Table"].Write(new[] { 3 });
+                var gains = device.rtCharacteristics["PEST__as16EncoderCosSin_Gain_External"];
+                device.GetCharacteristic_COM("OSSTIM_s32Stimulus_Amplitude").Value = 9;
+                gains.SetCachedValue(new LORREVEX_Value(gains) { Physical = 0 }, new[] { 1 });
+                gains.Write(new[] { 1 });
 
                 var loaded = new ParameterSet { DbDevice = device.dbDevice };
                 loaded.LoadFromXml(root);
                 RunToEnd(loaded, () => loaded.WriteValues_To_LORREVEX_Device(device));
 
-                Assert.Equal(125, drive.ReadRaw("P_Speed"));
-                Assert.Equal(new double[] { 1, 2, 3, 4 }, Enumerable.Range(0, 4).Select(i => drive.ReadRaw("P_Table", i)));
+                Assert.Equal(400, drive.ReadRaw("OSSTIM_s32Stimulus_Amplitude"));
+                Assert.Equal(4096, drive.ReadRaw("PEST__as16EncoderCosSin_Gain_External", 1));
             }
         }
 
