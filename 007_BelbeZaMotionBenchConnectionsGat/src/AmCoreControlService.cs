@@ -52,7 +52,7 @@ namespace BelbeZa.MotionBench.Connections.Gateways.AMCore
 
                     // The gateway grants a single control for all endpoints, so the request
                     // depends on every entry, not just this one.
-                    if (this.endPointControlStateList.Where(x => x.Value == DeviceAccessControl.Write).ToList().Count == 0)
+                    if (this.endPointControlStateList.Where(x => x.Value == DeviceAccessControl.Full).ToList().Count == 0)
                     {
                         result = this.amcoreController.RequestControl(false);
                     }
@@ -78,7 +78,7 @@ namespace BelbeZa.MotionBench.Connections.Gateways.AMCore
                 return this.endPointControlStateList[endPoint];
             }
 
-            return DeviceAccessControl.Read;
+            return DeviceAccessControl.None;
         }
 
         /// <summary>
@@ -138,10 +138,10 @@ namespace BelbeZa.MotionBench.Connections.Gateways.AMCore
             // Only ReadAndWrite maps to Write; every other state maps to Read.
             if (accessControl == AmCoreAccessControl.ReadAndWrite)
             {
-                return DeviceAccessControl.Write;
+                return DeviceAccessControl.Full;
             }
 
-            return DeviceAccessControl.Read;
+            return DeviceAccessControl.None;
         }
     }
 }

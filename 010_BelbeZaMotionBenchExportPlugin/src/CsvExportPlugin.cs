@@ -16,7 +16,7 @@ namespace BelbeZa.MotionBench.ExportPlugin
     /// Exports one section per device config name into a CSV file and imports a chosen section
     /// back. Rows of other sections in the same file are kept on export.
     /// </summary>
-    [FieldBus(FieldBusType.Soe)]
+    [FieldBus(FieldBusType.SoE)]
     public class CsvExportPlugin : SoeExportPlugin
     {
         /// <summary>
@@ -332,7 +332,7 @@ namespace BelbeZa.MotionBench.ExportPlugin
                 deviceConfig.ParameterList.Add(new ParameterConfiguration
                 {
                     DisplayName = paramName,
-                    Identifier = new ProfileId(idn, ProfileId.DisplayFormatType.DecimalFormatType),
+                    Identifier = new ProfileId(idn, ProfileId.DisplayFormatType.Dec),
                     Size = size,
                     Value = value
                 });

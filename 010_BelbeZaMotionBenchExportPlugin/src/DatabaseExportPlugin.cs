@@ -13,7 +13,7 @@ using Slf;
 
 namespace BelbeZa.MotionBench.ExportPlugin
 {
-    [FieldBus(FieldBusType.Ethernet)]
+    [FieldBus(FieldBusType.SoE)]
     public class DatabaseExportPlugin : IExportPlugin
     {
         private int[] scalingParameterIdentifiers = {
@@ -215,7 +215,7 @@ namespace BelbeZa.MotionBench.ExportPlugin
                     unscaled.Add(new ParameterExportEntry
                     {
                         DisplayName = deviceParameter.DisplayName,
-                        Identifier = new ProfileId(33450, ProfileId.DisplayFormatType.Decimal),
+                        Identifier = new ProfileId(33450, ProfileId.DisplayFormatType.Dec),
                         Value = 3,
                         Size = 2
                     });

@@ -16,7 +16,7 @@ namespace BelbeZa.MotionBench.ExportPlugin
     /// <summary>
     /// The database export plugin.
     /// </summary>
-    [FieldBus(FieldBusType.Soe)]
+    [FieldBus(FieldBusType.SoE)]
     public class DbExportPlugin : SoeExportPlugin
     {
         /// <summary>

@@ -17,7 +17,7 @@ using Slf;
 
 namespace BelbeZa.MotionBench.ExportPlugin
 {
-	[FieldBus(FieldBusType.EtherCAT)]
+	[FieldBus(FieldBusType.CoE, FieldBusType.SoE)]
 	public class XmlExportPlugin : SoeExportPlugin
 	{
 		string deviceConfigName;

@@ -16,7 +16,7 @@ namespace BelbeZa.MotionBench.ExportPlugin
     /// Same save and load flow as the CSV plugin, but the whole SystemConfiguration is stored as
     /// indented JSON.
     /// </summary>
-    [FieldBus(FieldBusType.Soe)]
+    [FieldBus(FieldBusType.SoE)]
     public class JsonExportPlugin : SoeExportPlugin
     {
         /// <summary>

@@ -12,7 +12,7 @@ namespace BelbeZa.MotionBench.ExportPlugin
     /// <summary>
     /// Base SOE export plugin.
     /// </summary>
-    [FieldBus(FieldBusType.EthercatSoe)]
+    [FieldBus(FieldBusType.SoE)]
     public abstract class SoeExportPlugin : IExportPlugin
     {
         /// <summary>
@@ -165,7 +165,7 @@ namespace BelbeZa.MotionBench.ExportPlugin
         {
             ProcedureCommand command = new ProcedureCommand(this.Device, "OSNVP_biCommand_Write_ProcCmd", true);
             ExecuteResult result = command.Execute();
-            ExecuteResult authorized = ExecuteResult.Authorized;
+            ExecuteResult authorized = ExecuteResult.Failed;
 
             if (result != ExecuteResult.Success && result == authorized)
             {

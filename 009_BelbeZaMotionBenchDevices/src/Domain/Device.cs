@@ -49,12 +49,12 @@ namespace BelbeZa.MotionBench.Devices.Domain {
 
         /// <summary>
         /// Recomputed on every read from the product code, and SoE is tested before CoE. It stays
-        /// None for devices from other vendors, and for product codes that match neither bus. The
+        /// Unknown for devices from other vendors, and for product codes that match neither bus. The
         /// error is logged only when the profile reports a bus the product code does not.
         /// </summary>
         public FieldBusType FieldBusType {
             get {
-                var fieldbusType = FieldBusType.None;
+                var fieldbusType = FieldBusType.Unknown;
 
                 if (IsBelbeZaDevice(this)) {
                     if (ProductCodes.HasSoeFieldBus(ProductCode)) {
@@ -62,8 +62,8 @@ namespace BelbeZa.MotionBench.Devices.Domain {
                     } else if (ProductCodes.HasCoeFieldBus(ProductCode)) {
                         fieldbusType = FieldBusType.CoE;
                     } else {
-                        if (BaseDevice.dbDevice.ProfileFactory.FieldBusType != FieldBusType.None) {
-                            fieldbusType = FieldBusType.None;
+                        if (BaseDevice.dbDevice.ProfileFactory.FieldBusType != FieldBusType.Unknown) {
+                            fieldbusType = FieldBusType.Unknown;
                             LoggerService.GetLogger().Error(string.Format(
                                 CultureInfo.CurrentCulture, "The device product code {0} does not match the profile information {1}",
                                 ProductCode, BaseDevice.dbDevice.ProfileFactory.FieldBusType));
@@ -118,7 +118,7 @@ namespace BelbeZa.MotionBench.Devices.Domain {
         public virtual IParameterWriter CreateWriter(bool applyProfileScaling) => new ParameterWriter(this, CreateValueConverter(applyProfileScaling));
 
         /// <summary>
-        /// With no fieldbus this throws, carrying UnsupportedFieldBusType under Data["reason"], so
+        /// With no fieldbus this throws, carrying ErrorUnknownDevice under Data["reason"], so
         /// the reader and writer factories throw too. The control-word and parameter factories
         /// return null instead.
         /// </summary>
@@ -132,9 +132,9 @@ namespace BelbeZa.MotionBench.Devices.Domain {
                 case FieldBusType.SoE:
                     converter = new SoeConverter(FirmwareSignature);
                     break;
-                case FieldBusType.None:
+                case FieldBusType.Unknown:
                 default:
-                    throw new InvalidOperationException() { Data = { { "reason", ConnectResult.UnsupportedFieldBusType } } };
+                    throw new InvalidOperationException() { Data = { { "reason", ConnectResult.ErrorUnknownDevice } } };
             }
 
             if (converter != null) {

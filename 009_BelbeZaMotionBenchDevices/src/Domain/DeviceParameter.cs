@@ -187,7 +187,7 @@ namespace BelbeZa.MotionBench.Devices.Domain
                     // are not drives are writable unless the database says otherwise.
                     if (drive.VendorId != 16778501)
                     {
-                        if (drive.WriteAccess == DriveWriteAccess.Never ||
+                        if (drive.WriteAccess == DriveWriteAccess.None ||
                             (drive.WriteAccess == DriveWriteAccess.Protected && this.BaseParameter.dbCharacteristic.ProtectedWrite) ||
                             (drive.WriteAccess == DriveWriteAccess.Protected && this.Protected))
                         {
@@ -206,9 +206,9 @@ namespace BelbeZa.MotionBench.Devices.Domain
             {
                 // Only these three ASAP2 types count as signed. Every other record layout reports
                 // unsigned.
-                return this.BaseParameter.dbCharacteristic.DbRecordLayout.Asap2Datatype == ASAP2_DataType.Slong ||
-                    this.BaseParameter.dbCharacteristic.DbRecordLayout.Asap2Datatype == ASAP2_DataType.Sshort ||
-                    this.BaseParameter.dbCharacteristic.DbRecordLayout.Asap2Datatype == ASAP2_DataType.Sbyte;
+                return this.BaseParameter.dbCharacteristic.DbRecordLayout.Asap2Datatype == ASAP2_DataType.SLONG ||
+                    this.BaseParameter.dbCharacteristic.DbRecordLayout.Asap2Datatype == ASAP2_DataType.SWORD ||
+                    this.BaseParameter.dbCharacteristic.DbRecordLayout.Asap2Datatype == ASAP2_DataType.SBYTE;
             }
         }
 

@@ -357,8 +357,8 @@ namespace BelbeZa.MotionBench.Devices.Domain
             get
             {
                 // The variant is cached after a successful read of a defined value. While it stays
-                // None, after a read failure or an undefined value, every access reads again.
-                if (this.firmwareVariant == FirmwareVariant.None)
+                // Unknown, after a read failure or an undefined value, every access reads again.
+                if (this.firmwareVariant == FirmwareVariant.Unknown)
                 {
                     var param = new Parameter("VER__u16UserApplicationVariant");
                     if (this.reader.Read(param))
@@ -372,7 +372,7 @@ namespace BelbeZa.MotionBench.Devices.Domain
                         }
                         else
                         {
-                            this.firmwareVariant = FirmwareVariant.None;
+                            this.firmwareVariant = FirmwareVariant.Unknown;
                         }
                     }
                 }
@@ -525,7 +525,7 @@ namespace BelbeZa.MotionBench.Devices.Domain
         {
             LoggerService.GetLogger().Info("Resetting errors on " + this.Name);
             // Other bus types write nothing here but still log and may wait for alignment.
-            if (this.FieldBusType == FieldBusType.SercosIii)
+            if (this.FieldBusType == FieldBusType.SoE)
             {
                 var command = new ProcedureCommand(this, "DIAG__biC1DReset_ProcCmd", true);
                 command.Execute();
@@ -640,7 +640,7 @@ namespace BelbeZa.MotionBench.Devices.Domain
                         this.parameterBackup.Backup();
                         // If the command fails, execution falls through to the error log and
                         // returns false with access unchanged.
-                        if (this.writeAccessCommand.Execute() == ExecuteResult.Ok)
+                        if (this.writeAccessCommand.Execute() == ExecuteResult.Success)
                         {
                             this.WriteAccess = DriveWriteAccess.Full;
                             OnWriteAccessChanged(oldAccess, access);

@@ -54,7 +54,7 @@ namespace BelbeZa.MotionBench.Devices.Domain
                 {
                     // ReadOnly access blocks every write. Protected access blocks only
                     // characteristics marked ProtectedWrite or parameters marked Protected.
-                    if (drive.WriteAccess == DriveWriteAccess.ReadOnly || (drive.WriteAccess == DriveWriteAccess.Protected && this.RTCharacteristic.dbCharacteristic.ProtectedWrite) || (drive.WriteAccess == DriveWriteAccess.Protected && this.Protected))
+                    if (drive.WriteAccess == DriveWriteAccess.None || (drive.WriteAccess == DriveWriteAccess.Protected && this.RTCharacteristic.dbCharacteristic.ProtectedWrite) || (drive.WriteAccess == DriveWriteAccess.Protected && this.Protected))
                         return true;
                 }
 

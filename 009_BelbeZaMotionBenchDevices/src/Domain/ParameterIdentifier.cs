@@ -15,8 +15,8 @@ namespace BelbeZa.MotionBench.Devices.Domain
         public ParameterIdentifier(string name, int? idn, int? objectIndex)
         {
             Name = name;
-            IDN = idn != null ? new ProfileId((int)idn, ProfileId.DisplayFormatType.Idn) : null; 
-            ObjectIndex = objectIndex != null ? new ProfileId((int)objectIndex, ProfileId.DisplayFormatType.Instance) : null;
+            IDN = idn != null ? new ProfileId((int)idn, ProfileId.DisplayFormatType.Dec) : null; 
+            ObjectIndex = objectIndex != null ? new ProfileId((int)objectIndex, ProfileId.DisplayFormatType.Hex) : null;
         }
 		
 		/// <summary>
@@ -29,8 +29,8 @@ namespace BelbeZa.MotionBench.Devices.Domain
 
         public ParameterIdentifier(int idn, int? objectIndex = null)
         {
-            IDN = new ProfileId(idn, ProfileId.DisplayFormatType.Idn);
-            ObjectIndex = objectIndex != null ? new ProfileId((int)objectIndex, ProfileId.DisplayFormatType.Instance) : null;
+            IDN = new ProfileId(idn, ProfileId.DisplayFormatType.Dec);
+            ObjectIndex = objectIndex != null ? new ProfileId((int)objectIndex, ProfileId.DisplayFormatType.Hex) : null;
         }
 
         public ProfileId IDN { get; private set; }

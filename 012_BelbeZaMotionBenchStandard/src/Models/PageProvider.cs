@@ -86,7 +86,7 @@ namespace BelbeZa.MotionBench.Standard.Models
             userStateItems = new List<MenuItem>();
             if (currentDrive != null
                 && currentDrive.IsOnline
-                && currentDrive.WriteAccess == DriveWriteAccess.RemoteWriteEnable)
+                && currentDrive.WriteAccess == DriveWriteAccess.Full)
             {
                 var userStatesData = new UserStatesData(device,
                                                         Settings.Default.ContextMenuGuidedConfig);

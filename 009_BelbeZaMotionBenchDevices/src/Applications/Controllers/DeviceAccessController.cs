@@ -135,7 +135,7 @@ namespace BelbeZa.MotionBench.Devices.Applications.Controllers
                 IGatewayControlService controlService;
                 if (this.discoveryService.TryGetGatewayServiceOfEndPoint(device.EndPoint, out controlService))
                 {
-                    controlService.TrySetAccessControl(device.EndPoint, DeviceAccessControl.ReadOnly);
+                    controlService.TrySetAccessControl(device.EndPoint, DeviceAccessControl.None);
                 }
             }
         }
@@ -159,12 +159,12 @@ namespace BelbeZa.MotionBench.Devices.Applications.Controllers
                     return;
                 }
 
-                var setControlTo = e.NewValue ? DeviceAccessControl.FullAccess : DeviceAccessControl.ReadOnly;
+                var setControlTo = e.NewValue ? DeviceAccessControl.Full : DeviceAccessControl.None;
 
                 IGatewayControlService controlService;
                 // Only gaining control asks the gateway first and cancels on refusal; giving up
                 // control is never refused here.
-                if (setControlTo == DeviceAccessControl.FullAccess && this.discoveryService.TryGetGatewayServiceOfEndPoint(device.EndPoint, out controlService))
+                if (setControlTo == DeviceAccessControl.Full && this.discoveryService.TryGetGatewayServiceOfEndPoint(device.EndPoint, out controlService))
                 {
                     if (!controlService.TrySetAccessControl(device.EndPoint, setControlTo))
                     {
@@ -192,7 +192,7 @@ namespace BelbeZa.MotionBench.Devices.Applications.Controllers
                 // control state is left as it is.
                 if (drive != null && drive.WriteAccess == DriveWriteAccess.Full)
                 {
-                    controllableDevice.TrySetControl(e.NewValue == DeviceAccessControl.FullAccess);
+                    controllableDevice.TrySetControl(e.NewValue == DeviceAccessControl.Full);
                 }
 
                 controllableDevice.ControlChanging += this.ControllableDevice_ControlChanging;

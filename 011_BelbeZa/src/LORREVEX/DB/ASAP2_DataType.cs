@@ -17,6 +17,8 @@ namespace LORREVEX.DB
         A_INT64 = 7,
         // Floating Points
         FLOAT32_IEEE = 8,
-        FLOAT64_IEEE = 9
+        FLOAT64_IEEE = 9,
+        // Structured record layout; the device converter treats its scaling by firmware version
+        DT_STRUCTURE = 10
     }
 }

@@ -55,11 +55,11 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views
         {
             get 
             { 
-                if(this.Device.FieldBusType == FieldBusType.CIA402)
+                if(this.Device.FieldBusType == FieldBusType.CoE)
                 {
                     return "DriveControlledHoming";
                 }
-                else if(this.Device.FieldBusType == FieldBusType.DCH)
+                else if(this.Device.FieldBusType == FieldBusType.SoE)
                 {
                     return "DCH__biDCH_ProcCmd";
                 }
@@ -75,11 +75,11 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views
             // The monitored status parameter also depends on the fieldbus. For any other type it
             // stays unassigned, and the code below still passes it to the status panel and the
             // measurement service.
-            if(this.Device.FieldBusType == FieldBusType.CIA402)
+            if(this.Device.FieldBusType == FieldBusType.CoE)
             {
                 this.statusWordParameter = new DeviceParameter(new Parameter("CIA__biStatusWord"), Device);
             }
-            else if(this.Device.FieldBusType == FieldBusType.DCH)
+            else if(this.Device.FieldBusType == FieldBusType.SoE)
             {
                 this.statusWordParameter = new DeviceParameter(new Parameter("DCH__en16MainState"), Device);
             }

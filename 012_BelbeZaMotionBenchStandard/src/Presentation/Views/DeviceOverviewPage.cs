@@ -36,7 +36,7 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views
         new public void Refresh( )
         {
             // Uses the drive set in OnLoad, so this must not run before OnLoad has completed.
-            this.propertyGrid1.Enabled = this.drive.WriteAccess != DriveWriteAccess.ReadOnly; 
+            this.propertyGrid1.Enabled = this.drive.WriteAccess != DriveWriteAccess.None; 
             this.propertyGrid1.Refresh();
             this.DrawDevice();
 

@@ -41,7 +41,7 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views
         public void Refresh()
         {
             // state
-            var enableButtons = drive.WriteAccess != DriveWriteAccess.ReadOnly && drive.IsEnabled == false;
+            var enableButtons = drive.WriteAccess != DriveWriteAccess.None && drive.IsEnabled == false;
             // An enabled drive takes precedence: when the drive is both enabled and read-only,
             // only the must-be-disabled text is shown.
             string disabledTooltipText = null;
@@ -49,7 +49,7 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views
             {
                 disabledTooltipText = Properties.Resources.LabelDeviceMustBeDisabled;
             }
-            else if (drive.WriteAccess == DriveWriteAccess.ReadOnly)
+            else if (drive.WriteAccess == DriveWriteAccess.None)
             {
                 disabledTooltipText = Properties.Resources.LabelWriteAccessRequired;
             }

@@ -362,7 +362,7 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views
 
             // Defaults are written only when the drive accepts writes; a read-only drive has its
             // current values read instead.
-            if (this.Drive.WriteAccess == DriveWriteAccess.Modifiable)
+            if (this.Drive.WriteAccess == DriveWriteAccess.Full)
             {
                 this.WriteDefaults();
             }
@@ -413,7 +413,7 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views
         {
             // Starting needs a modifiable drive and no run in progress; otherwise the call is
             // rejected.
-            if (this.IsRunning || this.Drive.WriteAccess != DriveWriteAccess.Modifiable)
+            if (this.IsRunning || this.Drive.WriteAccess != DriveWriteAccess.Full)
             {
                 throw new InvalidOperationException();
             }

@@ -80,7 +80,7 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views
 
             // Grid editing needs only write access. The apply controls below also require the
             // drive to be disabled.
-            if (drive.WriteAccess != DriveWriteAccess.ReadOnly)
+            if (drive.WriteAccess != DriveWriteAccess.None)
             {
                 propertyGrid1.Enabled = true;
             }
@@ -89,7 +89,7 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views
                 propertyGrid1.Enabled = false;
             }
 
-            var enabled = (drive.WriteAccess != DriveWriteAccess.ReadOnly && !drive.IsEnabled);
+            var enabled = (drive.WriteAccess != DriveWriteAccess.None && !drive.IsEnabled);
             linkLabelPositionSaling.Enabled = enabled;
             pictureBoxPositionScaling.Enabled = enabled;
             linkLabelVelocityScaling.Enabled = enabled;

@@ -367,7 +367,7 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views.CurrentControllerTunin
 			// Load always forces the data logger to be reconfigured on the next capture. Without
 			// write access, the parameters are only read.
 			this.firstCapture = true;
-			if (this.Drive.WriteAccess == DriveWriteAccess.Allowed)
+			if (this.Drive.WriteAccess == DriveWriteAccess.Full)
 			{
 				this.WriteDefaults();
 			}
@@ -490,7 +490,7 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views.CurrentControllerTunin
 				{
 					if (writer.Write(enableFlag))
 					{
-						if (this.tuningModeCommand.Execute() == ExecuteResult.Done)
+						if (this.tuningModeCommand.Execute() == ExecuteResult.Success)
 						{
 							this.Drive.Enable();
 
@@ -505,7 +505,7 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views.CurrentControllerTunin
 			if (!error)
 			{
 				// IsRunning is not set here; it turns true only when the stimulus reports
-				// RunningKP.
+				// Running.
 				this.stimulusCommand.ExecuteAsync();
 			}
 			else
@@ -692,7 +692,7 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views.CurrentControllerTunin
 
 		private void StimulusCommand_ExecuteStateChanged(object sender, ExecuteStateChangedEventArgs e)
 		{
-			if (e.State == ExecuteState.RunningKP)
+			if (e.State == ExecuteState.Running)
 			{
 				this.IsRunning = true;
 			}
@@ -725,7 +725,7 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views.CurrentControllerTunin
 		/// </summary>
 		private void DataLoggerCommand_ExecuteCompleted(object sender, ExecuteCompletedEventArgs e)
 		{
-			if (e.Result == ExecuteResult.Done)
+			if (e.Result == ExecuteResult.Success)
 			{
                 //ncrunch: no coverage start
                 WaitCallback callback = s =>

@@ -58,7 +58,7 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views.IoConfiguration
         {
             var enabled = false;
             // Any other access level disables all input controls.
-            if (driveWriteAccess == DriveWriteAccess.EnableMeasurementControls)
+            if (driveWriteAccess == DriveWriteAccess.Full)
             {
                 enabled = true;
             }

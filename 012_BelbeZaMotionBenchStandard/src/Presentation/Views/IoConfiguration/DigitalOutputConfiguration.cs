@@ -60,7 +60,7 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views.IoConfiguration
         {
             bool isWritable = false;
 
-            if (driveWriteAccess == DriveWriteAccess.Expert)
+            if (driveWriteAccess == DriveWriteAccess.Full)
             {
                 isWritable = true;
             }

@@ -357,7 +357,7 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views.VelocityControllerTuni
             
             // With password write access the defaults are written to the drive. Otherwise the
             // current drive values are only read.
-            if (Drive.WriteAccess == DriveWriteAccess.ReadWritePassword)
+            if (Drive.WriteAccess == DriveWriteAccess.Full)
             {
                 WriteDefaults();
             }
@@ -414,7 +414,7 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views.VelocityControllerTuni
         public override void Start()
         {
             // Motion needs password write access. Starting twice is rejected rather than queued.
-            if (IsRunning || Drive.WriteAccess != DriveWriteAccess.ReadWritePassword)
+            if (IsRunning || Drive.WriteAccess != DriveWriteAccess.Full)
             {
                 throw new InvalidOperationException();
             }
@@ -434,7 +434,7 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views.VelocityControllerTuni
             }
                 
             // Without password write access the command is left running and nothing is sent.
-            if (Drive.WriteAccess == DriveWriteAccess.ReadWritePassword)
+            if (Drive.WriteAccess == DriveWriteAccess.Full)
             {
                 driveControlledStrokingCommand.Reset();
                 return;
@@ -575,14 +575,14 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views.VelocityControllerTuni
         
         private void DriveControlledStrokingCommand_ExecuteStateChanged(object sender, ExecuteStateChangedEventArgs e)
         {
-            if (e.State == ExecuteState.Executing)
+            if (e.State == ExecuteState.Running)
             {
                 IsRunning = true;
             }
         }
         
         /// <summary>
-        /// IsRunning is set only when the command reports Executing. A completion that arrives
+        /// IsRunning is set only when the command reports Running. A completion that arrives
         /// without that state is treated as a failed move. A completion after a Reset from Stop
         /// clears IsRunning with no error.
         /// </summary>
