@@ -62,32 +62,29 @@ namespace BelbeZa.MotionBench.Common.Presentation.Views
         }
 
         /// <summary>
-        /// runAsync: the work runs on a background thread while the box is shown modally, with a
-        /// Cancel button; otherwise it runs on the calling thread (so it may touch controls) while
-        /// the box is shown. closeOnFinished: when false, a failure leaves the box open with the
+        /// runAsync: the work runs on a background thread, and the box has a Cancel button;
+        /// otherwise it runs on the calling (UI) thread once the box is up, so it may touch
+        /// controls. closeOnFinished: when false, a failure leaves the box open with the
         /// error until the user closes it.
         /// </summary>
         public static DialogResult Show(IWin32Window owner, DoWorkEventHandler work, object argument, bool closeOnFinished, bool runAsync)
         {
             using (var box = new ProgressBox(work, argument, closeOnFinished, runAsync))
             {
-                if (runAsync)
-                {
-                    box.Shown += (s, e) => box.worker.RunWorkerAsync(box.argument);
-                    box.ShowDialog(owner);
-                }
-                else
-                {
-                    box.RunOnCallingThread(owner);
-                }
-
+                box.Shown += (s, e) => box.Start(runAsync);
+                box.ShowDialog(owner);
                 return box.DialogResult;
             }
         }
 
-        private void RunOnCallingThread(IWin32Window owner)
+        private void Start(bool runAsync)
         {
-            Show(owner);
+            if (runAsync)
+            {
+                worker.RunWorkerAsync(argument);
+                return;
+            }
+
             Update();
 
             var e = new DoWorkEventArgs(argument);
@@ -101,8 +98,7 @@ namespace BelbeZa.MotionBench.Common.Presentation.Views
                 error = ex;
             }
 
-            Hide();
-            Finish(error, e.Cancel, owner);
+            Finish(error, e.Cancel);
         }
 
         private void Worker_ProgressChanged(object sender, ProgressChangedEventArgs e)
@@ -113,10 +109,10 @@ namespace BelbeZa.MotionBench.Common.Presentation.Views
 
         private void Worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            Finish(e.Error, e.Error == null && e.Cancelled, null);
+            Finish(e.Error, e.Error == null && e.Cancelled);
         }
 
-        private void Finish(Exception error, bool cancelled, IWin32Window owner)
+        private void Finish(Exception error, bool cancelled)
         {
             if (error != null && !closeOnFinished)
             {
@@ -127,15 +123,10 @@ namespace BelbeZa.MotionBench.Common.Presentation.Views
                 buttonCancel.Visible = true;
                 buttonCancel.Click -= ButtonCancel_Click;
                 buttonCancel.DialogResult = DialogResult.Abort;
-                if (!Visible)
-                {
-                    ShowDialog(owner);
-                }
                 return;
             }
 
-            // Setting the result ends a modal box; a box shown on the calling thread is already
-            // hidden.
+            // Setting the result closes the box.
             DialogResult = error != null ? DialogResult.Abort : cancelled ? DialogResult.Cancel : DialogResult.OK;
         }
 
