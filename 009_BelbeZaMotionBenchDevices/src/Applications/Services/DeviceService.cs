@@ -1,6 +1,5 @@
 using System.Collections.ObjectModel;
 using System.ComponentModel.Composition;
-using BelbeZa.MotionBench.Applications.Presentation.Infrastructure;
 using BelbeZa.MotionBench.Devices.Domain;
 using BelbeZa.MotionBench.Foundation;
 

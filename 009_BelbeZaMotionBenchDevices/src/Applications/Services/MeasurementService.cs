@@ -4,8 +4,6 @@ using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using System.ComponentModel.Composition;
-using BelbeZa.MotionBench.Applications.Presentation.Infrastructure;
-using BelbeZa.MotionBench.Applications.Services;
 using BelbeZa.MotionBench.Common.Applications.Services;
 using BelbeZa.MotionBench.Devices.Domain;
 using BelbeZa.MotionBench.Foundation;
