@@ -95,7 +95,7 @@ namespace NationalInstruments.Tdms
 		{
 			this.InitializeLoaded(path, parent, name);
 			this.type = Tdms.Internal.LoadStage.Pending;
-			this.dataType = Tdms.Internal.TdmsChannelApi.GetPropertyDataType(parent.Handle, this.name);
+			this.dataType = Tdms.Internal.TdmsChannelApi.GetChannelGroupPropertyType(parent.Handle, this.name);
 		}
 
 		// Used to initialize loaded properties for a TdmsChannel.
@@ -199,7 +199,7 @@ namespace NationalInstruments.Tdms
 						TdmsChannelGroup group = (TdmsChannelGroup)this.parent;
 						if (group.HasProperty(NameString))
 						{
-							TdmsPropertyDataType tempDataType = Tdms.Internal.TdmsChannelApi.GetPropertyDataType(group.Handle, NameString);
+							TdmsPropertyDataType tempDataType = Tdms.Internal.TdmsChannelApi.GetChannelGroupPropertyType(group.Handle, NameString);
 							if (tempDataType == TdmsPropertyDataType.String)
 							{
 								Tdms.Internal.TdmsChannelApi.GetStringProperty(group.Handle, NameString, out groupName);
@@ -214,7 +214,7 @@ namespace NationalInstruments.Tdms
 						// channel.Parent.
 						if (channel.Parent.HasProperty(NameString))
 						{
-							TdmsPropertyDataType tempDataType = Tdms.Internal.TdmsChannelApi.GetPropertyDataType(channel.Parent.Handle, NameString);
+							TdmsPropertyDataType tempDataType = Tdms.Internal.TdmsChannelApi.GetChannelGroupPropertyType(channel.Parent.Handle, NameString);
 							if (tempDataType == TdmsPropertyDataType.String)
 							{
 								Tdms.Internal.TdmsChannelApi.GetStringProperty(channel.Parent.Handle, NameString, out groupName);

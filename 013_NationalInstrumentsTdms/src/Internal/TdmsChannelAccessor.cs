@@ -390,13 +390,13 @@ namespace NationalInstruments.Tdms.Internal
         {
             // The float is widened to double and passed in a double array while tagged as
             // SingleFloat. It does not go in a float array.
-            int errorCode = TdmsNative.TDMS_SetChannelPropertyV(channel, name, TdmsPropertyDataType.SingleFloat, new double[] { value });
+            int errorCode = TdmsNative.TDMS_SetChannelPropertyV(channel, name, TdmsPropertyDataType.Float, new double[] { value });
             ExceptionBuilder.CheckErrorAndThrow(errorCode);
         }
 
         public static void SetDoubleProperty(NativeChannelHandle channel, string name, double value)
         {
-            int errorCode = TdmsNative.TDMS_SetChannelPropertyV(channel, name, TdmsPropertyDataType.DoubleFloat, new double[] { value });
+            int errorCode = TdmsNative.TDMS_SetChannelPropertyV(channel, name, TdmsPropertyDataType.Double, new double[] { value });
             ExceptionBuilder.CheckErrorAndThrow(errorCode);
         }
 
@@ -405,7 +405,7 @@ namespace NationalInstruments.Tdms.Internal
         /// </summary>
         public static void SetStringProperty(NativeChannelHandle channel, string name, string value)
         {
-            int errorCode = TdmsNative.TDMS_SetChannelPropertyV(channel, name, TdmsPropertyDataType.AsciiString, new string[] { value });
+            int errorCode = TdmsNative.TDMS_SetChannelPropertyV(channel, name, TdmsPropertyDataType.String, new string[] { value });
             ExceptionBuilder.CheckErrorAndThrow(errorCode);
         }
 
@@ -423,14 +423,14 @@ namespace NationalInstruments.Tdms.Internal
             // Both timestamp setters use SetChannelProperty instead of TDMS_SetChannelPropertyV,
             // passing one RawValue tagged as Time.
             RawValue timestamp = TdmsDataConverter.DateTimeToTdmsDateTime(value);
-            int errorCode = TdmsNative.SetChannelProperty(channel, name, TdmsPropertyDataType.Time, new RawValue[] { timestamp });
+            int errorCode = TdmsNative.SetChannelProperty(channel, name, TdmsPropertyDataType.DateTime, new RawValue[] { timestamp });
             ExceptionBuilder.CheckErrorAndThrow(errorCode);
         }
 
         public static void SetPrecisionDateTimeProperty(NativeChannelHandle channel, string name, PrecisionDateTime value)
         {
             RawValue timestamp = TdmsDataConverter.PrecisionDateTimeToTdmsDateTime(value);
-            int errorCode = TdmsNative.SetChannelProperty(channel, name, TdmsPropertyDataType.Time, new RawValue[] { timestamp });
+            int errorCode = TdmsNative.SetChannelProperty(channel, name, TdmsPropertyDataType.DateTime, new RawValue[] { timestamp });
             ExceptionBuilder.CheckErrorAndThrow(errorCode);
         }
 

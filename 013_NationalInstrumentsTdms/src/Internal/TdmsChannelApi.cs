@@ -115,67 +115,67 @@ namespace NationalInstruments.Tdms.Internal
         {
             // Every setter passes a one-element array because the native call takes a pointer to
             // the value together with its property type tag.
-            int error = TdmsNative.TDMS_SetChannelGroupPropertyV(channelGroup, name, TdmsPropertyDataType.tdmsPropertyDataTypeNI_Int8, new sbyte[] { value });
+            int error = TdmsNative.TDMS_SetChannelGroupPropertyV(channelGroup, name, TdmsPropertyDataType.Int8, new sbyte[] { value });
             ExceptionBuilder.CheckErrorAndThrow(error);
         }
 
         public static void SetUInt8Property(ChannelGroupHandle channelGroup, string name, byte value)
         {
-            int error = TdmsNative.TDMS_SetChannelGroupPropertyV(channelGroup, name, TdmsPropertyDataType.tdmsPropertyDataTypeNI_UInt8, new byte[] { value });
+            int error = TdmsNative.TDMS_SetChannelGroupPropertyV(channelGroup, name, TdmsPropertyDataType.UInt8, new byte[] { value });
             ExceptionBuilder.CheckErrorAndThrow(error);
         }
 
         public static void SetInt16Property(ChannelGroupHandle channelGroup, string name, Int16 value)
         {
-            int error = TdmsNative.TDMS_SetChannelGroupPropertyV(channelGroup, name, TdmsPropertyDataType.tdmsPropertyDataTypeNI_Int16, new Int16[] { value });
+            int error = TdmsNative.TDMS_SetChannelGroupPropertyV(channelGroup, name, TdmsPropertyDataType.Int16, new Int16[] { value });
             ExceptionBuilder.CheckErrorAndThrow(error);
         }
 
         public static void SetUInt16Property(ChannelGroupHandle channelGroup, string name, UInt16 value)
         {
-            int error = TdmsNative.TDMS_SetChannelGroupPropertyV(channelGroup, name, TdmsPropertyDataType.tdmsPropertyDataTypeNI_UInt16, new UInt16[] { value });
+            int error = TdmsNative.TDMS_SetChannelGroupPropertyV(channelGroup, name, TdmsPropertyDataType.UInt16, new UInt16[] { value });
             ExceptionBuilder.CheckErrorAndThrow(error);
         }
 
         public static void SetInt32Property(ChannelGroupHandle channelGroup, string name, Int32 value)
         {
-            int error = TdmsNative.TDMS_SetChannelGroupPropertyV(channelGroup, name, TdmsPropertyDataType.tdmsPropertyDataTypeNI_Int32, new Int32[] { value });
+            int error = TdmsNative.TDMS_SetChannelGroupPropertyV(channelGroup, name, TdmsPropertyDataType.Int32, new Int32[] { value });
             ExceptionBuilder.CheckErrorAndThrow(error);
         }
 
         public static void SetUInt32Property(ChannelGroupHandle channelGroup, string name, UInt32 value)
         {
-            int error = TdmsNative.TDMS_SetChannelGroupPropertyV(channelGroup, name, TdmsPropertyDataType.tdmsPropertyDataTypeNI_UInt32, new UInt32[] { value });
+            int error = TdmsNative.TDMS_SetChannelGroupPropertyV(channelGroup, name, TdmsPropertyDataType.UInt32, new UInt32[] { value });
             ExceptionBuilder.CheckErrorAndThrow(error);
         }
 
         public static void SetInt64Property(ChannelGroupHandle channelGroup, string name, Int64 value)
         {
-            int error = TdmsNative.TDMS_SetChannelGroupPropertyV(channelGroup, name, TdmsPropertyDataType.tdmsPropertyDataTypeNI_Int64, new Int64[] { value });
+            int error = TdmsNative.TDMS_SetChannelGroupPropertyV(channelGroup, name, TdmsPropertyDataType.Int64, new Int64[] { value });
             ExceptionBuilder.CheckErrorAndThrow(error);
         }
 
         public static void SetUInt64Property(ChannelGroupHandle channelGroup, string name, UInt64 value)
         {
-            int error = TdmsNative.TDMS_SetChannelGroupPropertyV(channelGroup, name, TdmsPropertyDataType.tdmsPropertyDataTypeNI_UInt64, new UInt64[] { value });
+            int error = TdmsNative.TDMS_SetChannelGroupPropertyV(channelGroup, name, TdmsPropertyDataType.UInt64, new UInt64[] { value });
             ExceptionBuilder.CheckErrorAndThrow(error);
         }
 
         public static void SetSingleProperty(ChannelGroupHandle channelGroup, string name, Single value)
         {
-            int error = TdmsNative.TDMS_SetChannelGroupPropertyV(channelGroup, name, TdmsPropertyDataType.tdmsPropertyDataTypeSingleFloat, new float[] { value });
+            int error = TdmsNative.TDMS_SetChannelGroupPropertyV(channelGroup, name, TdmsPropertyDataType.Float, new float[] { value });
             ExceptionBuilder.CheckErrorAndThrow(error);
         }
 
         public static void SetDoubleProperty(ChannelGroupHandle channelGroup, string name, Double value)
         {
-            int error = TdmsNative.TDMS_SetChannelGroupPropertyV(channelGroup, name, TdmsPropertyDataType.tdmsPropertyDataTypeDoubleFloat, new double[] { value });
+            int error = TdmsNative.TDMS_SetChannelGroupPropertyV(channelGroup, name, TdmsPropertyDataType.Double, new double[] { value });
             ExceptionBuilder.CheckErrorAndThrow(error);
         }
 
         public static void SetStringProperty(ChannelGroupHandle channelGroup, string name, String value)
         {
-            int error = TdmsNative.TDMS_SetChannelGroupPropertyV(channelGroup, name, TdmsPropertyDataType.tdmsPropertyDataTypeString, new string[] { value });
+            int error = TdmsNative.TDMS_SetChannelGroupPropertyV(channelGroup, name, TdmsPropertyDataType.String, new string[] { value });
             ExceptionBuilder.CheckErrorAndThrow(error);
         }
 
@@ -184,7 +184,7 @@ namespace NationalInstruments.Tdms.Internal
             // The file stores booleans as one byte, so true becomes 1 and false becomes 0 before
             // the call.
             byte byteValue = Convert.ToByte(value);
-            int error = TdmsNative.TDMS_SetChannelGroupPropertyV(channelGroup, name, TdmsPropertyDataType.tdmsPropertyDataTypeBoolean, new byte[] { byteValue });
+            int error = TdmsNative.TDMS_SetChannelGroupPropertyV(channelGroup, name, TdmsPropertyDataType.Boolean, new byte[] { byteValue });
             ExceptionBuilder.CheckErrorAndThrow(error);
         }
 
@@ -193,14 +193,14 @@ namespace NationalInstruments.Tdms.Internal
             // Timestamps are converted to the file's raw time layout first, and written through
             // the helper that takes RawValue arrays.
             RawValue tdsTime = TdmsDataConverter.DateTimeToTdmsDateTime(value);
-            int error = TdmsNative.SetChannelGroupProperty(channelGroup, name, TdmsPropertyDataType.tdmsPropertyDataTypeTimestamp, new RawValue[] { tdsTime });
+            int error = TdmsNative.SetChannelGroupProperty(channelGroup, name, TdmsPropertyDataType.DateTime, new RawValue[] { tdsTime });
             ExceptionBuilder.CheckErrorAndThrow(error);
         }
 
         public static void SetPrecisionDateTimeProperty(ChannelGroupHandle channelGroup, string name, PrecisionDateTime value)
         {
             RawValue tdsTime = TdmsDataConverter.PrecisionDateTimeToTdmsDateTime(value);
-            int error = TdmsNative.SetChannelGroupProperty(channelGroup, name, TdmsPropertyDataType.tdmsPropertyDataTypeTimestamp, new RawValue[] { tdsTime });
+            int error = TdmsNative.SetChannelGroupProperty(channelGroup, name, TdmsPropertyDataType.DateTime, new RawValue[] { tdsTime });
             ExceptionBuilder.CheckErrorAndThrow(error);
         }
 
@@ -398,7 +398,7 @@ namespace NationalInstruments.Tdms.Internal
             return properties;
         }
 
-        public static TdmsPropertyDataType TdmsGetChannelGroupPropertyType(ChannelGroupHandle channelGroup, string name)
+        public static TdmsPropertyDataType GetChannelGroupPropertyType(ChannelGroupHandle channelGroup, string name)
         {
             TdmsPropertyDataType propType;
             int error = TdmsNative.TDMS_GetChannelGroupPropertyType(channelGroup, name, out propType);

@@ -267,7 +267,7 @@ namespace NationalInstruments.Tdms.Internal
 		{
 			// The float is widened to double before it is passed, while the type tag still says
 			// Single. Keep this pairing in line with what the native setter expects for that tag.
-			int result = TdmsNative.TDMS_SetFilePropertyV(file, name, TdmsPropertyDataType.Single, new double[1] { property });
+			int result = TdmsNative.TDMS_SetFilePropertyV(file, name, TdmsPropertyDataType.Float, new double[1] { property });
 			ExceptionBuilder.CheckErrorAndThrow(result);
 		}
 
@@ -297,14 +297,14 @@ namespace NationalInstruments.Tdms.Internal
 			RawValue timestamp = TdmsDataConverter.DateTimeToTdmsDateTime(property);
 			// Timestamps go through a separate native entry point that takes the converted raw
 			// value, not the variadic setter used for the other types.
-			int result = TdmsNative.SetFileProperty(file, name, TdmsPropertyDataType.TDateTime, new RawValue[1] { timestamp });
+			int result = TdmsNative.SetFileProperty(file, name, TdmsPropertyDataType.DateTime, new RawValue[1] { timestamp });
 			ExceptionBuilder.CheckErrorAndThrow(result);
 		}
 
 		public static void SetFileProperty(NativeFileHandle file, string name, PrecisionDateTime property)
 		{
 			RawValue timestamp = TdmsDataConverter.PrecisionDateTimeToTdmsDateTime(property);
-			int result = TdmsNative.SetFileProperty(file, name, TdmsPropertyDataType.TDateTime, new RawValue[1] { timestamp });
+			int result = TdmsNative.SetFileProperty(file, name, TdmsPropertyDataType.DateTime, new RawValue[1] { timestamp });
 			ExceptionBuilder.CheckErrorAndThrow(result);
 		}
 
