@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Xml.Serialization;
 using Slf;
-using BelbeZa.MotionBench.Common.Services;
 
 namespace BelbeZa.MotionBench.Connections.Domain
 {

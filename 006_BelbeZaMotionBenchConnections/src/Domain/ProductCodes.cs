@@ -1,4 +1,3 @@
-using BelbeZa.MotionBench.Common.Services;
 
 namespace BelbeZa.MotionBench.Connections.Domain
 {

@@ -5,7 +5,7 @@ namespace BelbeZa.MotionBench.Connections.Applications.Services
     using System.ComponentModel.Composition;
     using Domain;
     using Models;
-    using Common.Applications.Services;
+    using BelbeZa.MotionBench.Common.Applications.Services;
 
     [Export(typeof(IFirmwareValidationService))]
     [Export]
