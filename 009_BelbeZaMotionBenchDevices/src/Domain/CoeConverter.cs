@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Text;
 using BelbeZa.MotionBench.Infrastructure;
-using LORREVEX.PLATFORM;
 using LORREVEX.RT;
-using LORREVEX.XCP;
 
 namespace BelbeZa.MotionBench.Devices.Domain
 {

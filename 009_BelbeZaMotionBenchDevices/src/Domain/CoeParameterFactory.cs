@@ -54,8 +54,8 @@ namespace BelbeZa.MotionBench.Devices.Domain
                                 // so subindex 1 maps to element 0. A single-entry object is
                                 // addressed as a whole.
                                 var parameter = objDescription.subindex_entry.Length > 1 ?
-                                                new Infrastructure.Parameter(variableDesc.name, profileMetaData.ProfileId.SubIndex - 1) :
-                                                new Infrastructure.Parameter(variableDesc.name);
+                                                new Parameter(variableDesc.name, profileMetaData.ProfileId.SubIndex - 1) :
+                                                new Parameter(variableDesc.name);
 
                                 result.Add(new LogicalParameter(parameter, profileMetaData, device));
                             }

@@ -97,13 +97,13 @@ namespace BelbeZa.MotionBench.Devices.Domain
                 // has already merged the bit, so the whole word at element 0 is sent.
                 if (devicePar.ParameterType == typeof(bool) && devicePar.Index.HasValue)
                 {
-                    devicePar.Write(new[] { 0 });
+                    devicePar.RTCharacteristic.Write(new[] { 0 });
                 }
                 else if (devicePar.ParameterType == typeof(Enum) ||
                     devicePar.ParameterType == typeof(bool) ||
                     devicePar.ParameterType == typeof(double))
                 {
-                    devicePar.Write(index);
+                    devicePar.RTCharacteristic.Write(index);
                 }
                 else if (devicePar.ParameterType == typeof(Enum[]))
                 {
@@ -305,7 +305,7 @@ namespace BelbeZa.MotionBench.Devices.Domain
             int[] index = { devicePar.Index.GetValueOrDefault() };
 
             // Scaling must be loaded before any conversion, for the alias as well when present.
-            devicePar.ValueConverter = this.valueConverter;
+            devicePar.RTCharacteristic.ValueConverter = this.valueConverter;
             this.valueConverter.ReadScaling(devicePar);
             if (devicePar.Alias != null)
             {
@@ -330,7 +330,7 @@ namespace BelbeZa.MotionBench.Devices.Domain
                     represented.Represented = (double)devicePar.EnumValues.First(x => x.Value.Equals(value.ToString())).Key;
                 }
 
-                devicePar.SetCachedValue(represented, index);
+                devicePar.RTCharacteristic.SetCachedValue(represented, index);
             }
             else if (devicePar.ParameterType == typeof(bool))
             {
@@ -339,7 +339,7 @@ namespace BelbeZa.MotionBench.Devices.Domain
                     // This read-modify-write keeps the other bits of the word. For example, with
                     // word 5 (101b), index 1 and true, the result is 5 | 2 = 7. With index 2 and
                     // false, the result is 5 & ~4 = 1.
-                    var representedValue = Convert.ToInt32(devicePar.GetCachedValue(new[] { 0 }).Represented);
+                    var representedValue = Convert.ToInt32(devicePar.RTCharacteristic.GetCachedValue(new[] { 0 }).Represented);
                     if (Convert.ToBoolean(value, CultureInfo.InvariantCulture))
                     {
                         representedValue = representedValue | (1 << devicePar.Index.Value);
@@ -350,13 +350,13 @@ namespace BelbeZa.MotionBench.Devices.Domain
                     }
 
                     var represented2 = new RT.LORREVEX_Value(devicePar) { Represented = Convert.ToDouble(representedValue) };
-                    devicePar.SetCachedValue(represented2, new[] { 0 });
+                    devicePar.RTCharacteristic.SetCachedValue(represented2, new[] { 0 });
                 }
                 else
                 {
                     var represented2 = new RT.LORREVEX_Value(devicePar);
                     represented2.Represented = Convert.ToDouble((bool)value);
-                    devicePar.SetCachedValue(represented2, index);
+                    devicePar.RTCharacteristic.SetCachedValue(represented2, index);
                 }
             }
             else if (devicePar.ParameterType == typeof(Enum[]))
@@ -368,14 +368,14 @@ namespace BelbeZa.MotionBench.Devices.Domain
                 for (int i = 0; i < vals.Length; i++)
                 {
                     var represented2 = new RT.LORREVEX_Value(devicePar) { Represented = vals[i] };
-                    devicePar.SetCachedValue(
+                    devicePar.RTCharacteristic.SetCachedValue(
                         represented2,
                         new[] { i });
                 }
             }
             else if (devicePar.ParameterType == typeof(string))
             {
-                devicePar.ArrayString = (string)value;
+                devicePar.RTCharacteristic.ArrayString = (string)value;
             }
             else if (devicePar.ParameterType == typeof(double))
             {
@@ -402,11 +402,11 @@ namespace BelbeZa.MotionBench.Devices.Domain
                     represented.Represented = (double)this.valueConverter.Convert(unscaled, devicePar);
                 }
 
-                devicePar.SetCachedValue(represented, index);
+                devicePar.RTCharacteristic.SetCachedValue(represented, index);
                 
                 // A null Data means the value could not be converted. Returning false here stops
                 // Write before anything is sent.
-                if (devicePar.GetCachedValue(index).Data == null)
+                if (devicePar.RTCharacteristic.GetCachedValue(index).Data == null)
                 {
                     return false;
                 }
@@ -422,9 +422,9 @@ namespace BelbeZa.MotionBench.Devices.Domain
                         ScaledValue = vals[i]
                     };
 
-                    devicePar.SetCachedValue(represented, new[] { i });
+                    devicePar.RTCharacteristic.SetCachedValue(represented, new[] { i });
 
-                    if (devicePar.GetCachedValue(index).Data == null)
+                    if (devicePar.RTCharacteristic.GetCachedValue(index).Data == null)
                     {
                         return false;
                     }

@@ -14,7 +14,7 @@ namespace BelbeZa.MotionBench.Devices.Domain
         /// derived from the parameter name; throws InvalidOperationException when neither yields a
         /// name or the device lacks that parameter.
         /// </summary>
-        public ProgrammedLengthParameter(BelbeZa.MotionBench.Infrastructure.Parameter parameter, Device device)
+        public ProgrammedLengthParameter(Parameter parameter, Device device)
             : base(parameter, device)
         {
             var lengthName = this.ProfileMetaData.ProgramLengthName;
@@ -40,7 +40,7 @@ namespace BelbeZa.MotionBench.Devices.Domain
 
             // The length parameter is created fresh here, so its value stays unset unless copied
             // from a source ProgrammedLengthParameter below.
-            this.LengthParameter = new Infrastructure.Parameter(lengthName);
+            this.LengthParameter = new Parameter(lengthName);
 
             // When built from another ProgrammedLengthParameter, its current length is carried
             // over so the copy reports the same ProgrammedLength.
@@ -52,7 +52,7 @@ namespace BelbeZa.MotionBench.Devices.Domain
             }
         }
 
-        public Infrastructure.Parameter LengthParameter { get; private set; }
+        public Parameter LengthParameter { get; private set; }
 
         public override object Value
         {

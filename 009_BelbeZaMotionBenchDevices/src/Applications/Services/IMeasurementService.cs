@@ -7,6 +7,7 @@ namespace BelbeZa.MotionBench.Devices.Applications.Services
     using BelbeZa.MotionBench.Devices.Domain;
     using BelbeZa.MotionBench.Infrastructure.RT;
     using LORREVEX.RT;
+    using MeasurementSample = BelbeZa.MotionBench.Devices.Domain.MeasurementSample;
 
     /// <summary>
     /// Defines the measurement service.

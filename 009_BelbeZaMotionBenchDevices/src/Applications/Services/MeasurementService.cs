@@ -9,6 +9,7 @@ using BelbeZa.MotionBench.Devices.Domain;
 using BelbeZa.MotionBench.Foundation;
 using BelbeZa.MotionBench.Infrastructure.RT;
 using LORREVEX.RT;
+using MeasurementSample = BelbeZa.MotionBench.Devices.Domain.MeasurementSample;
 using Slf;
 using System.Linq;
 using System.IO;

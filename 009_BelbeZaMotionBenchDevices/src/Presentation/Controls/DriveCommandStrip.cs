@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Windows.Forms;
 using BelbeZa.MotionBench.Common.Presentation.Views;
 using BelbeZa.MotionBench.Devices.Domain;
-using BelbeZa.MotionBench.Devices.Presentation.Views;
 using BelbeZa.MotionBench.Foundation;
 using Microsoft.Win32;
 using Slf;
