@@ -427,7 +427,7 @@ namespace BelbeZa.MotionBench.ExportPlugin
                         var id = Convert.ToInt32(part.Split('.').Last());
                         var value = line.Substring(line.IndexOf(":") + 1).Trim();
 
-                        var name = DeviceParameter.ConvertIdToName(Device, id);
+                        var name = Device.GetParameterName(id);
                         // Ids unknown to the device are skipped without logging.
                         if (!string.IsNullOrEmpty(name))
                         {

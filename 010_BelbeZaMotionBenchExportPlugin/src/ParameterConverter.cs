@@ -152,7 +152,7 @@ namespace BelbeZa.MotionBench.ExportPlugin
             return new ParameterConfiguration
             {
                 Identifier = parameter.Identifier,
-                Size = parameter.dbRecordLayout.Size,
+                Size = parameter.RTCharacteristic.dbCharacteristic.DbRecordLayout.Size,
                 DisplayName = parameter.DisplayName,
                 Value = this.GetExportValue(parameter)
             };

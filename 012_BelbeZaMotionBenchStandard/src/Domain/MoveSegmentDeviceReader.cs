@@ -110,7 +110,7 @@ namespace BelbeZa.MotionBench.Standard.Domain
 
             using (var writer = device.CreateWriter())
             {
-                writer.Write(parameters);
+                writer.TryWrite(parameters);
             }
 
             // Only the new first move is written. Other segments' cleared flags never reach the

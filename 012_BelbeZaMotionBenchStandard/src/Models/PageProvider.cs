@@ -119,7 +119,7 @@ namespace BelbeZa.MotionBench.Standard.Models
                 {
                     if (parameters != null)
                     {
-                        result = writer.Write(parameters);
+                        result = writer.TryWrite(parameters);
                     }
                 }
             }

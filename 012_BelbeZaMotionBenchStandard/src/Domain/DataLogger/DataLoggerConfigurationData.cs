@@ -436,7 +436,7 @@ namespace BelbeZa.MotionBench.Standard.Domain.DataLogger
                 using (var writer = this.Device.CreateWriter())
                 {
                     // The control word is written only if every parameter was written.
-                    if (writer.Write(dataLoggerParameters.Parameters) && writer.Write(dataLoggerParameters.ControlWordParameter))
+                    if (writer.TryWrite(dataLoggerParameters.Parameters) && writer.Write(dataLoggerParameters.ControlWordParameter))
                     {
                         res = true;
                     }

@@ -174,7 +174,7 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views
                                           && (x.Identifier != null)
                                           && (x.Identifier != 0)
                                           && (!excludedParameterIdentifiers.Contains(x.Identifier))
-                                          && (x.dbCharacteristic.IsReadOnly == false))
+                                          && (x.RTCharacteristic.dbCharacteristic.IsReadOnly == false))
                               .ToArray();
 
                           using (var reader = drive.CreateReader())
@@ -563,7 +563,7 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views
                                          .Where(x => x.IsSignal == false
                                                     && (x.Identifier != 0)
                                                     && (!excludedParameterIdentifiers.Contains(x.Identifier))
-                                                    && (x.dbCharacteristic.IsReadOnly == false));
+                                                    && (x.RTCharacteristic.dbCharacteristic.IsReadOnly == false));
 
                                      // And then use the default write mechanics.
                                      using (var writer = drive.CreateWriter())

@@ -506,7 +506,7 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views
 
                     using (var writer = this.Drive.CreateWriter())
                     {
-                        if (!writer.Write(parameters))
+                        if (!writer.TryWrite(parameters))
                         {
                             return;
                         }

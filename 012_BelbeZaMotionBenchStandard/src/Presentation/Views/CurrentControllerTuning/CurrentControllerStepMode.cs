@@ -558,7 +558,7 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views.CurrentControllerTunin
 						// Returning here leaves firstCapture true, so the next capture writes the
 						// configuration again. The buffers stay null, and the check after Show
 						// reports the failure.
-						if (!writer.Write(dataLoggerParameters))
+						if (!writer.TryWrite(dataLoggerParameters))
 							return;
 					}
 					this.firstCapture = false;

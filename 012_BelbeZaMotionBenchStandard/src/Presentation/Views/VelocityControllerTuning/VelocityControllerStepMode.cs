@@ -473,7 +473,7 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views.VelocityControllerTuni
                     
                     using (var writer = Drive.CreateWriter())
                     {
-                        if (!writer.Write(parameters))
+                        if (!writer.TryWrite(parameters))
                         {
                             return;
                         }
