@@ -115,7 +115,8 @@ namespace BelbeZa.MotionBench.Devices.Domain
             this.bypassMode = new Parameter("DSM_boBypassActive");
             pollingList.Add(this.bypassMode);
             
-            this.estimatedPosition = new DeviceParameter(this, new ParameterIdentifier(33625));
+            // By name, as the other polled parameters: IDN 33625 names it on SoE drives only.
+            this.estimatedPosition = new DeviceParameter(this, new ParameterIdentifier("PEST_s32Position_Estim"));
             pollingList.Add(this.estimatedPosition);
 
             this.polledParameters = pollingList.ToArray();

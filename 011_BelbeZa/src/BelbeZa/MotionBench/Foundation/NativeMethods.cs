@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 using System.Text;
+using System.Windows.Forms;
 
 namespace BelbeZa.MotionBench.Foundation
 {
@@ -54,9 +55,31 @@ namespace BelbeZa.MotionBench.Foundation
         /// <summary>
         /// A message box with a "don't show again" check box; the choice is stored under
         /// regVal, and while it is set the box is not shown and iDefault is returned.
+        /// Where shlwapi is not there, a plain message box with the same buttons asks each time.
         /// </summary>
+        public static int SHMessageBoxCheck(IntPtr hwnd, string pszText, string pszTitle, MessageBoxCheckFlags uType, int iDefault, string pszRegVal)
+        {
+            try
+            {
+                return SHMessageBoxCheckW(hwnd, pszText, pszTitle, uType, iDefault, pszRegVal);
+            }
+            catch (DllNotFoundException)
+            {
+            }
+            catch (EntryPointNotFoundException)
+            {
+            }
+
+            return (int)MessageBox.Show(
+                Control.FromHandle(hwnd),
+                pszText,
+                pszTitle,
+                (uType & MessageBoxCheckFlags.OkCancel) != 0 ? MessageBoxButtons.OKCancel : MessageBoxButtons.OK,
+                (uType & MessageBoxCheckFlags.IconQuestion) != 0 ? MessageBoxIcon.Question : MessageBoxIcon.None);
+        }
+
         [DllImport("shlwapi.dll", EntryPoint = "SHMessageBoxCheckW", CharSet = CharSet.Unicode)]
-        public static extern int SHMessageBoxCheck(IntPtr hwnd, string pszText, string pszTitle, MessageBoxCheckFlags uType, int iDefault, string pszRegVal);
+        private static extern int SHMessageBoxCheckW(IntPtr hwnd, string pszText, string pszTitle, MessageBoxCheckFlags uType, int iDefault, string pszRegVal);
 
         [DllImport("shlwapi.dll", CharSet = CharSet.Unicode)]
         [return: MarshalAs(UnmanagedType.Bool)]
