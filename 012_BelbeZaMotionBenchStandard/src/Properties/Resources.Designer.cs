@@ -2521,5 +2521,23 @@ namespace BelbeZa.MotionBench.Standard.Properties {
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Parameter synchronisation.
+        /// </summary>
+        public static string ErrorParameterSyncTitle {
+            get {
+                return ResourceManager.GetString("ErrorParameterSyncTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Gantry guided configuration.
+        /// </summary>
+        public static string GantryGuidedConfigContextName {
+            get {
+                return ResourceManager.GetString("GantryGuidedConfigContextName", resourceCulture);
+            }
+        }
     }
 }
