@@ -50,6 +50,7 @@ namespace DriveSimulator
         private int daqPointerEntry;
         private IPEndPoint daqMaster;
         private long animatedAt = -1;
+        private DriveDescription.Variable dataLogCommand;
 
         public SimulatedDrive(string descriptionPath, IPAddress address, int port = 5555)
         {
@@ -209,6 +210,7 @@ namespace DriveSimulator
                     acknowledged.Add(new KeyValuePair<DriveDescription.Variable, DriveDescription.Variable>(v, ack));
                 }
             }
+            dataLogCommand = Description.Find("OSDL_biDataLog_ProcCmd");
             if (Description.Header != null)
             {
                 var blocks = BuildFirmwareHeader(Description);
@@ -243,6 +245,33 @@ namespace DriveSimulator
                 var value = Memory.Read(pair.Key.Address, pair.Key.Size);
                 Array.Resize(ref value, pair.Value.Size);
                 Memory.Write(pair.Value.Address, value);
+            }
+            if (dataLogCommand != null && dataLogCommand.Address >= address && dataLogCommand.Address < end && ReadRaw(dataLogCommand.Name) == 3)
+            {
+                RecordDataLog();
+            }
+        }
+
+        /// <summary>
+        /// The data logger records at once when its command is set: each buffer whose signal
+        /// (OSDL_au16DataLog_VarsList) is set gets a sine over its length, a quarter period apart
+        /// from buffer to buffer.
+        /// </summary>
+        private void RecordDataLog()
+        {
+            var signals = Description.Find("OSDL_au16DataLog_VarsList");
+            for (int i = 0; signals != null && i < signals.Count; i++)
+            {
+                var buffer = Description.Find("OSDL_au32Buffer_" + i);
+                if (buffer == null || ReadRaw(signals.Name, i) == 0)
+                {
+                    continue;
+                }
+                for (int k = 0; k < buffer.Count; k++)
+                {
+                    var raw = Math.Round(1000 * Math.Sin(2 * Math.PI * k / 512 + i * Math.PI / 2));
+                    Memory.Write(buffer.Address + (uint)(k * Memory.Stride(buffer.Size)), Encode(buffer, raw));
+                }
             }
         }
 

@@ -374,7 +374,7 @@ namespace BelbeZa.MotionBench.Devices.Applications.Services
         /// <param name="buffer">The buffer.</param>
         /// <param name="increment">The x increment.</param>
         /// <param name="fileName">Name of the file.</param>
-        private static void SaveBuffer(double[] buffer, double increment, string fileName)
+        public static void SaveBuffer(double[] buffer, double increment, string fileName)
         {
             using (TextWriter writer = new StreamWriter(fileName, false))
             {

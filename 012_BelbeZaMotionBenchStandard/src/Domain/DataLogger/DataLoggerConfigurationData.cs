@@ -191,7 +191,7 @@ namespace BelbeZa.MotionBench.Standard.Domain.DataLogger
             // If no parameter name is found for the IDN, the entry is created without one.
             if (!string.IsNullOrEmpty(triggerValueName))
             {
-                this.triggerValue = new CategorizedParameter("OSDL_s32Trigger_Value", triggerValueName, Properties.Resources.DataLoggerTrigger);
+                this.triggerValue = new CategorizedParameter("OSDL_s32Trigger_Value", Properties.Resources.DataLoggerTrigger, alias: triggerValueName);
             }
             else
             {
@@ -217,14 +217,14 @@ namespace BelbeZa.MotionBench.Standard.Domain.DataLogger
             this.dataLoggerParameters.Add(new CategorizedParameter("OSDL_u32Trigger_Mask", Properties.Resources.DataLoggerTrigger));
             this.dataLoggerParameters.Add(new CategorizedParameter("OSDL_u16SamplePeriodFactor", Properties.Resources.DataLoggerTrigger));
             this.dataLoggerParameters.Add(new CategorizedParameter("OSDL_u16PreTriggerSamples", Properties.Resources.DataLoggerTrigger));
-            this.dataLoggerParameters.Add(new CategorizedParameter("OSDL_au16DataLog_VarsList", 0, Properties.Resources.DataLoggerData));
-            this.dataLoggerParameters.Add(new CategorizedParameter("OSDL_au16DataLog_VarsList", 1, Properties.Resources.DataLoggerData));
-            this.dataLoggerParameters.Add(new CategorizedParameter("OSDL_au16DataLog_VarsList", 2, Properties.Resources.DataLoggerData));
-            this.dataLoggerParameters.Add(new CategorizedParameter("OSDL_au16DataLog_VarsList", 3, Properties.Resources.DataLoggerData));
-            this.dataLoggerParameters.Add(new CategorizedParameter("OSDL_au16DataLog_VarsListIndex", 0, Properties.Resources.DataLoggerData));
-            this.dataLoggerParameters.Add(new CategorizedParameter("OSDL_au16DataLog_VarsListIndex", 1, Properties.Resources.DataLoggerData));
-            this.dataLoggerParameters.Add(new CategorizedParameter("OSDL_au16DataLog_VarsListIndex", 2, Properties.Resources.DataLoggerData));
-            this.dataLoggerParameters.Add(new CategorizedParameter("OSDL_au16DataLog_VarsListIndex", 3, Properties.Resources.DataLoggerData));
+            this.dataLoggerParameters.Add(new CategorizedParameter("OSDL_au16DataLog_VarsList", Properties.Resources.DataLoggerData, 0));
+            this.dataLoggerParameters.Add(new CategorizedParameter("OSDL_au16DataLog_VarsList", Properties.Resources.DataLoggerData, 1));
+            this.dataLoggerParameters.Add(new CategorizedParameter("OSDL_au16DataLog_VarsList", Properties.Resources.DataLoggerData, 2));
+            this.dataLoggerParameters.Add(new CategorizedParameter("OSDL_au16DataLog_VarsList", Properties.Resources.DataLoggerData, 3));
+            this.dataLoggerParameters.Add(new CategorizedParameter("OSDL_au16DataLog_VarsListIndex", Properties.Resources.DataLoggerData, 0));
+            this.dataLoggerParameters.Add(new CategorizedParameter("OSDL_au16DataLog_VarsListIndex", Properties.Resources.DataLoggerData, 1));
+            this.dataLoggerParameters.Add(new CategorizedParameter("OSDL_au16DataLog_VarsListIndex", Properties.Resources.DataLoggerData, 2));
+            this.dataLoggerParameters.Add(new CategorizedParameter("OSDL_au16DataLog_VarsListIndex", Properties.Resources.DataLoggerData, 3));
             
             this.UpdateTriggerValueParameter(triggerIdn);
             // The second read fills every entry, including the newly inserted trigger value.

@@ -13,11 +13,8 @@ using NationalInstruments.UI;
 using NationalInstruments.UI.WindowsForms;
 using System.Drawing;
 using Device = BelbeZa.MotionBench.Devices.Domain.Device;
-using BelbeZa.MotionBench.Standard.Presentation.Launch;
 using System.Windows.Input;
-using BelbeZa.MotionBench.Devices.Legacy.Contracts;
 using BelbeZa.MotionBench.Devices;
-using BelbeZa.MotionBench.Devices.Domain.TypeConverter;
 #endregion
 
 namespace BelbeZa.MotionBench.Standard.Presentation.Views

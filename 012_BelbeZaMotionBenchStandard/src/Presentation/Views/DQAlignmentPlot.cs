@@ -1,8 +1,6 @@
 using BelbeZa.MotionBench.Devices.Applications;
 using BelbeZa.MotionBench.Devices.Applications.Services;
 using BelbeZa.MotionBench.Devices.Domain;
-using BelbeZa.MotionBench.Devices.Exceptions;
-using BelbeZa.MotionBench.Devices.Services;
 using BelbeZa.MotionBench.Standard.Domain;
 using LORREVEX.RT;
 using NationalInstruments.UI;
@@ -13,7 +11,6 @@ using System.Data.Common;
 using System.Linq;
 using System.Windows.Input;
 
-using CommandManager = BelbeZa.MotionBench.Standard.Domain.CommandManager;
 
 namespace BelbeZa.MotionBench.Standard.Presentation.Views
 {

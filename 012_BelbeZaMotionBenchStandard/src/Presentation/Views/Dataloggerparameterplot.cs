@@ -97,7 +97,7 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views
                     {
                         // The buffer name uses the slot index, not the count added, so filled
                         // slots 0 and 2 give names ending in _0 and _2.
-                        var value = new DeviceParameter(new Parameter("OSDL_au32Buffer_" + idx, parameterName), device);
+                        var value = new DeviceParameter(new Parameter("OSDL_au32Buffer_" + idx, alias: parameterName), device);
                         AddParameter(value);
                     }
                 }

@@ -57,7 +57,7 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views
                 configCache.Add("OSSTIM_u16SamplePeriodFactor", (int)4);
             }
 
-            this.Parameters.Add(new CategorizedParameter("OSSTIM_s32Stimulus_Amplitude", "NC_s32AdditivePosition_Cmd", "General") { DefaultValue = configCache["OSSTIM_s32Stimulus_Amplitude"] });
+            this.Parameters.Add(new CategorizedParameter("OSSTIM_s32Stimulus_Amplitude", "General", alias: "NC_s32AdditivePosition_Cmd") { DefaultValue = configCache["OSSTIM_s32Stimulus_Amplitude"] });
             this.Parameters.Add(new CategorizedParameter("OSSTIM_u16Stimulus_Length", "General") { DefaultValue = configCache["OSSTIM_u16Stimulus_Length"] });
             this.Parameters.Add(new CategorizedParameter("OSSTIM_u16SamplePeriodFactor", "General") { DefaultValue = configCache["OSSTIM_u16SamplePeriodFactor"] });
 
@@ -65,10 +65,10 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views
             // captureGraph. buffers[i] is drawn on Plots[i] and saved under the i-th file name in
             // Save.
             buffers = new[] {
-                new Parameter("OSDL_au32Buffer_0", "NC_s32AdditivePosition_Cmd"),
-                new Parameter("OSDL_au32Buffer_1", "PCONT_s32Position_Cmd"),
-                new Parameter("OSDL_au32Buffer_2", "PEST_s32Position_Estim"),
-                new Parameter("OSDL_au32Buffer_3", "CMNT_as32Idq_Estim"),
+                new Parameter("OSDL_au32Buffer_0", alias: "NC_s32AdditivePosition_Cmd"),
+                new Parameter("OSDL_au32Buffer_1", alias: "PCONT_s32Position_Cmd"),
+                new Parameter("OSDL_au32Buffer_2", alias: "PEST_s32Position_Estim"),
+                new Parameter("OSDL_au32Buffer_3", alias: "CMNT_as32Idq_Estim"),
             };
         }
 

@@ -81,9 +81,9 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views
 
             // Create commands to respond to button selection.
             this.collapsePlot1command =
-                new CollapseSplitterCommand(this.splitContainer2, CollapseSplitterControlled.Panel2);
+                new CollapseSplitterCommand(this.splitContainer2, 2);
             this.collapsePlot2command =
-                new CollapseSplitterCommand(this.splitContainer3, CollapseSplitterControlled.Panel2);
+                new CollapseSplitterCommand(this.splitContainer3, 2);
         }
 
         /// <summary>

@@ -9,13 +9,11 @@ using System.Windows.Forms;
 using BelbeZa.MotionBench.Devices.Domain;
 using BelbeZa.MotionBench.Devices.Applications.Services;
 using BelbeZa.MotionBench.Foundation;
-using BelbeZa.MotionBench.Common.Presentation.Services;
 using BelbeZa.MotionBench.Common.Presentation.Views;
 using BelbeZa.MotionBench.Standard.Presentation.Controls.PropertyGrid;
-using BelbeZa.MotionBench.Standard.Presentation.Views.Shared;
 using NationalInstruments.UI;
 using NationalInstruments.UI.WindowsForms;
-using SLF;
+using Slf;
 using Timer = System.Threading.Timer;
 using ThreadPool = System.Threading.ThreadPool;
 using WaitCallback = System.Threading.WaitCallback;
@@ -83,17 +81,17 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views.CurrentControllerTunin
 			// Defaults come from the static cache, so a recreated page shows the user's last
 			// values.
 			this.Parameters.Add(new CategorizedParameter("ICONT_en16IContTuningMode_AxisSelect", "General") { DefaultValue = configCache["ICONT_en16IContTuningMode_AxisSelect"] });
-			this.Parameters.Add(new CategorizedParameter("OSSTIM_s32Stimulus_Amplitude", "ICONT_as32Idq_Cmd_Additive", "General") { DefaultValue = configCache["OSSTIM_s32Stimulus_Amplitude"] });
-			this.Parameters.Add(new CategorizedParameter("ICONT_as32Idq_Cmd_Additive", 0, "General") { DefaultValue = configCache["ICONT_as32Idq_Cmd_Additive0"] });
-			this.Parameters.Add(new CategorizedParameter("ICONT_as32Idq_Cmd_Additive", 1, "General") { DefaultValue = configCache["ICONT_as32Idq_Cmd_Additive1"] });
+			this.Parameters.Add(new CategorizedParameter("OSSTIM_s32Stimulus_Amplitude", "General", alias: "ICONT_as32Idq_Cmd_Additive") { DefaultValue = configCache["OSSTIM_s32Stimulus_Amplitude"] });
+			this.Parameters.Add(new CategorizedParameter("ICONT_as32Idq_Cmd_Additive", "General", 0) { DefaultValue = configCache["ICONT_as32Idq_Cmd_Additive0"] });
+			this.Parameters.Add(new CategorizedParameter("ICONT_as32Idq_Cmd_Additive", "General", 1) { DefaultValue = configCache["ICONT_as32Idq_Cmd_Additive1"] });
 			this.Parameters.Add(new CategorizedParameter("OSSTIM_u16Stimulus_Length", "General") { DefaultValue = configCache["OSSTIM_u16Stimulus_Length"] });
 
 			// The order matters: Capture and Save treat index 0 as estimated current and index 1
 			// as commanded current.
 			this.buffers = new Parameter[]
 			{
-				new Parameter("OSDL_au32Buffer_0", "CMNT_as32Idq_Estim"),
-				new Parameter("OSDL_au32Buffer_1", "ICONT_as32Idq_Cmd"),
+				new Parameter("OSDL_au32Buffer_0", alias: "CMNT_as32Idq_Estim"),
+				new Parameter("OSDL_au32Buffer_1", alias: "ICONT_as32Idq_Cmd"),
 			};
 		}
 

@@ -8,14 +8,13 @@ using System.Threading;
 using System.Windows.Forms;
 using NationalInstruments.UI;
 using NationalInstruments.UI.WindowsForms;
-using SLF;
+using Slf;
 using BelbeZa.MotionBench.Common.Presentation.Views;
 using BelbeZa.MotionBench.Devices.Domain;
 using BelbeZa.MotionBench.Devices.Applications.Services;
 using BelbeZa.MotionBench.Foundation;
 using BelbeZa.MotionBench.Standard.Presentation.Controls.PropertyGrid;
 using BelbeZa.MotionBench.Standard.Properties;
-using BelbeZa.MotionBench.Standard.Presentation.Views.DiagnosticsTraceConfigLine;
 
 namespace BelbeZa.MotionBench.Standard.Presentation.Views.VelocityControllerTuning
 {
@@ -73,8 +72,8 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views.VelocityControllerTuni
                 configCache.Add("OSDL_s32Trigger_Value", "PositiveStep");
             }
             
-            Parameters.Add(new CategorizedParameter("DCS__biControlWord", 0, "General") { DefaultValue = configCache["DCS__biControlWord0"] });
-            Parameters.Add(new CategorizedParameter("DCS__biControlWord", 1, "General") { DefaultValue = configCache["DCS__biControlWord1"] });
+            Parameters.Add(new CategorizedParameter("DCS__biControlWord", "General", 0) { DefaultValue = configCache["DCS__biControlWord0"] });
+            Parameters.Add(new CategorizedParameter("DCS__biControlWord", "General", 1) { DefaultValue = configCache["DCS__biControlWord1"] });
             Parameters.Add(new CategorizedParameter("DCS__s32StrokingVelocity", "General") { DefaultValue = configCache["DCS__s32StrokingVelocity"] });
             Parameters.Add(new CategorizedParameter("DCS__s32SwitchingPosition_Max", "General") { DefaultValue = configCache["DCS__s32SwitchingPosition_Max"] });
             Parameters.Add(new CategorizedParameter("DCS__s32SwitchingPosition_Min", "General") { DefaultValue = configCache["DCS__s32SwitchingPosition_Min"] });
@@ -82,14 +81,14 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views.VelocityControllerTuni
             Parameters.Add(new CategorizedParameter("DCS__u16StrokingDelay_Negative", "General") { DefaultValue = configCache["DCS__u16StrokingDelay_Negative"] });
             Parameters.Add(new CategorizedParameter("DCS__u16StrokingDelay_Positive", "General") { DefaultValue = configCache["DCS__u16StrokingDelay_Positive"] });
             Parameters.Add(new CategorizedParameter("OSDL_u16PreTriggerSamples", "General") { DefaultValue = configCache["OSDL_u16PreTriggerSamples"] });
-            Parameters.Add(new CategorizedParameter("OSDL_s32Trigger_Value", "DCS__en16EdgeState", "General") { DefaultValue = configCache["OSDL_s32Trigger_Value"] });
+            Parameters.Add(new CategorizedParameter("OSDL_s32Trigger_Value", "General", alias: "DCS__en16EdgeState") { DefaultValue = configCache["OSDL_s32Trigger_Value"] });
             
             // Buffer order defines the plot and file order used in Capture and Save.
             buffers = new[]
             {
-                new Parameter("OSDL_au32Buffer_0", "PEST_s32Velocity_Estim"),
-                new Parameter("OSDL_au32Buffer_1", "PCONT_s32Velocity_Cmd"),
-                new Parameter("OSDL_au32Buffer_2", "ICONT_as32Idq_Cmd")
+                new Parameter("OSDL_au32Buffer_0", alias: "PEST_s32Velocity_Estim"),
+                new Parameter("OSDL_au32Buffer_1", alias: "PCONT_s32Velocity_Cmd"),
+                new Parameter("OSDL_au32Buffer_2", alias: "ICONT_as32Idq_Cmd")
             };
         }
         
