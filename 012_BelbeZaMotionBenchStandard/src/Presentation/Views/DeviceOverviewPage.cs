@@ -339,6 +339,12 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views
         /// <param name="e">the arguments of the close event</param>
         protected override void OnClosing(object sender, EventArgs e)
         {
+            // Detached here, or a later write-access change would post to the removed page.
+            if (this.drive != null)
+            {
+                this.drive.WriteAccessChanged -= Drive_WriteAccessChanged;
+            }
+
             // Null when the vendor block was skipped or the display parameter is missing.
             if (this.sevenSegmentData != null)
     	    {
