@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
+using BelbeZa.MotionBench.Connections.Models;
 using BelbeZa.MotionBench.Devices.Domain;
 using BelbeZa.MotionBench.Infrastructure;
 using Xunit;
@@ -36,12 +37,92 @@ namespace MotionBench.Tests.Devices
         }
 
         [Fact]
-        public void Probe()
+        public void CommandStripEnablesDisablesAndResetsUnderWriteAccessThatRestoresTheBackup()
         {
             using (var bench = new DriveBench("CoEDrive.xml"))
+            using (var form = new Form())
             {
-                Assert.Equal(FieldBusType.CoE, bench.Device.FieldBusType);
+                var drive = bench.Device;
+                bench.Drive.WriteRaw("NC_en16OperatingMode_Primary", 1);
+                bench.Devices.ActiveDevice = drive;
+                var items = Show(form, bench.Shell.CommandItems.Single());
+                var enable = items["buttonEnable"];
+                var writeAccess = ((ToolStripDropDownButton)items["buttonWriteAccess"]).DropDownItems;
+
+                writeAccess["fullWriteToolStripMenuItem"].PerformClick();
+                Assert.Equal(DriveWriteAccess.Full, drive.WriteAccess);
+                DriveBench.Until(() => enable.Enabled);
+
+                using (DriveBench.Answer(DialogResult.OK))
+                {
+                    enable.PerformClick();
+                }
+                Assert.Equal(0x0F, bench.Drive.ReadRaw("CIA__biControlWord"));
+                Assert.Equal(3, bench.Drive.ReadRaw("NC_en16OperatingMode_Primary"));
+                DriveBench.Until(() => drive.IsEnabled && enable.Text == "Disable");
+
+                Assert.True(drive.EnterVelocityMode());
+                Assert.Equal(2, bench.Drive.ReadRaw("NC_en16OperatingMode_Secondary1"));
+                // The position command starts where the (moving) feedback is.
+                Assert.True(drive.EnterPositionMode());
+                Assert.Equal(3, bench.Drive.ReadRaw("NC_en16OperatingMode_Secondary1"));
+                Assert.NotEqual(0, bench.Drive.ReadRaw("NC_s32Position_Cmd"));
+
+                enable.PerformClick();
+                Assert.Equal(0, bench.Drive.ReadRaw("CIA__biControlWord"));
+                DriveBench.Until(() => !drive.IsEnabled);
+
+                bench.Drive.WriteRaw("CIA__biStatusWord", 0x0258);
+                DriveBench.Until(() => items["buttonReset"].Enabled);
+                items["buttonReset"].PerformClick();
+                Assert.Equal(0x80, bench.Drive.ReadRaw("CIA__biControlWord"));
+
+                writeAccess["readonlyToolStripMenuItem"].PerformClick();
+                Assert.Equal(DriveWriteAccess.None, drive.WriteAccess);
+                Assert.Equal(1, bench.Drive.ReadRaw("NC_en16OperatingMode_Primary"));
+                Assert.Equal(0, bench.Drive.ReadRaw("OSUA_biExternalMaster_ProcCmd"));
             }
+        }
+
+        [Fact]
+        public void StatusStripFollowsThePolledDriveStatus()
+        {
+            using (var bench = new DriveBench("SoEDrive.xml"))
+            using (var form = new Form())
+            {
+                var drive = bench.Device;
+                bench.Devices.ActiveDevice = drive;
+                var items = Show(form, bench.Shell.StatusItems.Single());
+                DriveBench.Until(() => items["labelPosition"].Text.EndsWith(" mm") && items["labelError"].Text == "Ready");
+                Assert.Equal("STO Inactive", items["labelSto"].Text);
+                Assert.Equal(FirmwareVariant.AMD5x, drive.FirmwareVariant);
+                Assert.False(drive.IsBypassMode || drive.IsStandaloneModeEnabled);
+
+                bench.Drive.WriteRaw("VCONT__s16Vdcb_Limit_Low", 9000);
+                DriveBench.Until(() => items["labelError"].Text.StartsWith("BusVoltageErrorMessage"));
+
+                bench.Drive.WriteRaw("HWDIO_biSTO_Signals", 5);
+                bench.Drive.WriteRaw("DSM_boBypassActive", 1);
+                bench.Drive.WriteRaw("DCSM_biControlWord", 1);
+                bench.Drive.WriteRaw("DIAG_u16DiagnosticsMessage_Code", 0x4711);
+                bench.Drive.WriteRaw("NC_biDriveStatusWord", 0xE000);
+                DriveBench.Until(() => items["labelSto"].Text == "STO Fault" && items["labelError"].Text == "Error Code & Messages");
+                Assert.Equal(0x4711, drive.ErrorCode);
+                Assert.True(drive.IsBypassMode);
+                Assert.True(drive.IsStandaloneModeEnabled);
+            }
+        }
+
+        /// <summary>Shows a tool-strip item the module gave the shell; returns the items of its strip.</summary>
+        private static ToolStripItemCollection Show(Form form, object item)
+        {
+            var host = (ToolStripControlHost)item;
+            var shellStrip = new ToolStrip();
+            shellStrip.Items.Add(host);
+            form.Controls.Add(shellStrip);
+            form.Width = 1000;
+            form.Show();
+            return ((ToolStrip)host.Control.Controls[0]).Items;
         }
     }
 }

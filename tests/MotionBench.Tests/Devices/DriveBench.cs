@@ -115,6 +115,21 @@ namespace MotionBench.Tests.Devices
             }
         }
 
+        /// <summary>Answers every message box shown on this thread until disposed.</summary>
+        public static IDisposable Answer(DialogResult result)
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox")).ToList())
+                {
+                    box.DialogResult = result;
+                }
+            };
+            timer.Start();
+            return timer;
+        }
+
         public void Dispose()
         {
             Connections.RemoveAllDevices();
