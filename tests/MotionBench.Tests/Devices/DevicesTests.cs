@@ -113,6 +113,61 @@ namespace MotionBench.Tests.Devices
             }
         }
 
+        [Theory]
+        [InlineData("SoEDrive.xml", 12.5)]
+        [InlineData("CoEDrive.xml", 125000)]
+        public void ParametersAreReadAndWrittenThroughTheConverterOfTheBus(string description, double unscaledPosition)
+        {
+            using (var bench = new DriveBench(description))
+            {
+                var drive = bench.Device;
+                using (var writer = drive.CreateWriter())
+                using (var reader = drive.CreateReader())
+                {
+                    // Without write access a drive's parameters are read-only.
+                    Assert.False(writer.Write(new Parameter("NC_s32Position_Cmd"), 12.5));
+                    Assert.True(drive.TrySetWriteAccess(DriveWriteAccess.Full));
+
+                    Assert.True(writer.Write(new Parameter("NC_s32Position_Cmd"), 12.5));
+                    Assert.Equal(125000, bench.Drive.ReadRaw("NC_s32Position_Cmd"));
+                    Assert.Equal(12.5, Read(reader, new Parameter("NC_s32Position_Cmd")));
+                    using (var unscaled = drive.CreateReader(false))
+                    {
+                        Assert.Equal(unscaledPosition, Read(unscaled, new Parameter("NC_s32Position_Cmd")));
+                    }
+
+                    Assert.True(writer.Write(new Parameter("DCS__biControlWord", 1), true));
+                    Assert.Equal(2, bench.Drive.ReadRaw("DCS__biControlWord"));
+                    Assert.Equal(true, Read(reader, new Parameter("DCS__biControlWord", 1)));
+
+                    Assert.True(writer.Write(new Parameter("NC_en16OperatingMode_Primary"), "Position2"));
+                    Assert.Equal(4, bench.Drive.ReadRaw("NC_en16OperatingMode_Primary"));
+                    Assert.Equal("Position2", Read(reader, new Parameter("NC_en16OperatingMode_Primary")));
+
+                    var list = new Parameter("OSNVP_au16OperationalDataList_Selected");
+                    Assert.True(writer.Write(new ProgrammedLengthParameter(list, drive), new double[] { 36, 47 }));
+                    Assert.Equal(2, bench.Drive.ReadRaw("OSNVP_u16OperationalDataList_Selected_PgmLen"));
+                    Assert.Equal(new double[] { 36, 47 }, Read(reader, new ProgrammedLengthParameter(list, drive)));
+
+                    Assert.True(writer.Write(new Parameter("VER__au8DriveIdentifier"), "Bench"));
+                    Assert.Equal("Bench", ((string)Read(reader, new Parameter("VER__au8DriveIdentifier"))).TrimEnd('\0'));
+
+                    Assert.False(writer.Write(new Parameter("VER__au8SerialNumber"), "X"));
+
+                    var mode = new DeviceParameter(new Parameter("NC_en16OperatingMode_Primary"), drive);
+                    Assert.Equal("Velocity", mode.DefaultValue);
+                    Assert.True(writer.WriteDefault(new[] { mode }));
+                    Assert.Equal(2, bench.Drive.ReadRaw("NC_en16OperatingMode_Primary"));
+                }
+            }
+        }
+
+        private static object Read(IParameterReader reader, Parameter parameter)
+        {
+            Assert.True(reader.Read(parameter));
+            return parameter.Value;
+        }
+
         /// <summary>Shows a tool-strip item the module gave the shell; returns the items of its strip.</summary>
         private static ToolStripItemCollection Show(Form form, object item)
         {
