@@ -1,8 +1,11 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using BelbeZa.MotionBench.Connections.Models;
+using BelbeZa.MotionBench.Devices.Applications.Services;
 using BelbeZa.MotionBench.Devices.Domain;
 using BelbeZa.MotionBench.Infrastructure;
 using Xunit;
@@ -159,6 +162,65 @@ namespace MotionBench.Tests.Devices
                     Assert.True(writer.WriteDefault(new[] { mode }));
                     Assert.Equal(2, bench.Drive.ReadRaw("NC_en16OperatingMode_Primary"));
                 }
+            }
+        }
+
+        [Fact]
+        public void MeasurementSamplesArriveAndAreBufferedToFile()
+        {
+            using (var bench = new DriveBench("SoEDrive.xml"))
+            {
+                var drive = bench.Device;
+                var measurements = bench.Container.GetExportedValue<IMeasurementService>();
+                var position = new Parameter("PEST_s32Position_Estim");
+                measurements.BufferToFile = true;
+                measurements.Register(position, drive, SampleRate.Task3);
+                Assert.Equal(SampleRate.Task3, measurements.Measurements.Single().SampleRate);
+
+                measurements.Start();
+                Assert.True(measurements.IsRunning);
+                // Each call gives the samples that came since the one before.
+                var samples = new List<MeasurementSample>();
+                DriveBench.Until(() => { samples.AddRange(measurements.GetSamples(position, drive)); return samples.Count > 50; });
+                measurements.Stop();
+                Assert.False(measurements.IsRunning);
+                Assert.True(samples.Zip(samples.Skip(1), (a, b) => b.Timestamp > a.Timestamp).All(x => x));
+                Assert.True(samples.Select(x => x.Value).Distinct().Count() > 1);
+
+                var buffers = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "BelbeZa", "MotionBench", "Buffers");
+                measurements.Deregister(position, drive);
+                Assert.Empty(measurements.Measurements);
+                Assert.Empty(measurements.LegacyMeasurements);
+                Assert.True(new FileInfo(Directory.GetFiles(buffers, "*-PEST_s32Position_Estim.amm").Single()).Length > 0);
+            }
+        }
+
+        [Fact]
+        public void SavedBufferIsADatFileOfTheLoggedSamples()
+        {
+            using (var bench = new DriveBench("SoEDrive.xml"))
+            {
+                var drive = bench.Device;
+                for (int i = 0; i < 2048; i++)
+                {
+                    bench.Drive.WriteRaw("OSDL_au32Buffer_0", 7 * i, i);
+                }
+
+                // A data-logger buffer, read as the signal it logged.
+                var buffer = new DeviceParameter(new Parameter("OSDL_au32Buffer_0", null, "PEST_s32Position_Estim"), drive);
+                var values = (double[])Read(drive.CreateReader(), buffer);
+                var folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+                Directory.CreateDirectory(folder);
+
+                var saveBuffers = bench.Container.GetExportedValue<ISaveBufferService>();
+                Assert.True(saveBuffers.SaveBuffer(new List<DeviceParameter> { buffer }, 0.5, folder));
+                Assert.True(saveBuffers.SaveCompleted);
+
+                var last = File.ReadAllLines(Directory.GetFiles(folder, "*_IDN33625.dat").Single()).Last()
+                    .Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(double.Parse).ToArray();
+                Assert.Equal(new[] { 2047 * 0.5, values[2047] }, last);
+                Assert.NotEqual(values[2046], values[2047]);
+                Directory.Delete(folder, true);
             }
         }
 

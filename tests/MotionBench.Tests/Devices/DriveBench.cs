@@ -36,7 +36,9 @@ namespace MotionBench.Tests.Devices
             var path = Path.Combine(Root(), "stubs", "DriveSimulator", "Drives", description);
             var package = Path.GetTempFileName();
             FirmwarePackage.Write(path, package);
-            Internal("FirmwareCache", "Add", package);
+            // A package of the same signature cached by an earlier run is replaced, so the drive
+            // is connected with the description it has now.
+            File.Copy(package, (string)Internal("FirmwareCache", "Add", package), true);
             File.Delete(package);
 
             lock (Random)
