@@ -404,6 +404,15 @@ namespace BelbeZa.MotionBench.Connections.Properties {
         }
 
         /// <summary>
+        ///   Looks up a localized string similar to This firmware is not supported..
+        /// </summary>
+        internal static string LabelFirmwareUnsupported {
+            get {
+                return ResourceManager.GetString("LabelFirmwareUnsupported", resourceCulture);
+            }
+        }
+
+        /// <summary>
         ///   Looks up a localized string similar to The device could not be connected..
         /// </summary>
         internal static string ConnectResultErrorUnknown {
