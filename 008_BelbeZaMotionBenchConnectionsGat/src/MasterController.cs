@@ -19,7 +19,7 @@ namespace BelbeZa.MotionBench.Connections.Gateways.Standalone
     public class MasterController : IDisposable, IGatewayRenewService
     {
         private const int PingTimeout = 1500;
-        private static readonly IPAddress StandaloneAdapterIP = IPAddress.Parse("192.168.100.1");
+        private static readonly IPAddress StandaloneAdapterIP = IPAddress.Parse(Settings.Default.StandaloneAdapterAddress);
         private bool disposed = false;
         private NetworkAdapter selectedNetworkAdapter = null;
         private IMasterService masterService;

@@ -10,7 +10,7 @@ namespace BelbeZa.MotionBench.Connections.Gateways.Standalone
     /// Creates its services lazily on first use. The controller and the download service share one
     /// master service instance.
     /// </summary>
-    public class StandalonePlugin : IGatewayPlugin
+    public class StandalonePlugin : IGatewayPlugin, IDisposable
     {
         private bool disposed = false;
         private MasterController masterController; // for composition container

@@ -93,6 +93,21 @@ namespace BelbeZa.MotionBench.Connections.Gateways.Standalone.Properties
             }
         }
 
+        /// <summary>
+        /// Address of the standalone adapter on this machine, the source of the ping that fills
+        /// the ARP cache before a drive is pinged.
+        /// </summary>
+        [ApplicationScopedSetting]
+        [DebuggerNonUserCode]
+        [DefaultSettingValue("127.0.0.1")]
+        public string StandaloneAdapterAddress
+        {
+            get
+            {
+                return (string)this["StandaloneAdapterAddress"];
+            }
+        }
+
         [ApplicationScopedSetting]
         [DebuggerNonUserCode]
         [DefaultSettingValue("AMD2000x6.xml")]
