@@ -15,13 +15,14 @@ namespace BelbeZa.MotionBench.Connections.Domain
 		public bool TryPing(IPAddress address, int maxAttempts)
 		{
 			int counter = 0;
+			bool replied = false;
 			using (Ping pingSender = new Ping())
 			{
 				try
 				{
 					// Makes up to maxAttempts + 1 sends of 1.5 s each; with maxAttempts 0 a single
 					// send decides. A PingException counts as failure.
-					while (pingSender.Send(address, PingTimeout).Status != IPStatus.Success && counter < maxAttempts)
+					while (!(replied = pingSender.Send(address, PingTimeout).Status == IPStatus.Success) && counter < maxAttempts)
 					{
 						counter++;
 					}
@@ -30,7 +31,7 @@ namespace BelbeZa.MotionBench.Connections.Domain
 				{
 					counter = maxAttempts;
 				}
-				if (counter == maxAttempts)
+				if (!replied)
 				{
 					return false;
 				}

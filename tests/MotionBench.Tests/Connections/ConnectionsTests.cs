@@ -149,6 +149,19 @@ namespace MotionBench.Tests.Connections
             }
         }
 
+        /// <summary>
+        /// The monitor's ping: a reply to the last allowed attempt counts (with no retries, the
+        /// only attempt).
+        /// </summary>
+        [Fact]
+        public void TryPingTakesAReplyToTheLastAttempt()
+        {
+            using (var container = Compose())
+            {
+                Assert.True(container.GetExportedValue<IPingProvider>().TryPing(IPAddress.Loopback, 0));
+            }
+        }
+
         private static CompositionContainer Compose()
         {
             var catalog = new AggregateCatalog(
