@@ -22,7 +22,10 @@ namespace MotionBench.Tests.Connections
     /// <summary>
     /// The connection jobs as MEF composes 006: the Standalone plug-in starts the stand-in
     /// EtherCAT master, whose slaves are the stand-in drives at 127.0.0.2 (SoE) and 127.0.0.3 (CoE).
+    /// Test classes that start drives at these addresses join the collection, so they run one
+    /// after the other.
     /// </summary>
+    [Collection("Stand-in drives at 127.0.0.2 and 127.0.0.3")]
     public class ConnectionsTests
     {
         private const string Gateway = "Loopback (Standalone)";
