@@ -12,7 +12,11 @@ using Xunit;
 
 namespace MotionBench.Tests.Devices
 {
-    /// <summary>The Devices module's jobs against the stand-in SoE and CoE drives.</summary>
+    /// <summary>
+    /// The Devices module's jobs against the stand-in SoE and CoE drives. The connection tests'
+    /// collection, as both use the one firmware cache.
+    /// </summary>
+    [Collection("Stand-in drives at 127.0.0.2 and 127.0.0.3")]
     public class DevicesTests
     {
         [Fact]
@@ -25,8 +29,8 @@ namespace MotionBench.Tests.Devices
 
                 bench.Devices.ActiveDevice = drive;
                 DriveBench.Until(() => drive.PositionEstimate != null);
-                Assert.Single(bench.Shell.CommandItems);
-                Assert.Single(bench.Shell.StatusItems);
+                Assert.Single(bench.Shell.CommandItems.OfType<ToolStripControlHost>(), x => x.Control.GetType().Name == "DriveCommandStrip");
+                Assert.Single(bench.Shell.StatusItems.OfType<ToolStripControlHost>(), x => x.Control.GetType().Name == "DriveStatusStrip");
                 Assert.True(drive.TrySetWriteAccess(DriveWriteAccess.Full));
                 Assert.Equal(3, bench.Drive.ReadRaw("OSUA_biExternalMaster_ProcCmd"));
 
@@ -35,7 +39,7 @@ namespace MotionBench.Tests.Devices
                 Assert.Equal(0, bench.Drive.ReadRaw("OSUA_biExternalMaster_ProcCmd"));
                 Assert.Empty(bench.Devices.Devices);
                 Assert.Null(bench.Devices.ActiveDevice);
-                Assert.Empty(bench.Shell.StatusItems);
+                Assert.Empty(bench.Shell.StatusItems.OfType<ToolStripControlHost>().Where(x => x.Control.GetType().Name == "DriveStatusStrip"));
             }
         }
 
@@ -48,7 +52,7 @@ namespace MotionBench.Tests.Devices
                 var drive = bench.Device;
                 bench.Drive.WriteRaw("NC_en16OperatingMode_Primary", 1);
                 bench.Devices.ActiveDevice = drive;
-                var items = Show(form, bench.Shell.CommandItems.Single());
+                var items = Show(form, bench.Shell.CommandItems, "DriveCommandStrip");
                 var enable = items["buttonEnable"];
                 var writeAccess = ((ToolStripDropDownButton)items["buttonWriteAccess"]).DropDownItems;
 
@@ -95,7 +99,7 @@ namespace MotionBench.Tests.Devices
             {
                 var drive = bench.Device;
                 bench.Devices.ActiveDevice = drive;
-                var items = Show(form, bench.Shell.StatusItems.Single());
+                var items = Show(form, bench.Shell.StatusItems, "DriveStatusStrip");
                 DriveBench.Until(() => items["labelPosition"].Text.EndsWith(" mm") && items["labelError"].Text == "Ready");
                 Assert.Equal("STO Inactive", items["labelSto"].Text);
                 Assert.Equal(FirmwareVariant.AMD5x, drive.FirmwareVariant);
@@ -230,10 +234,10 @@ namespace MotionBench.Tests.Devices
             return parameter.Value;
         }
 
-        /// <summary>Shows a tool-strip item the module gave the shell; returns the items of its strip.</summary>
-        private static ToolStripItemCollection Show(Form form, object item)
+        /// <summary>Shows the strip of that name the module gave the shell; returns the items of its tool strip.</summary>
+        private static ToolStripItemCollection Show(Form form, IEnumerable<object> shellItems, string strip)
         {
-            var host = (ToolStripControlHost)item;
+            var host = shellItems.OfType<ToolStripControlHost>().Single(x => x.Control.GetType().Name == strip);
             var shellStrip = new ToolStrip();
             shellStrip.Items.Add(host);
             form.Controls.Add(shellStrip);

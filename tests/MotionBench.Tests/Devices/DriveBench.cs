@@ -38,7 +38,7 @@ namespace MotionBench.Tests.Devices
             FirmwarePackage.Write(path, package);
             // A package of the same signature cached by an earlier run is replaced, so the drive
             // is connected with the description it has now.
-            File.Copy(package, (string)Internal("FirmwareCache", "Add", package), true);
+            File.Copy(package, FirmwareCache.Add(package), true);
             File.Delete(package);
 
             lock (Random)
@@ -64,9 +64,8 @@ namespace MotionBench.Tests.Devices
             Devices = Container.GetExportedValue<IDeviceService>();
             Shell = (TestShell)Container.GetExportedValue<IShellService>();
 
-            var arguments = new object[] { new DeviceEndPoint(Address, null), null };
-            Assert.True((bool)Internal("Applications.Services.DiscoveryService", "TryGetDeviceInformation", arguments));
-            var information = (DeviceInformation)arguments[1];
+            DeviceInformation information;
+            Assert.True(DiscoveryService.TryGetDeviceInformation(new DeviceEndPoint(Address, null), out information));
             Monitored = information;
             Assert.Equal(ConnectResult.Success, Connections.AddDevice(information));
         }
@@ -86,14 +85,6 @@ namespace MotionBench.Tests.Devices
         public DeviceInformation Monitored { get; }
 
         public Drive Device => (Drive)Devices.Devices.Single();
-
-        /// <summary>Calls a static method of an internal class of the Connections module.</summary>
-        private static object Internal(string type, string method, params object[] arguments)
-        {
-            var assembly = typeof(ConnectionService).Assembly;
-            var name = type.Contains(".") ? "BelbeZa.MotionBench.Connections." + type : "BelbeZa.MotionBench.Connections.Domain." + type;
-            return assembly.GetType(name, true).GetMethod(method).Invoke(null, arguments);
-        }
 
         public static string Root()
         {
