@@ -9,6 +9,7 @@ using Xunit;
 
 namespace MotionBench.Tests.Standard
 {
+    [Collection("Stand-in drives at 127.0.0.2 and 127.0.0.3")]
     public class StandardPagesTests
     {
         [Fact]
