@@ -28,6 +28,12 @@ namespace MotionBench.Tests.Standard
             Form.Show();
             var context = SynchronizationContext.Current;
 
+            // As the shell does while measuring: each heartbeat of the link hands the newest
+            // samples to the measurements on the UI thread.
+            link = bench.Device.BaseDevice.rtLink;
+            heartbeat = () => Form.BeginInvoke(new Action(link.PollUpdateMeasurements));
+            link.EventRTLinkHeartBeatProcessorThread += heartbeat;
+
             Page = Activator.CreateInstance(pageType) as Page;
             Page.Device = bench.Device;
             Page.Drive = bench.Device;
@@ -50,6 +56,9 @@ namespace MotionBench.Tests.Standard
             Application.DoEvents();
         }
 
+        private readonly LORREVEX.RT.LORREVEX_RTLink link;
+        private readonly LORREVEX.RT.LinkBase.RTLinkHeartBeat heartbeat;
+
         public Form Form { get; }
 
         public Page Page { get; }
@@ -59,6 +68,7 @@ namespace MotionBench.Tests.Standard
 
         public void Dispose()
         {
+            link.EventRTLinkHeartBeatProcessorThread -= heartbeat;
             Page.Stop();
             Form.Dispose();
         }

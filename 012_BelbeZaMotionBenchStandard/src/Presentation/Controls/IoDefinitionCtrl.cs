@@ -101,19 +101,19 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Controls
             }
         }
 
-        public ushort InvertMask
+        public uint InvertMask
         {
             get;
             set;
         }
 
-        public ushort Mask
+        public uint Mask
         {
             get;
             set;
         }
 
-        public ushort SafeMaskGP
+        public uint SafeMaskGP
         {
             get;
             set;

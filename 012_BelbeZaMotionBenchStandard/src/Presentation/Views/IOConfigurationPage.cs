@@ -291,6 +291,14 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views
                 {
                     currentConfigControl.OnLoad(MeasurementService);
                     this.configPanel.Controls.Add(currentConfigControl);
+
+                    // A measurement the panel registers while the service runs is only sampled
+                    // once the service downloads its list again.
+                    if (MeasurementService.IsRunning)
+                    {
+                        MeasurementService.Stop();
+                        MeasurementService.Start();
+                    }
                 }
 
                 UpdateControls();
