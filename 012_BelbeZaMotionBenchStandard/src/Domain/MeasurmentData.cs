@@ -55,7 +55,7 @@ namespace BelbeZa.MotionBench.Standard.Domain
                     {
                         // The cast unboxes, so the stored value must be a boxed double. Any other
                         // boxed type throws InvalidCastException.
-                        LORREVEX.RT.LORREVEX_Value en_physicalValue = new LORREVEX.RT.LORREVEX_Value(this.Parameter.RTCharacteristic) { physical = (double)this.Value };
+                        LORREVEX.RT.LORREVEX_Value en_physicalValue = new LORREVEX.RT.LORREVEX_Value(this.Parameter.RTCharacteristic) { Physical = (double)this.Value };
                         scaledValue = en_physicalValue.ScaledValue.ToString();
                     }
 

@@ -65,12 +65,22 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views.CurrentControllerTunin
             return true;
         }
 
-        public bool Write(IEnumerable<Parameter> parameters)
+        public bool TryWrite(IEnumerable<Parameter> parameters)
         {
             throw new NotSupportedException();
         }
 
-        public bool Write(Parameter[] parameters, object[] values)
+        public bool TryWrite(Parameter[] parameters, object[] values)
+        {
+            throw new NotSupportedException();
+        }
+
+        public bool WriteAll(IEnumerable<Parameter> parameters)
+        {
+            throw new NotSupportedException();
+        }
+
+        public bool WriteAll(Parameter[] parameters, object[] values)
         {
             throw new NotSupportedException();
         }
