@@ -25,7 +25,7 @@ namespace MotionBench.Tests.Lorrevex
         {
             var device = LORREVEX_RTDevice.Load(Description, Profile);
 
-            Assert.Equal(162, device.rtCharacteristics.Count);
+            Assert.Equal(System.Xml.Linq.XDocument.Load(Description).Descendants("authority").Count(), device.rtCharacteristics.Count);
             var amplitude = new LORREVEX_Value(device.rtCharacteristics["OSSTIM_s32Stimulus_Amplitude"]) { Physical = 1.25 };
             Assert.Equal(new byte[] { 0xE2, 0x04, 0, 0 }, amplitude.Data);
             amplitude.Data = new byte[] { 0x18, 0xFC, 0xFF, 0xFF };
