@@ -117,6 +117,7 @@ namespace BelbeZa.MotionBench.Advanced.Presentation.Controls
 			// and Format at position 1.
 			tsmiUnits = (ToolStripMenuItem)contextMenuStrip.Items[0];
 			tsmiFormat = (ToolStripMenuItem)contextMenuStrip.Items[1];
+			contextMenuStrip.Items.AddRange(new ToolStripItem[] { tsmiExpandArray, toolStripSeparator1, tsmiReset, tsmiValHistory, toolStripSeparator2, tsmiFitColumns, tsmiShowDatabaseObject, tsmiRemove });
 
 			// Assumes the created value control already carries at least one binding;
 			// DataBindings[0] throws otherwise. ChangeIndex later replaces this binding.

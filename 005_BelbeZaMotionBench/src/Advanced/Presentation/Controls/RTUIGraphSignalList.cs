@@ -225,7 +225,7 @@ namespace BelbeZa.MotionBench.Advanced.Presentation.Controls
                 // The X and Y signals are sampled at different times; AlignTimeStamps pairs them
                 // onto common timestamps so each plotted point is a real (x, y) pair rather than
                 // two unrelated samples.
-                BelbeZa.MotionBench.Devices.Applications.Services.MeasurementUtility.AlignTimeStamps(
+                BelbeZa.MotionBench.Devices.Domain.MeasurementUtility.AlignTimeStamps(
                     x0.Select(x => new BelbeZa.MotionBench.Devices.Domain.MeasurementSample(x.Timestamp, x.Value)).ToArray(),
                     x1.Select(x => new BelbeZa.MotionBench.Devices.Domain.MeasurementSample(x.Timestamp, x.Value)).ToArray(),
                     ref xVector,

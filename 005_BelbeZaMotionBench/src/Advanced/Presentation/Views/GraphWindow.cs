@@ -1108,6 +1108,7 @@ namespace BelbeZa.MotionBench.Advanced.Presentation.Views
 			this.toolStripButton_AutoFixNow.Size = new System.Drawing.Size(53, 22);
 			this.toolStripButton_AutoFixNow.Text = "Auto Fit";
 			this.toolStripButton_AutoFixNow.ToolTipText = "Auto Fit";
+			this.toolStripButton_AutoFixNow.Click += new System.EventHandler(this.ToolStripButton_SetGraphProperty_Click);
 			// 
 			// toolStripButton_ResetAxes
 			// 
@@ -1118,6 +1119,7 @@ namespace BelbeZa.MotionBench.Advanced.Presentation.Views
 			this.toolStripButton_ResetAxes.Size = new System.Drawing.Size(66, 22);
 			this.toolStripButton_ResetAxes.Text = "Reset Axes";
 			this.toolStripButton_ResetAxes.ToolTipText = "Reset Axes";
+			this.toolStripButton_ResetAxes.Click += new System.EventHandler(this.ToolStripButton_SetGraphProperty_Click);
 			// 
 			// toolStripSeparator2
 			// 

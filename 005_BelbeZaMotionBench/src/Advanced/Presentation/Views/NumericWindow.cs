@@ -9,7 +9,6 @@ using LORREVEX.RT;
 using BelbeZa.MotionBench.Advanced.Presentation.Controls;
 using System.Xml;
 using System.ComponentModel.Composition;
-using BelbeZa.MotionBench.Devices.Presentation.Command;
 
 namespace BelbeZa.MotionBench.Advanced.Presentation.Views
 {

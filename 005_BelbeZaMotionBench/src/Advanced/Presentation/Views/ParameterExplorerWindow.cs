@@ -230,6 +230,7 @@ namespace BelbeZa.MotionBench.Advanced.Presentation.Views
                         }
                         var iconType = ch.IsCharacteristic ? (int)Icons.ParamIcon : (int)Icons.SignalIcon;
                         var treeNode = new LORREVEX_TreeNodeObject(str, ch, iconType);
+                        paramTree.Nodes.Add(treeNode);
                     }
                 }
 
