@@ -4,7 +4,7 @@ using BelbeZa.MotionBench.Foundation;
 using BelbeZa.MotionBench.Common.Applications.Controllers;
 using System.ComponentModel.Composition.Hosting;
 using System.Threading;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using BelbeZa.MotionBench.Common.Domain;
 using Slf;
 using BelbeZa.MotionBench.Properties;

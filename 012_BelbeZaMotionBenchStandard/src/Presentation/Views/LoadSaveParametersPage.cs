@@ -18,7 +18,7 @@ using BelbeZa.MotionBench.Foundation;
 using BelbeZa.MotionBench.Infrastructure;
 using BelbeZa.MotionBench.Standard.Domain;
 using BelbeZa.MotionBench.Standard.Presentation.Views.LoadSaveParameters;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Slf;
 using BelbeZa.MotionBench.Standard.Properties;
 

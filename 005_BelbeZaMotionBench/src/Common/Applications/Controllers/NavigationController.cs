@@ -11,7 +11,6 @@ using BelbeZa.MotionBench.Common.Presentation.Views;
 using BelbeZa.MotionBench.Connections.Domain;
 using BelbeZa.MotionBench.Devices.Applications.Services;
 using BelbeZa.MotionBench.Devices.Domain;
-using BelbeZa.MotionBench.Devices.Presentation.Views;
 using BelbeZa.MotionBench.Foundation;
 using BelbeZa.MotionBench.Standard.Models;
 using BelbeZa.MotionBench.Standard.Presentation.Views;

@@ -29,7 +29,7 @@ namespace BelbeZa.MotionBench.Common.Presentation.Views
     using Crownwood.Magic.Common;
     using Crownwood.Magic.Docking;
     using FileDialogExtenders;
-    using Microsoft.Practices.ServiceLocation;
+    using CommonServiceLocator;
     using Microsoft.WindowsAPICodePack.Dialogs;
     using XmlElement = System.Xml.XmlElement;
     using XmlNode = System.Xml.XmlNode;

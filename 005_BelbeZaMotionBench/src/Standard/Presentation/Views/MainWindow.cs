@@ -100,7 +100,7 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views
             this.treeViewBinding = new TreeViewBinding(navigationService.PageNodes, this.treeView1);
 
             // Get notified of any changes to the page nodes.
-            navigationService.PageNodes.CollectionChanged += this.PageNode_CollectionChanged;
+            ((INotifyCollectionChanged)navigationService.PageNodes).CollectionChanged += this.PageNode_CollectionChanged;
 
             // Get notified of any changes to the selected node.
             this.navigationService.PropertyChanged += this.NavigationService_PropertyChanged;
@@ -510,7 +510,7 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views
             //Unsubscribe event handlers
             this.parameterAccessService.SynchronizationLost -= ParameterAccessService_SynchronizationLost;
             // Detached before the selection is cleared below.
-            this.navigationService.PageNodes.CollectionChanged -= this.PageNode_CollectionChanged;
+            ((INotifyCollectionChanged)this.navigationService.PageNodes).CollectionChanged -= this.PageNode_CollectionChanged;
             this.navigationService.PropertyChanged -= this.NavigationService_PropertyChanged;
             ClearPage();
             // These are cleared only after the PropertyChanged handler is detached, so resetting
