@@ -180,7 +180,7 @@ namespace BelbeZa.MotionBench.ExportPlugin
 				   return deviceConfiguration.ParameterList.Count;
 			}
 						
-			return 0;
+			return -1;
 		}
 	}
 

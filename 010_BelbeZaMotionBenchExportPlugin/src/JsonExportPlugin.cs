@@ -235,9 +235,8 @@ namespace BelbeZa.MotionBench.ExportPlugin
         /// </returns>
         private int ImportFromFile(IInteraction interaction, string fileName, string deviceName = null, bool confirmSelection = true)
         {
-            // Stays 0, so a file that exists but cannot be parsed returns 0, while a file with no
-            // sections returns -1.
-            int parameterCount = 0;
+            // Stays -1, so a file that cannot be parsed, like a file with no sections, returns -1.
+            int parameterCount = -1;
 
             LoggerService.GetLogger().Info("Importing parameters from " + fileName);
             SystemConfiguration configuration = new SystemConfiguration();
@@ -251,8 +250,8 @@ namespace BelbeZa.MotionBench.ExportPlugin
                 catch
                 {
                     LoggerService.GetLogger().Error("Failed JSON export: Could not deserialize " + fileName);
-                    // Returns 0 here, unlike the CSV plugin, which returns -1 for the same case.
-                    // The log text says "export" although this is the import path.
+                    // Returns -1 here, like the CSV plugin. The log text says "export" although
+                    // this is the import path.
                     return parameterCount;
                 }
             }
@@ -292,7 +291,7 @@ namespace BelbeZa.MotionBench.ExportPlugin
             }
 
             // Reached when no section matches the chosen name or the device write fails. Both
-            // cases return 0.
+            // cases return -1.
             return parameterCount;
         }
     }

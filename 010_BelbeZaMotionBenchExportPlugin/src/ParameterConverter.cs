@@ -104,7 +104,7 @@ namespace BelbeZa.MotionBench.ExportPlugin
                 if ("OSNVP_au16OperationalDataList_Selected".Equals(parameter.Name))
                 {
                     // only valid profiles are supported so far
-                    for (int i = tempValue.Count() - 1; i > 0; i--)
+                    for (int i = tempValue.Count() - 1; i >= 0; i--)
                     {
                         if (!this.Device.IsValidProfileId((ProfileId)tempValue[i]))
                         {
