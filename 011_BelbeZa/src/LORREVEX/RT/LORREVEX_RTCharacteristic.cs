@@ -377,6 +377,10 @@ namespace LORREVEX.RT
         {
             for (int x = from; x < to; x++)
             {
+                // A value set through Represented reports its change twice (its Physical setter
+                // reports it too), so it is written twice: it is one previous value.
+                if (history[x].Count > 0 && LORREVEX_Value.CompareByteArrays(history[x][0].Data, Cache.GetValue(x).Data))
+                    continue;
                 history[x].Insert(0, Cache.GetValue(x).Clone());
                 if (history[x].Count > HistoryLength)
                     history[x].RemoveAt(HistoryLength);

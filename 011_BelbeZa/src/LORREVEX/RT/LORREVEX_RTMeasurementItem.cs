@@ -88,7 +88,7 @@ namespace LORREVEX.RT
         /// <summary>Sample period of the event in milliseconds.</summary>
         public string SampleRate
         {
-            get { return dbEvent == null || !dbEvent.hasSampleRate ? string.Empty : string.Format(CultureInfo.CurrentCulture, "{0} ms", dbEvent.periodTicks / 10000.0); }
+            get { return dbEvent == null || dbEvent.periodTicks == 0 ? string.Empty : string.Format(CultureInfo.CurrentCulture, "{0} ms", dbEvent.periodTicks / 10000.0); }
         }
 
         public bool IsEnabled
