@@ -189,7 +189,7 @@ namespace BelbeZa.MotionBench.Common.Presentation.Views
             };
 
             this.measurementService.PropertyChanged += this.MeasurementService_PropertyChanged;
-            this.measurementService.Measurements.CollectionChanged += this.Measurements_CollectionChanged;
+            ((System.Collections.Specialized.INotifyCollectionChanged)this.measurementService.Measurements).CollectionChanged += this.Measurements_CollectionChanged;
 
             // Set up docking.
             this.InitializeDockingManager();
@@ -852,7 +852,7 @@ namespace BelbeZa.MotionBench.Common.Presentation.Views
             }
             else
             {
-                this.displayTypeProvider.DisplayType = DisplayType.Native;
+                this.displayTypeProvider.DisplayType = DisplayType.ProfileSpecific;
             }
         }
         #endregion Private Methods
