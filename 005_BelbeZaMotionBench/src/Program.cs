@@ -28,6 +28,8 @@ namespace BelbeZa.MotionBench
         [STAThread]
         static void Main()
         {
+            // The log appenders (the event log's log watcher) are set up from the configuration file.
+            log4net.Config.XmlConfigurator.Configure();
 
             // Visual styles and rendering defaults must be set before any window is created, and
             // the first MessageBox may already be one.

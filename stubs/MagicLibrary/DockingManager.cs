@@ -330,9 +330,21 @@ namespace Crownwood.Magic.Docking
                     FormBorderStyle = FormBorderStyle.SizableToolWindow,
                     ShowInTaskbar = false,
                     StartPosition = FormStartPosition.Manual,
-                    Owner = this.container.FindForm(),
                     ClientSize = size.Width > 0 && size.Height > 0 ? size : new Size(300, 250),
                 };
+
+                // In an MDI host a floating window is one of its MDI children, so the form of a
+                // content finds the host as its form's parent form; elsewhere the host owns it.
+                Form host = this.container.FindForm();
+                if (host != null && host.IsMdiContainer)
+                {
+                    form.MdiParent = host;
+                }
+                else
+                {
+                    form.Owner = host;
+                }
+
                 form.Location = location != Point.Empty ? location : this.DefaultFloatingLocation(form.Size);
                 window.Dock = DockStyle.Fill;
                 window.FloatingForm = form;
@@ -400,6 +412,14 @@ namespace Crownwood.Magic.Docking
 
         private Point DefaultFloatingLocation(Size size)
         {
+            Form form = this.container.FindForm();
+            MdiClient client = form != null && form.IsMdiContainer ? form.Controls.OfType<MdiClient>().FirstOrDefault() : null;
+            if (client != null)
+            {
+                // An MDI child is placed in the client area of the MDI client.
+                return new Point(Math.Max(0, (client.ClientSize.Width - size.Width) / 2), Math.Max(0, (client.ClientSize.Height - size.Height) / 2));
+            }
+
             Rectangle host = this.container.RectangleToScreen(this.container.ClientRectangle);
             return new Point(host.X + Math.Max(0, (host.Width - size.Width) / 2), host.Y + Math.Max(0, (host.Height - size.Height) / 2));
         }

@@ -46,19 +46,19 @@ namespace MotionBench.Tests.Advanced
                 Assert.Equal(System.Drawing.Color.Aquamarine, node.BackColor);
                 Assert.Equal(System.Drawing.Color.Aquamarine, group.BackColor);
 
-                // Double-click opens the edit dialog; Up there steps the value by 1 V on the drive.
-                double before = bench.Drive.ReadRaw("VCONT__s16Vdcb_Limit_Low");
+                // Double-click opens the edit dialog; a value typed there (in V) goes to the drive on Return.
                 tree.SelectedNode = node;
                 using (OnDialog<Form_EditCharacteristic>(form =>
                 {
-                    form.ValueElement.IncreaseValue();
+                    form.ValueElement.ValueControl.Text = "41.5";
+                    Invoke(form.ValueElement.ValueControl, "OnKeyDown", new KeyEventArgs(Keys.Return));
                     form.DialogResult = DialogResult.OK;
                 }))
                 {
                     Invoke(window, "TreeView1_MouseDoubleClick", tree, new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0));
                 }
 
-                Assert.Equal(before + 10, bench.Drive.ReadRaw("VCONT__s16Vdcb_Limit_Low"));
+                Assert.Equal(415, bench.Drive.ReadRaw("VCONT__s16Vdcb_Limit_Low"));
                 Assert.True(CalibrationWindow.DragDroppable(Drag(node)));
             }
         }
@@ -194,6 +194,60 @@ namespace MotionBench.Tests.Advanced
                 grid.Rows[0].Cells[3].Selected = true;
                 matrix.CopySelectionToClipboard();
                 Assert.Equal("0\t32939", Clipboard.GetText().Trim());
+            }
+        }
+
+        [Fact]
+        public void WindowsKeepTheirContentsInTheWorkspace()
+        {
+            using (var bench = new DriveBench("SoEDrive.xml"))
+            {
+                var measurements = bench.Container.GetExportedValue<IMeasurementService>();
+                var displayType = bench.Container.GetExportedValue<IDisplayTypeProvider>();
+                var position = Measure(bench, measurements, "PEST_s32Position_Estim");
+                var document = new System.Xml.XmlDocument();
+                document.LoadXml("<application/>");
+                BaseWindow[] windows =
+                {
+                    new CalibrationWindow(bench.Devices, displayType), new GraphWindow(measurements),
+                    new MatrixWindow(bench.Devices), new RmsWindow(measurements),
+                };
+                ((CalibrationWindow)windows[0]).AddCharacteristic(bench.Device.BaseDevice.rtCharacteristics["DCM__as32MoveTbl_TargetPos"], 3);
+                ((GraphWindow)windows[1]).AddMeasurementItem(position);
+                ((MatrixWindow)windows[2]).AddCharacteristic(bench.Device.BaseDevice.rtCharacteristics["HWDIO__au16Output_Idn"]);
+                ((RmsWindow)windows[3]).AddMeasurementItem(position);
+                foreach (var window in windows)
+                {
+                    window.StoreState(document.DocumentElement.AppendChild(document.CreateElement("form")));
+                    window.Dispose();
+                }
+
+                // As the shell opens a workspace: each window made from its class name, then its state loaded.
+                var program = new CompositionContainer(new AssemblyCatalog(typeof(BaseWindow).Assembly), bench.Container);
+                var forms = document.DocumentElement.SelectNodes("form").Cast<System.Xml.XmlNode>().ToList();
+                var loaded = forms.Select(x => (BaseWindow)program.GetExportedValue<object>(x.SelectSingleNode("className").InnerText)).ToList();
+                for (int i = 0; i < forms.Count; i++)
+                {
+                    loaded[i].LoadState(forms[i]);
+                }
+
+                Assert.Equal("Stand-in SoE drive.DCM__as32MoveTbl_TargetPos[3]", Find<DataViewElement>(loaded[0]).NameLabel.Text);
+                Assert.Empty(((CalibrationWindow)loaded[0]).MissingDataList);
+                Assert.Same(position, ((GraphWindow)loaded[1]).GraphSignalList[0].RtMeasurementItem);
+                Assert.Equal("Stand-in SoE drive.HWDIO__au16Output_Idn", Find<DataGridView>(loaded[2]).Rows[0].Cells[0].Value);
+                Assert.Equal(position.Display_name, Find<DataGridView>(loaded[3]).Rows[0].Cells[0].Value);
+
+                // A characteristic of a drive that is not there is reported missing.
+                forms[0].SelectSingleNode("item/device").InnerText = "Other drive";
+                var calibration = new CalibrationWindow(bench.Devices, displayType);
+                calibration.LoadState(forms[0]);
+                Assert.Equal("Other drive", calibration.MissingDataList.Single().SelectSingleNode("device").InnerText);
+                foreach (var window in loaded.Append(calibration))
+                {
+                    window.Dispose();
+                }
+
+                program.Dispose();
             }
         }
 

@@ -117,7 +117,9 @@ namespace BelbeZa.MotionBench.Advanced.Presentation.Controls
 			// and Format at position 1.
 			tsmiUnits = (ToolStripMenuItem)contextMenuStrip.Items[0];
 			tsmiFormat = (ToolStripMenuItem)contextMenuStrip.Items[1];
-			contextMenuStrip.Items.AddRange(new ToolStripItem[] { tsmiExpandArray, toolStripSeparator1, tsmiReset, tsmiValHistory, toolStripSeparator2, tsmiFitColumns, tsmiShowDatabaseObject, tsmiRemove });
+			// The row's own items follow the format items (taken out of the designer's menu first).
+			foreach (ToolStripItem item in new ToolStripItem[] { tsmiExpandArray, toolStripSeparator1, tsmiReset, tsmiValHistory, toolStripSeparator2, tsmiFitColumns, tsmiShowDatabaseObject, tsmiRemove })
+			{ item.Owner.Items.Remove(item); contextMenuStrip.Items.Add(item); }
 
 			// Assumes the created value control already carries at least one binding;
 			// DataBindings[0] throws otherwise. ChangeIndex later replaces this binding.

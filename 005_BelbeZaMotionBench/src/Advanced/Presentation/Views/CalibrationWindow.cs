@@ -79,6 +79,12 @@ namespace BelbeZa.MotionBench.Advanced.Presentation.Views
             {
                 this.viewType = value;
                 this.panelCurve.Visible = value == DataViewElement.ViewType.ArrayElementsView;
+                if (value == DataViewElement.ViewType.ArrayElementsView)
+                {
+                    // Room for the curve above the rows.
+                    this.ClientSize = new Size(this.ClientSize.Width, this.panelCurve.Height + 250);
+                }
+
                 foreach (DataViewElement element in this.elements)
                 {
                     element.ArrayView = value == DataViewElement.ViewType.ArrayElementsView;

@@ -54,6 +54,9 @@ namespace BelbeZa.MotionBench.Advanced.Presentation.Views
 		{
 			this.measurementService = measurementService;
 			InitializeComponent();
+			// Both tool strips go in the first row of the panel: Mono's tool strip panel lays out
+			// rows side by side only, and would leave the strip placed in a second row unseen.
+			toolStrip1.Top = 0;
 
 			toolStripPropertyEditor_Graph.Source = new PropertyEditorSource(axGraph, "Plots");
 			toolStripPropertyEditor_Axes.Source = new PropertyEditorSource(axGraph, "YAxes");

@@ -830,7 +830,7 @@ namespace BelbeZa.MotionBench.Common.Presentation.Views
 
             this.UpdateDisplayType();
 
-            ToolStripManager.RevertMerge(this.toolStrip);
+            if (this.currentMdiChild != null) ToolStripManager.RevertMerge(this.MainMenuStrip, this.currentMdiChild.MainMenuStrip);
 
             this.fileService.NewCommand.Execute(null);
 

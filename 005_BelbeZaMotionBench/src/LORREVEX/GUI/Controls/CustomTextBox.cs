@@ -31,10 +31,14 @@ namespace LORREVEX.GUI.Controls
             this.characteristic = characteristic;
             this.Val = new LORREVEX_Value(characteristic);
             this.CurrentIndices = indices;
+
+            // The menu is the owner's ContextMenuStrip; a text box's own edit menu (some
+            // platforms give every text box one) would be shown in its place.
+            this.ContextMenu = null;
         }
 
         /// <summary>
-        /// Raised when the value changes in the control, so the binding writes it on validation.
+        /// Raised when a value is taken over in the control (typed, stepped, reset).
         /// </summary>
         public event EventHandler RepresentedValChanged;
 
@@ -158,7 +162,41 @@ namespace LORREVEX.GUI.Controls
             if (!this.showing)
             {
                 this.edited = true;
+            }
+        }
+
+        /// <summary>
+        /// Return takes over the typed value, before the owner moves on.
+        /// </summary>
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Return)
+            {
+                this.Commit();
+            }
+
+            base.OnKeyDown(e);
+        }
+
+        protected override void OnLostFocus(EventArgs e)
+        {
+            this.Commit();
+            base.OnLostFocus(e);
+        }
+
+        /// <summary>
+        /// A typed value goes to the bound value, which writes it to the device.
+        /// </summary>
+        private void Commit()
+        {
+            if (this.edited)
+            {
+                this.ParseText();
                 this.RepresentedValChanged?.Invoke(this, EventArgs.Empty);
+                foreach (Binding binding in this.DataBindings)
+                {
+                    binding.WriteValue();
+                }
             }
         }
 
