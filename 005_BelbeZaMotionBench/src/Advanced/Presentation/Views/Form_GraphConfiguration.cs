@@ -64,7 +64,9 @@ namespace BelbeZa.MotionBench.Advanced.Presentation.Views
                 this.listSignals.SelectedIndex = 0;
             }
 
-            this.Show(owner);
+            // A docked window is no top-level window; its top-level form owns the dialog.
+            Control control = owner as Control;
+            this.Show(control != null && control.TopLevelControl != null ? control.TopLevelControl : owner);
         }
 
         private void ShowSignal()
