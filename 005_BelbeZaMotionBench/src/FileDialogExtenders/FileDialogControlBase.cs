@@ -26,7 +26,7 @@ namespace FileDialogExtenders
         {
             using (Form form = new Form())
             {
-                form.Text = dialog.Title;
+                form.Text = string.IsNullOrEmpty(dialog.Title) ? control.Text : dialog.Title;
                 form.FormBorderStyle = FormBorderStyle.FixedDialog;
                 form.MinimizeBox = false;
                 form.MaximizeBox = false;

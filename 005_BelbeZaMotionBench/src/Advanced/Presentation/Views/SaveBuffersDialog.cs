@@ -21,6 +21,7 @@ namespace BelbeZa.MotionBench.Advanced.Presentation.Views
 
         public SaveBuffersDialog(IMeasurementService measurementService)
         {
+            this.Text = "Save Buffers";
             this.Size = new Size(320, 160);
             this.listMeasurements = new CheckedListBox { Dock = DockStyle.Fill, CheckOnClick = true, DisplayMember = "Display_name" };
             foreach (LORREVEX_RTMeasurementItem item in measurementService.LegacyMeasurements)
