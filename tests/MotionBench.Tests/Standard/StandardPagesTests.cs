@@ -3,6 +3,8 @@ using System.ComponentModel;
 using System.Reflection;
 using System.Linq;
 using System.Windows.Forms;
+using System.Windows.Forms.Design;
+using BrightIdeasSoftware;
 using BelbeZa.MotionBench.Devices.Domain;
 using BelbeZa.MotionBench.Standard.Domain;
 using BelbeZa.MotionBench.Standard.Presentation.Controls;
@@ -71,6 +73,76 @@ namespace MotionBench.Tests.Standard
                     DriveBench.Until(() => host.Find<Bitmask>("bitmaskCtrl_DigitalOutputs").Value == 1);
                 }
             }
+        }
+
+        [Fact]
+        public void OperationModesShowTheirParametersRunOnTheDriveAndFollowTheStatus()
+        {
+            using (var bench = new DriveBench("SoEDrive.xml"))
+            {
+                Assert.True(bench.Device.TrySetWriteAccess(DriveWriteAccess.Full));
+                using (var host = new PageHost(bench, typeof(DchOperationModePage)))
+                {
+                    var properties = (DynamicPropertyCollection)host.Find<PropertyGrid>("propertyGrid").SelectedObject;
+                    Assert.Contains("DCH__s32HomingVelocity", properties.GetPropertyNames());
+
+                    // The trigger picker: homing is started by input 3, active low.
+                    var function = properties[Resources("DigitalInput")].GetValue(properties);
+                    new DigitalInputSelectionUIEditor().EditValue(null, new PickInput(3), function);
+                    Assert.Equal(32791, bench.Drive.ReadRaw("DCSM__au16InputTrigger_Idn", 2));
+                    Assert.Equal(4, (int)bench.Drive.ReadRaw("HWDIO__biInputPolarity"));
+
+                    host.Find<Button>("buttonRun").PerformClick();
+                    DriveBench.Until(() => bench.Drive.ReadRaw("DCH__biDCH_ProcCmd") == 3);
+                    bench.Drive.WriteRaw("DCH__en16MainState", 2);
+                    var status = host.Find<ObjectListView>("listView_Measurments");
+                    DriveBench.Until(() => ((MeasurmentData)status.GetModelObject(0)).DisplayValue == "Homed");
+                    host.Find<Button>("buttonRun").PerformClick();
+                    Assert.Equal(0, bench.Drive.ReadRaw("DCH__biDCH_ProcCmd"));
+                }
+            }
+
+            using (var bench = new DriveBench("CoEDrive.xml"))
+            {
+                Assert.True(bench.Device.TrySetWriteAccess(DriveWriteAccess.Full));
+                using (var host = new PageHost(bench, typeof(PvmOperationModePage)))
+                {
+                    var properties = (DynamicPropertyCollection)host.Find<PropertyGrid>("propertyGrid").SelectedObject;
+                    properties["CIAPC__u32MaxProfileVelocity"].SetValue(properties, 750.0);
+                    Assert.Equal(750000, bench.Drive.ReadRaw("CIAPC__u32MaxProfileVelocity"));
+
+                    // Run sets the operation mode bit of the control word; the status word follows.
+                    host.Find<Button>("buttonRun").PerformClick();
+                    DriveBench.Until(() => ((int)bench.Drive.ReadRaw("CIA__biControlWord") & 0x10) != 0);
+                    bench.Drive.WriteRaw("CIA__biStatusWord", 0x1637);
+                    var status = host.Find<ObjectListView>("listView_Measurments");
+                    DriveBench.Until(() => Equals(((MeasurmentData)status.GetModelObject(0)).Value, (double)0x1637));
+                    host.Find<Button>("buttonRun").PerformClick();
+                    Assert.Equal(0, (int)bench.Drive.ReadRaw("CIA__biControlWord") & 0x10);
+                }
+            }
+        }
+
+        /// <summary>Stands in for the property grid's drop-down: picks a digital input, active low.</summary>
+        private sealed class PickInput : IServiceProvider, IWindowsFormsEditorService
+        {
+            private readonly int input;
+
+            public PickInput(int input) => this.input = input;
+
+            public object GetService(Type serviceType) => this;
+
+            public void DropDownControl(Control control)
+            {
+                ((RadioButton)control.Controls.Find("radioButton_DigitalInput" + input, true).Single()).Checked = true;
+                ((RadioButton)control.Controls.Find("radioButtonActiveLow" + input, true).Single()).Checked = true;
+            }
+
+            public void CloseDropDown()
+            {
+            }
+
+            public DialogResult ShowDialog(Form dialog) => DialogResult.None;
         }
 
         internal static void Click(Control control) =>
