@@ -123,6 +123,32 @@ namespace MotionBench.Tests.Standard
             }
         }
 
+        [Fact]
+        public void SoEScalingShowsTheDrivesScalingAndAppliesIt()
+        {
+            using (var bench = new DriveBench("SoEDrive.xml"))
+            {
+                Assert.True(bench.Device.TrySetWriteAccess(DriveWriteAccess.Full));
+                using (var host = new PageHost(bench, typeof(SoEScalingPage)))
+                using (var boxes = MessageBoxes.Watch())
+                {
+                    var properties = (DynamicPropertyCollection)host.Find<PropertyGrid>("propertyGrid1").SelectedObject;
+                    var positionMethod = properties[Resources("PositionScalingMethodLabel")];
+                    Assert.Equal(SoEScalingTypes.Linear, properties[Resources("ScalingTypeLabel")].GetValue(properties));
+                    Assert.Equal(SoEScalingMethods.PreferredScaling, positionMethod.GetValue(properties));
+                    Assert.Equal(-7.0, properties["ECSOESC__s16Scale_Position_LinExp"].GetValue(properties));
+                    Assert.False(((BrowsableAttribute)properties["ECSOESC__s16Scale_Position_LinExp"].Attributes[typeof(BrowsableAttribute)]).Browsable);
+
+                    // Parameter scaling shows the factor and exponent; Apply writes the type and runs the command.
+                    positionMethod.SetValue(properties, SoEScalingMethods.ParameterScaling);
+                    Assert.True(((BrowsableAttribute)properties["ECSOESC__s16Scale_Position_LinExp"].Attributes[typeof(BrowsableAttribute)]).Browsable);
+                    Click(host.Find<LinkLabel>("linkLabelAccelerationScaling"));
+                    Assert.Equal(9, bench.Drive.ReadRaw("ECSOESC__biScale_Position_Type"));
+                    Assert.Empty(boxes);
+                }
+            }
+        }
+
         /// <summary>Stands in for the property grid's drop-down: picks a digital input, active low.</summary>
         private sealed class PickInput : IServiceProvider, IWindowsFormsEditorService
         {
