@@ -40,6 +40,6 @@ namespace BelbeZa.MotionBench.Standard.Domain
     public class ExcludedParametersIds
     {
         [XmlElement("Id")]
-        public List<string> Id { get; set; } = new List<string>();
+        public string[] Id { get; set; } = new string[0];
     }
 }

@@ -1,11 +1,15 @@
 using System;
 using System.ComponentModel;
+using System.IO;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Linq;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using BrightIdeasSoftware;
 using BelbeZa.MotionBench.Devices.Domain;
+using BelbeZa.MotionBench.ExportPlugin;
+using BelbeZa.MotionBench.Standard.Presentation.Views.LoadSaveParameters;
 using BelbeZa.MotionBench.Standard.Domain;
 using BelbeZa.MotionBench.Standard.Presentation.Controls;
 using BelbeZa.MotionBench.Standard.Presentation.Views.IoConfiguration;
@@ -146,6 +150,80 @@ namespace MotionBench.Tests.Standard
                     Assert.Equal(9, bench.Drive.ReadRaw("ECSOESC__biScale_Position_Type"));
                     Assert.Empty(boxes);
                 }
+            }
+        }
+
+        [Fact]
+        public void LoadSaveParametersToFileToDriveAndDefaults()
+        {
+            using (var bench = new DriveBench("SoEDrive.xml"))
+            {
+                Assert.True(bench.Device.TrySetWriteAccess(DriveWriteAccess.Full));
+                var file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
+                var xml = new ExportPluginDiscoveryService(bench.Device).GetExportPlugins().ToList().FindIndex(x => x.FileExtension == "xml");
+                bench.Drive.WriteRaw("VCONT__s16Vdcb_Limit_Low", 4500);
+                using (var host = new PageHost(bench, typeof(LoadSaveParametersPage)))
+                {
+                    using (var boxes = MessageBoxes.Watch(DialogResult.OK, MessageBoxes.FileDialog(file, xml), MessageBoxes.Press<SaveToFileDialog>("buttonOk")))
+                    {
+                        Click(host.Find<LinkLabel>("linkLabelSaveToFile"));
+                        Assert.Contains("were saved", boxes.Single());
+                    }
+
+                    bench.Drive.WriteRaw("VCONT__s16Vdcb_Limit_Low", 4000);
+                    using (var boxes = MessageBoxes.Watch(DialogResult.OK, MessageBoxes.FileDialog(file, xml)))
+                    {
+                        Click(host.Find<LinkLabel>("linkLabelRestoreFromFile"));
+                        Assert.Contains("restored successfully", boxes.Single());
+                        Assert.Equal(4500, bench.Drive.ReadRaw("VCONT__s16Vdcb_Limit_Low"));
+                    }
+
+                    // A file of another device: its parameters are unknown to this drive.
+                    File.WriteAllText(file, Regex.Replace(File.ReadAllText(file).Replace(bench.Device.Name, "Other drive"), @"Index>\d+<", "Index>65001<"));
+                    using (var boxes = MessageBoxes.Watch(DialogResult.OK, MessageBoxes.FileDialog(file, xml), MessageBoxes.Press<BelbeZa.MotionBench.ExportPlugin.Db.RestoreFromFileDialog>("buttonOk")))
+                    {
+                        Click(host.Find<LinkLabel>("linkLabelRestoreFromFile"));
+                        Assert.Contains("error was encountered whilst attempting to restore", boxes.Single());
+                    }
+
+                    // To the drive: all storable parameters but the first are selected and stored.
+                    var all = (int)bench.Drive.ReadRaw("OSNVP_u16OperationalDataList_All_PgmLen");
+                    using (var boxes = MessageBoxes.Watch(DialogResult.OK, MessageBoxes.Form<SaveToDriveDialog>(d =>
+                    {
+                        ((CheckedListBox)d.Controls.Find("listParameters", true).Single()).SetItemChecked(0, false);
+                        ((Button)d.Controls.Find("buttonSave", true).Single()).PerformClick();
+                    })))
+                    {
+                        Click(host.Find<LinkLabel>("linkLabelSaveToDrive"));
+                        Assert.Empty(boxes);
+                    }
+
+                    Assert.Equal(all - 1, bench.Drive.ReadRaw("OSNVP_u16OperationalDataList_Selected_PgmLen"));
+                    Assert.Equal(bench.Drive.ReadRaw("OSNVP_au16OperationalDataList_All", 1), bench.Drive.ReadRaw("OSNVP_au16OperationalDataList_Selected", 0));
+
+                    bench.Drive.WriteRaw("OSNVP_u16OperationalDataList_Stored_PgmLen", 1);
+                    bench.Drive.WriteRaw("OSNVP_au16OperationalDataList_Stored", 32779);
+                    var stored = 0;
+                    using (var boxes = MessageBoxes.Watch(DialogResult.Yes, MessageBoxes.Form<RestoreFromDriveDialog>(d =>
+                    {
+                        stored = ((ListBox)d.Controls.Find("listParameters", true).Single()).Items.Count;
+                        ((Button)d.Controls.Find("buttonRestore", true).Single()).PerformClick();
+                    })))
+                    {
+                        Click(host.Find<LinkLabel>("linkLabelRestoreFromDrive"));
+                        Assert.Equal(1, stored);
+                        Assert.Single(boxes);
+                    }
+
+                    using (var boxes = MessageBoxes.Watch(DialogResult.Yes))
+                    {
+                        Click(host.Find<LinkLabel>("linkLabelResetToDefaults"));
+                        Assert.Contains("restored successfully", boxes.Last());
+                        Assert.Equal(4000, bench.Drive.ReadRaw("VCONT__s16Vdcb_Limit_Low"));
+                    }
+                }
+
+                File.Delete(file);
             }
         }
 

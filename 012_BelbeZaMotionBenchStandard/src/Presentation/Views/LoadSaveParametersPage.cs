@@ -18,7 +18,7 @@ using BelbeZa.MotionBench.Foundation;
 using BelbeZa.MotionBench.Infrastructure;
 using BelbeZa.MotionBench.Standard.Domain;
 using BelbeZa.MotionBench.Standard.Presentation.Views.LoadSaveParameters;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Slf;
 using BelbeZa.MotionBench.Standard.Properties;
 
@@ -154,7 +154,7 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views
         /// parameters and result, which relies on runAsync: false finishing the work before Show
         /// returns.
         /// </summary>
-        private List<ParameterExportEntry> GetParameterExportEntryList()
+        private List<ParameterConfiguration> GetParameterExportEntryList()
         {
             var excludedParameterIdentifiers = CreateExcludedParameterList();
 
@@ -378,7 +378,7 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views
                     var filter = string.Empty;
                     foreach (var plugin in exportPlugins)
                     {
-                        filter += string.Format("{0} (*.{1})|*.{2}|", plugin.Description,
+                        filter += string.Format("{0} (*.{1})|*.{2}|", plugin.Name,
                             plugin.FileExtension, plugin.FileExtension);
                     }
 
@@ -456,7 +456,7 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views
                     var filter = string.Empty;
                     foreach (var plugin in exportPlugins)
                     {
-                        filter += string.Format("{0} (*.{1})|*.{2}|", plugin.Description,
+                        filter += string.Format("{0} (*.{1})|*.{2}|", plugin.Name,
                             plugin.FileExtension, plugin.FileExtension);
                     }
 
