@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using BelbeZa.MotionBench.Foundation.Infrastructure;
 using BelbeZa.MotionBench.Devices.Domain;
 using System.Windows;
-using BelbeZa.MotionBench.Foundation.Services;
 
 namespace BelbeZa.MotionBench.Standard.Domain
 {

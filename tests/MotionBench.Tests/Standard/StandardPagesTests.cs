@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.Drawing;
 using System.IO;
 using System.Reflection;
 using System.Text.RegularExpressions;
@@ -226,6 +228,54 @@ namespace MotionBench.Tests.Standard
                 File.Delete(file);
             }
         }
+
+        [Fact]
+        public void ParameterAccessListsFiltersSortsAndEditsParameters()
+        {
+            using (var bench = new DriveBench("SoEDrive.xml"))
+            {
+                Assert.True(bench.Device.TrySetWriteAccess(DriveWriteAccess.Full));
+                using (var host = new PageHost(bench, typeof(ParameterAccessPage)))
+                {
+                    var list = host.Find<VirtualObjectListView>("parameterListView");
+                    Func<IEnumerable<ParameterTableInfo>> rows = () => Enumerable.Range(0, list.GetItemCount()).Select(i => (ParameterTableInfo)list.GetModelObject(i));
+                    Assert.Equal(bench.Device.ProfileParameters.Count, list.GetItemCount());
+                    DriveBench.Until(() => rows().First().IsInitialised);
+
+                    host.Find<TextBox>("textBoxFilter").Text = "voltage limit";
+                    Assert.Equal(new[] { "DC bus overvoltage limit", "DC bus undervoltage limit" }, rows().Select(x => x.Name).OrderBy(x => x));
+                    ColumnClick(list, 1);
+                    ColumnClick(list, 1);
+                    Assert.Equal("DC bus undervoltage limit", rows().First().Name);
+
+                    // A scalar, an enumerated and an array value edited in the table.
+                    Assert.Equal(4000.0, rows().First().Value);
+                    Edit(list, 0, c => c.Text = "4500");
+                    Assert.Equal(4500, bench.Drive.ReadRaw("VCONT__s16Vdcb_Limit_Low"));
+                    host.Find<TextBox>("textBoxFilter").Text = "Primary operation mode";
+                    Edit(list, 0, c => ((ComboBox)c).SelectedIndex = ((ComboBox)c).FindStringExact("Position1"));
+                    Assert.Equal(3, bench.Drive.ReadRaw("NC_en16OperatingMode_Primary"));
+                    host.Find<TextBox>("textBoxFilter").Text = "Data logger signals";
+                    Edit(list, 0, c => Edit(c.Controls.OfType<ObjectListView>().Single(), 1, t => t.Text = "7", 1));
+                    Assert.Equal(7, bench.Drive.ReadRaw("OSDL_au16DataLog_VarsList", 1));
+                }
+            }
+        }
+
+        /// <summary>Edits a cell as a double click does: the editor is opened, changed and closed.</summary>
+        private static void Edit(ObjectListView list, int row, Action<Control> change, int column = 2)
+        {
+            var x = list.Columns.Cast<ColumnHeader>().Take(column).Sum(c => c.Width) + 4;
+            Invoke(list, "StartCellEdit", new Point(x, list.GetItemRect(row).Y + 2));
+            change(list.Controls.Cast<Control>().Last());
+            Invoke(list, "FinishCellEdit", false);
+        }
+
+        private static void ColumnClick(ListView list, int column) =>
+            typeof(ListView).GetMethod("OnColumnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(list, new object[] { new ColumnClickEventArgs(column) });
+
+        private static void Invoke(object target, string method, params object[] arguments) =>
+            typeof(ObjectListView).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, arguments);
 
         /// <summary>Stands in for the property grid's drop-down: picks a digital input, active low.</summary>
         private sealed class PickInput : IServiceProvider, IWindowsFormsEditorService
