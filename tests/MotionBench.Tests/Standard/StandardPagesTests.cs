@@ -262,6 +262,70 @@ namespace MotionBench.Tests.Standard
             }
         }
 
+        [Fact]
+        public void DriveControlledMovesReadEditWriteAndFile()
+        {
+            using (var bench = new DriveBench("SoEDrive.xml"))
+            {
+                Assert.True(bench.Device.TrySetWriteAccess(DriveWriteAccess.Full));
+                bench.Drive.WriteRaw("DCM__au16MoveTbl_DelayTime", 120, 2);
+                bench.Drive.WriteRaw("DCM__aen16MoveTbl_MoveType", 1, 2);
+                bench.Drive.WriteRaw("DCM__u16FirstMove_Idx", 3);
+                // Dwell and next move: 009 reads a whole array raw but writes one element through
+                // its conversion, so only columns without one round-trip (see the report).
+                var file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
+                using (var host = new PageHost(bench, typeof(DriveControlledMovesPage)))
+                {
+                    var grid = host.Find<CheckBoxDataGridView>("moveGrid");
+                    Assert.Equal(16, grid.Rows.Count);
+                    Assert.Equal(120.0, grid[3, 2].Value);
+                    Assert.Equal("Continue", grid[7, 2].Value);
+                    Assert.Equal(true, grid[0, 2].Value);
+
+                    // Segment 4 edited, made the first move and written.
+                    grid[3, 3].Value = 250.0;
+                    grid[4, 3].Value = 5.0;
+                    grid[7, 3].Value = "Blend";
+                    typeof(DataGridView).GetMethod("OnCellClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, new object[] { new DataGridViewCellEventArgs(0, 3) });
+                    Assert.Equal(false, grid[0, 2].Value);
+                    using (var boxes = MessageBoxes.Watch())
+                    {
+                        host.Find<Button>("buttonWriteDrive").PerformClick();
+                        Assert.Single(boxes);
+                    }
+
+                    Assert.Equal(250, bench.Drive.ReadRaw("DCM__au16MoveTbl_DelayTime", 3));
+                    Assert.Equal(5, bench.Drive.ReadRaw("DCM__au16MoveTbl_NextMove", 3));
+                    Assert.Equal(2, bench.Drive.ReadRaw("DCM__aen16MoveTbl_MoveType", 3));
+                    Assert.Equal(4, bench.Drive.ReadRaw("DCM__u16FirstMove_Idx"));
+
+                    // To a file and back; then from the drive again.
+                    using (MessageBoxes.Watch(DialogResult.Yes, MessageBoxes.FileDialog(file)))
+                    {
+                        host.Find<Button>("buttonSaveFile").PerformClick();
+                    }
+
+                    grid[3, 3].Value = 1.0;
+                    using (MessageBoxes.Watch(DialogResult.Yes, MessageBoxes.FileDialog(file)))
+                    {
+                        host.Find<Button>("buttonOpenFile").PerformClick();
+                    }
+
+                    Assert.Equal(250.0, grid[3, 3].Value);
+                    Assert.Equal(true, grid[0, 3].Value);
+                    bench.Drive.WriteRaw("DCM__au16MoveTbl_DelayTime", 50, 3);
+                    using (MessageBoxes.Watch(DialogResult.Yes))
+                    {
+                        host.Find<Button>("buttonReadDrive").PerformClick();
+                    }
+
+                    Assert.Equal(50.0, grid[3, 3].Value);
+                }
+
+                File.Delete(file);
+            }
+        }
+
         /// <summary>Edits a cell as a double click does: the editor is opened, changed and closed.</summary>
         private static void Edit(ObjectListView list, int row, Action<Control> change, int column = 2)
         {
