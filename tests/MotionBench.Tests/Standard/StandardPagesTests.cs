@@ -326,6 +326,25 @@ namespace MotionBench.Tests.Standard
             }
         }
 
+        [Fact]
+        public void AnalogConfigurationShowsAndWritesTheAnalogIo()
+        {
+            using (var bench = new DriveBench("SoEDrive.xml"))
+            {
+                Assert.True(bench.Device.TrySetWriteAccess(DriveWriteAccess.Full));
+                bench.Drive.WriteRaw("HWAIO__u16AnalogIn_FilterTime", 5);
+                using (var host = new PageHost(bench, typeof(AnalogConfigurationPage)))
+                {
+                    var properties = (DynamicPropertyCollection)host.Find<PropertyGrid>("propertyGrid").SelectedObject;
+                    Assert.Equal(5.0, properties["HWAIO__u16AnalogIn_FilterTime"].GetValue(properties));
+                    properties["HWAIO__en16AnalogIn_SignalType"].SetValue(properties, "Current");
+                    properties["HWAIO__boAnalogIn_Invert"].SetValue(properties, true);
+                    Assert.Equal(1, bench.Drive.ReadRaw("HWAIO__en16AnalogIn_SignalType"));
+                    Assert.Equal(1, bench.Drive.ReadRaw("HWAIO__boAnalogIn_Invert"));
+                }
+            }
+        }
+
         /// <summary>Edits a cell as a double click does: the editor is opened, changed and closed.</summary>
         private static void Edit(ObjectListView list, int row, Action<Control> change, int column = 2)
         {
