@@ -36,7 +36,9 @@ namespace MotionBench.Tests.Devices
             var path = Path.Combine(Root(), "stubs", "DriveSimulator", "Drives", description);
             var package = Path.GetTempFileName();
             FirmwarePackage.Write(path, package);
-            Internal("FirmwareCache", "Add", package);
+            // A package of the same signature cached by an earlier run is replaced, so the drive
+            // is connected with the description it has now.
+            File.Copy(package, FirmwareCache.Add(package), true);
             File.Delete(package);
 
             lock (Random)
@@ -62,9 +64,8 @@ namespace MotionBench.Tests.Devices
             Devices = Container.GetExportedValue<IDeviceService>();
             Shell = (TestShell)Container.GetExportedValue<IShellService>();
 
-            var arguments = new object[] { new DeviceEndPoint(Address, null), null };
-            Assert.True((bool)Internal("Applications.Services.DiscoveryService", "TryGetDeviceInformation", arguments));
-            var information = (DeviceInformation)arguments[1];
+            DeviceInformation information;
+            Assert.True(DiscoveryService.TryGetDeviceInformation(new DeviceEndPoint(Address, null), out information));
             Monitored = information;
             Assert.Equal(ConnectResult.Success, Connections.AddDevice(information));
         }
@@ -84,14 +85,6 @@ namespace MotionBench.Tests.Devices
         public DeviceInformation Monitored { get; }
 
         public Drive Device => (Drive)Devices.Devices.Single();
-
-        /// <summary>Calls a static method of an internal class of the Connections module.</summary>
-        private static object Internal(string type, string method, params object[] arguments)
-        {
-            var assembly = typeof(ConnectionService).Assembly;
-            var name = type.Contains(".") ? "BelbeZa.MotionBench.Connections." + type : "BelbeZa.MotionBench.Connections.Domain." + type;
-            return assembly.GetType(name, true).GetMethod(method).Invoke(null, arguments);
-        }
 
         public static string Root()
         {
@@ -113,6 +106,21 @@ namespace MotionBench.Tests.Devices
                 Application.DoEvents();
                 Thread.Sleep(10);
             }
+        }
+
+        /// <summary>Answers every message box shown on this thread until disposed.</summary>
+        public static IDisposable Answer(DialogResult result)
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox")).ToList())
+                {
+                    box.DialogResult = result;
+                }
+            };
+            timer.Start();
+            return timer;
         }
 
         public void Dispose()
