@@ -11,8 +11,8 @@ namespace MotionBench.Tests.Standard2
     /// <summary>Answers the next modal dialog (not a progress box) that the code under test shows.</summary>
     internal static class Dialogs
     {
-        /// <param name="folder">For a folder browser, the folder chosen.</param>
-        public static void Answer(DialogResult result, string folder = null)
+        /// <param name="path">For a folder browser the folder chosen, for a file dialog the file.</param>
+        public static void Answer(DialogResult result, string path = null)
         {
             var timer = new Timer { Interval = 50 };
             timer.Tick += (s, e) =>
@@ -21,15 +21,26 @@ namespace MotionBench.Tests.Standard2
                 if (form != null)
                 {
                     timer.Dispose();
-                    if (form.GetType().GetField("owner", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(form) is FolderBrowserDialog browser)
+                    var owner = form.GetType().GetField("owner", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(form);
+                    if (owner is FolderBrowserDialog browser)
                     {
-                        browser.SelectedPath = folder;
+                        browser.SelectedPath = path;
+                    }
+                    else if (owner is FileDialog)
+                    {
+                        // A file dialog takes the name typed in its box when its button is clicked.
+                        ((Control)Field(owner, "fileNameComboBox")).Text = path;
+                        ((Button)Field(owner, result == DialogResult.OK ? "openSaveButton" : "cancelButton")).PerformClick();
+                        return;
                     }
                     form.DialogResult = result;
                 }
             };
             timer.Start();
         }
+
+        private static object Field(object owner, string name) =>
+            typeof(FileDialog).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
     }
 
     /// <summary>What the shell window does while measurements run: on each heartbeat of the drive's link it polls the link's measurements on the UI thread.</summary>

@@ -384,7 +384,7 @@ namespace BelbeZa.MotionBench.Standard.Domain.DataLogger
             var triggerDetected = new Parameter("OSDL__boTrigger_Detected");
             using (var writer = this.Device.CreateWriter())
             {
-                triggerDetected.Value = 0;
+                triggerDetected.Value = false;
                 writer.Write(triggerDetected);
             }
         }
