@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using BelbeZa.MotionBench.Devices.Domain;
+using BelbeZa.MotionBench.Standard.Domain;
 using BelbeZa.MotionBench.Standard.Domain.DataLogger;
 using BelbeZa.MotionBench.Standard.Presentation.Controls.PropertyGrid;
 using BelbeZa.MotionBench.Standard.Presentation.Views;
@@ -61,6 +62,61 @@ namespace MotionBench.Tests.Standard2
                 Assert.Equal(2, graph.Plots.Count);
                 Assert.All(graph.Plots.Cast<XYPlot>(), x => Assert.Equal(2048, x.GetYData().Length));
                 Assert.Equal(1000, graph.Plots[1].GetYData().Max());
+            }
+        }
+
+        [Fact]
+        public void MotorLibraryListsAddsEditsWritesAndResolvesConflicts()
+        {
+            var library = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "BelbeZa", "MotionBench", "Motors");
+            Directory.CreateDirectory(library);
+            var before = Directory.GetFiles(library, "*.amm");
+            var repository = new MotorFileRepository();
+            var stored = Motor.CreateMotor(MotorType.RotaryMotor);
+            stored.Name = "Std2 test motor";
+            stored.Parameters.Single(x => x.Name == "MCTH__s32Motor_IContinuous").Value = 0.8;
+            repository.Add(stored);
+            repository.SaveChanges();
+            try
+            {
+                using (var bench = new DriveBench("SoEDrive.xml"))
+                {
+                    Assert.True(bench.Device.TrySetWriteAccess(DriveWriteAccess.Full));
+                    // The drive's motor is not in the library: the page offers to import it.
+                    Dialogs.Answer(DialogResult.No);
+                    using (var host = new PageHost(bench, typeof(MotorConfigurationPage)))
+                    {
+                        var page = (MotorConfigurationPage)host.Page;
+                        var list = Find<ListBox>(page);
+                        Motor Listed(string name) => list.Items.Cast<Motor>().Single(x => x.Name == name);
+
+                        // A motor that differs from the drive: Yes in the conflict dialog writes it.
+                        Dialogs.Answer(DialogResult.Yes);
+                        list.SelectedItem = Listed(stored.Name);
+                        Assert.Equal(800, bench.Drive.ReadRaw("MCTH__s32Motor_IContinuous"));
+
+                        Click(page, "New");
+                        var custom = page.SelectedMotor;
+                        var grid = (DynamicPropertyCollection)Find<PropertyGrid>(page).SelectedObject;
+                        grid["MCTH__s32Motor_IContinuous"].SetValue(grid, 1.5);
+                        Click(page, "Apply");
+                        Assert.Equal(1500, bench.Drive.ReadRaw("MCTH__s32Motor_IContinuous"));
+                        Assert.Contains(">1.5<", File.ReadAllText(Path.Combine(library, custom.Name + ".amm")));
+
+                        // No imports the drive's motor as a new one.
+                        Dialogs.Answer(DialogResult.No);
+                        list.SelectedItem = Listed(stored.Name);
+                        Assert.Equal(before.Length + 3, new MotorFileRepository().GetAll().Count());
+                        Assert.Equal(1.5, (double)page.SelectedMotor.Parameters.Single(x => x.Name == "MCTH__s32Motor_IContinuous").Value, 6);
+                    }
+                }
+            }
+            finally
+            {
+                foreach (var file in Directory.GetFiles(library, "*.amm").Except(before))
+                {
+                    File.Delete(file);
+                }
             }
         }
 
