@@ -202,8 +202,9 @@ namespace BelbeZa.MotionBench.Devices.Domain
                     foreach (var paramGroup in nonMultiReadable.Section(8))
                     {
                         // Each index array has five slots. The first holds the parameter index, or
-                        // 0 when it has none, and the rest are 0.
-                        LORREVEX.RT.LORREVEX_RTCharacteristic.MultipleRead(paramGroup.Select(x => new int[] { x.Index.GetValueOrDefault(), 0, 0, 0, 0 }).ToArray(),
+                        // 0 when it has none, and the rest are 0. A bit of a bit field is read
+                        // with its word, element 0 (see ReadCache).
+                        LORREVEX.RT.LORREVEX_RTCharacteristic.MultipleRead(paramGroup.Select(x => new int[] { new DeviceParameter(x, device).ParameterType == typeof(bool) ? 0 : x.Index.GetValueOrDefault(), 0, 0, 0, 0 }).ToArray(),
                             paramGroup.Select(x => (LORREVEX.RT.LORREVEX_RTCharacteristic)new DeviceParameter(x, device)).ToArray());
                         foreach (Parameter parameter in paramGroup)
                         {

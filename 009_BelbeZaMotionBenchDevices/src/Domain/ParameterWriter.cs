@@ -529,9 +529,10 @@ namespace BelbeZa.MotionBench.Devices.Domain
                 }
 
                 // Each address is five ints, with the parameter index first and the remaining four
-                // zero.
+                // zero. The index of a bit of a bit field names the bit, not an element: its word
+                // is element 0, where WriteCache put it.
                 RT.LORREVEX_RTCharacteristic.MultipleWrite(
-                    batch.Select(x => new[] { x.Item1.Index.GetValueOrDefault(), 0, 0, 0, 0 }).ToArray(),
+                    batch.Select(x => new[] { new DeviceParameter(x.Item1, this.device).ParameterType == typeof(bool) ? 0 : x.Item1.Index.GetValueOrDefault(), 0, 0, 0, 0 }).ToArray(),
                     batch.Select(x => (RT.LORREVEX_RTCharacteristic)new DeviceParameter(x.Item1, this.device)).ToArray());
 
                 // Reading back from the cache leaves each Parameter holding the value as the

@@ -17,6 +17,7 @@ using static MotionBench.Tests.Standard2.TuningAndPlotPagesTests;
 namespace MotionBench.Tests.Standard2
 {
     /// <summary>The data logger and motor configuration pages, opened as the main window opens them, against the stand-in SoE drive.</summary>
+    [Collection("Stand-in drives at 127.0.0.2 and 127.0.0.3")]
     public class DataLoggerAndMotorPagesTests
     {
         [Fact]
@@ -70,6 +71,7 @@ namespace MotionBench.Tests.Standard2
         {
             var library = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "BelbeZa", "MotionBench", "Motors");
             Directory.CreateDirectory(library);
+            File.Delete(Path.Combine(library, "Std2 test motor.amm"));
             var before = Directory.GetFiles(library, "*.amm");
             var repository = new MotorFileRepository();
             var stored = Motor.CreateMotor(MotorType.RotaryMotor);

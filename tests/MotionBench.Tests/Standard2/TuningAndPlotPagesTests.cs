@@ -15,6 +15,7 @@ using Resources = BelbeZa.MotionBench.Standard.Properties.Resources;
 namespace MotionBench.Tests.Standard2
 {
     /// <summary>The tuning and graph pages, each opened as the main window opens it, against the stand-in SoE drive.</summary>
+    [Collection("Stand-in drives at 127.0.0.2 and 127.0.0.3")]
     public class TuningAndPlotPagesTests
     {
         [Fact]

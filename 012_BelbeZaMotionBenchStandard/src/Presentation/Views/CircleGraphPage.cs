@@ -11,36 +11,25 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views
 {
     /// <summary>
     /// Shows an encoder's sine and cosine signals, as a circle and over time, with the encoder's
-    /// adjustment parameters beside them. The encoder (motor or external) is chosen in the tool
-    /// strip.
+    /// adjustment parameters beside them. The encoder (motor or external) is chosen at the top of
+    /// the parameters.
     /// </summary>
     public class CircleGraphPage : Page
     {
         private readonly CirclePlotData circlePlotData = new CirclePlotData();
         private readonly PlotFrame plotFrame;
         private readonly PropertyGrid propertyGrid;
-        private readonly ToolStripComboBox comboBoxEncoder;
         private CirclePlot circlePlot;
         private TimeDomainPlot timeDomainPlot;
         private List<Parameter> measurementParameters;
 
         public CircleGraphPage()
         {
-            this.comboBoxEncoder = new ToolStripComboBox { DropDownStyle = ComboBoxStyle.DropDownList };
-            this.comboBoxEncoder.Items.AddRange(new object[] { Resources.MotorEncoderLabel, Resources.ExternalEncoderLabel });
-            this.comboBoxEncoder.SelectedIndex = 0;
-            this.comboBoxEncoder.SelectedIndexChanged += (s, e) => this.circlePlotData.EncoderSource = (EncoderSource)this.comboBoxEncoder.SelectedIndex;
-
-            ToolStrip toolStrip = new ToolStrip { GripStyle = ToolStripGripStyle.Hidden, Dock = DockStyle.Top };
-            toolStrip.Items.Add(new ToolStripLabel(Resources.EncoderSource));
-            toolStrip.Items.Add(this.comboBoxEncoder);
-
             this.propertyGrid = new PropertyGrid { Dock = DockStyle.Fill, ToolbarVisible = false };
             this.plotFrame = new PlotFrame { Dock = DockStyle.Fill, ShowCursorButton = true };
 
             SplitContainer splitContainer = new SplitContainer { Dock = DockStyle.Fill, FixedPanel = FixedPanel.Panel1 };
             splitContainer.Panel1.Controls.Add(this.propertyGrid);
-            splitContainer.Panel1.Controls.Add(toolStrip);
             splitContainer.Panel2.Controls.Add(this.plotFrame);
             this.Controls.Add(splitContainer);
             this.Size = new System.Drawing.Size(800, 600);
@@ -100,6 +89,9 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views
             this.Deregister();
 
             DynamicPropertyCollection properties = new DynamicPropertyCollection();
+            DynamicPropertyDescriptor encoderSource = new DynamicPropertyDescriptor("EncoderSource", typeof(EncoderSource), this.circlePlotData.EncoderSource, new DisplayNameAttribute(Resources.EncoderSource), new CategoryAttribute(Resources.Encoder));
+            encoderSource.AddValueChanged(properties, (s, e) => this.BeginInvoke(new Action(() => this.circlePlotData.EncoderSource = (EncoderSource)encoderSource.GetValue(s))));
+            properties.Add(encoderSource);
             properties.AddRange(this.circlePlotData.GetParameterNames().Select(x => new DeviceParameterDescriptor(this.Device, x, Resources.AdjustmentParameters)).ToArray());
             this.propertyGrid.SelectedObject = properties;
 
