@@ -67,6 +67,32 @@ namespace MotionBench.Tests.Standard2
             }
         }
 
+        [Fact]
+        public void VelocityStepWritesItsDefaultsStrokesAndCaptures()
+        {
+            using (var bench = new DriveBench("SoEDrive.xml"))
+            {
+                Assert.True(bench.Device.TrySetWriteAccess(DriveWriteAccess.Full));
+                using (var host = new PageHost(bench, typeof(VelocityControllerTuningPage)))
+                {
+                    Shell.PollMeasurements(bench, host);
+                    var mode = ((PageModePage)host.Page).Mode;
+                    // Bit 0 of the stroking control word is one of the defaults; 12 is written first.
+                    Assert.Equal(12 | 1, bench.Drive.ReadRaw("DCS__biControlWord"));
+                    Assert.Equal(1, bench.Drive.ReadRaw("OSDL_s32Trigger_Value"));
+
+                    Dialogs.Answer(DialogResult.OK);
+                    Click(host.Page, Resources.LabelStart);
+                    Assert.Equal(3, bench.Drive.ReadRaw("DCS__biDCS_ProcCmd"));
+                    var live = Graph<ScatterGraph>(mode.ActiveView);
+                    DriveBench.Until(() => live.Plots.Cast<XYPlot>().All(x => x.GetXData().Length > 20));
+
+                    Click(host.Page, Resources.LabelCapture);
+                    Assert.All(Graph<WaveformGraph>(mode.ActiveView).Plots.Cast<XYPlot>(), x => Assert.Equal(2048, x.GetYData().Length));
+                }
+            }
+        }
+
         [Theory]
         [InlineData(typeof(ChartsPage))]
         [InlineData(typeof(DqAlignmentPage))]
