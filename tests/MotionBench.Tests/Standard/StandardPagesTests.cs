@@ -1,9 +1,17 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.Drawing;
+using System.IO;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Linq;
 using System.Windows.Forms;
+using System.Windows.Forms.Design;
+using BrightIdeasSoftware;
 using BelbeZa.MotionBench.Devices.Domain;
+using BelbeZa.MotionBench.ExportPlugin;
+using BelbeZa.MotionBench.Standard.Presentation.Views.LoadSaveParameters;
 using BelbeZa.MotionBench.Standard.Domain;
 using BelbeZa.MotionBench.Standard.Presentation.Controls;
 using BelbeZa.MotionBench.Standard.Presentation.Views.IoConfiguration;
@@ -71,6 +79,224 @@ namespace MotionBench.Tests.Standard
                     DriveBench.Until(() => host.Find<Bitmask>("bitmaskCtrl_DigitalOutputs").Value == 1);
                 }
             }
+        }
+
+        [Fact]
+        public void OperationModesShowTheirParametersRunOnTheDriveAndFollowTheStatus()
+        {
+            using (var bench = new DriveBench("SoEDrive.xml"))
+            {
+                Assert.True(bench.Device.TrySetWriteAccess(DriveWriteAccess.Full));
+                using (var host = new PageHost(bench, typeof(DchOperationModePage)))
+                {
+                    var properties = (DynamicPropertyCollection)host.Find<PropertyGrid>("propertyGrid").SelectedObject;
+                    Assert.Contains("DCH__s32HomingVelocity", properties.GetPropertyNames());
+
+                    // The trigger picker: homing is started by input 3, active low.
+                    var function = properties[Resources("DigitalInput")].GetValue(properties);
+                    new DigitalInputSelectionUIEditor().EditValue(null, new PickInput(3), function);
+                    Assert.Equal(32791, bench.Drive.ReadRaw("DCSM__au16InputTrigger_Idn", 2));
+                    Assert.Equal(4, (int)bench.Drive.ReadRaw("HWDIO__biInputPolarity"));
+
+                    host.Find<Button>("buttonRun").PerformClick();
+                    DriveBench.Until(() => bench.Drive.ReadRaw("DCH__biDCH_ProcCmd") == 3);
+                    bench.Drive.WriteRaw("DCH__en16MainState", 2);
+                    var status = host.Find<ObjectListView>("listView_Measurments");
+                    DriveBench.Until(() => ((MeasurmentData)status.GetModelObject(0)).DisplayValue == "Homed");
+                    host.Find<Button>("buttonRun").PerformClick();
+                    Assert.Equal(0, bench.Drive.ReadRaw("DCH__biDCH_ProcCmd"));
+                }
+            }
+
+            using (var bench = new DriveBench("CoEDrive.xml"))
+            {
+                Assert.True(bench.Device.TrySetWriteAccess(DriveWriteAccess.Full));
+                using (var host = new PageHost(bench, typeof(PvmOperationModePage)))
+                {
+                    var properties = (DynamicPropertyCollection)host.Find<PropertyGrid>("propertyGrid").SelectedObject;
+                    properties["CIAPC__u32MaxProfileVelocity"].SetValue(properties, 750.0);
+                    Assert.Equal(750000, bench.Drive.ReadRaw("CIAPC__u32MaxProfileVelocity"));
+
+                    // Run sets the operation mode bit of the control word; the status word follows.
+                    host.Find<Button>("buttonRun").PerformClick();
+                    DriveBench.Until(() => ((int)bench.Drive.ReadRaw("CIA__biControlWord") & 0x10) != 0);
+                    bench.Drive.WriteRaw("CIA__biStatusWord", 0x1637);
+                    var status = host.Find<ObjectListView>("listView_Measurments");
+                    DriveBench.Until(() => Equals(((MeasurmentData)status.GetModelObject(0)).Value, (double)0x1637));
+                    host.Find<Button>("buttonRun").PerformClick();
+                    Assert.Equal(0, (int)bench.Drive.ReadRaw("CIA__biControlWord") & 0x10);
+                }
+            }
+        }
+
+        [Fact]
+        public void SoEScalingShowsTheDrivesScalingAndAppliesIt()
+        {
+            using (var bench = new DriveBench("SoEDrive.xml"))
+            {
+                Assert.True(bench.Device.TrySetWriteAccess(DriveWriteAccess.Full));
+                using (var host = new PageHost(bench, typeof(SoEScalingPage)))
+                using (var boxes = MessageBoxes.Watch())
+                {
+                    var properties = (DynamicPropertyCollection)host.Find<PropertyGrid>("propertyGrid1").SelectedObject;
+                    var positionMethod = properties[Resources("PositionScalingMethodLabel")];
+                    Assert.Equal(SoEScalingTypes.Linear, properties[Resources("ScalingTypeLabel")].GetValue(properties));
+                    Assert.Equal(SoEScalingMethods.PreferredScaling, positionMethod.GetValue(properties));
+                    Assert.Equal(-7.0, properties["ECSOESC__s16Scale_Position_LinExp"].GetValue(properties));
+                    Assert.False(((BrowsableAttribute)properties["ECSOESC__s16Scale_Position_LinExp"].Attributes[typeof(BrowsableAttribute)]).Browsable);
+
+                    // Parameter scaling shows the factor and exponent; Apply writes the type and runs the command.
+                    positionMethod.SetValue(properties, SoEScalingMethods.ParameterScaling);
+                    Assert.True(((BrowsableAttribute)properties["ECSOESC__s16Scale_Position_LinExp"].Attributes[typeof(BrowsableAttribute)]).Browsable);
+                    Click(host.Find<LinkLabel>("linkLabelAccelerationScaling"));
+                    Assert.Equal(9, bench.Drive.ReadRaw("ECSOESC__biScale_Position_Type"));
+                    Assert.Empty(boxes);
+                }
+            }
+        }
+
+        [Fact]
+        public void LoadSaveParametersToFileToDriveAndDefaults()
+        {
+            using (var bench = new DriveBench("SoEDrive.xml"))
+            {
+                Assert.True(bench.Device.TrySetWriteAccess(DriveWriteAccess.Full));
+                var file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
+                var xml = new ExportPluginDiscoveryService(bench.Device).GetExportPlugins().ToList().FindIndex(x => x.FileExtension == "xml");
+                bench.Drive.WriteRaw("VCONT__s16Vdcb_Limit_Low", 4500);
+                using (var host = new PageHost(bench, typeof(LoadSaveParametersPage)))
+                {
+                    using (var boxes = MessageBoxes.Watch(DialogResult.OK, MessageBoxes.FileDialog(file, xml), MessageBoxes.Press<SaveToFileDialog>("buttonOk")))
+                    {
+                        Click(host.Find<LinkLabel>("linkLabelSaveToFile"));
+                        Assert.Contains("were saved", boxes.Single());
+                    }
+
+                    bench.Drive.WriteRaw("VCONT__s16Vdcb_Limit_Low", 4000);
+                    using (var boxes = MessageBoxes.Watch(DialogResult.OK, MessageBoxes.FileDialog(file, xml)))
+                    {
+                        Click(host.Find<LinkLabel>("linkLabelRestoreFromFile"));
+                        Assert.Contains("restored successfully", boxes.Single());
+                        Assert.Equal(4500, bench.Drive.ReadRaw("VCONT__s16Vdcb_Limit_Low"));
+                    }
+
+                    // A file of another device: its parameters are unknown to this drive.
+                    File.WriteAllText(file, Regex.Replace(File.ReadAllText(file).Replace(bench.Device.Name, "Other drive"), @"Index>\d+<", "Index>65001<"));
+                    using (var boxes = MessageBoxes.Watch(DialogResult.OK, MessageBoxes.FileDialog(file, xml), MessageBoxes.Press<BelbeZa.MotionBench.ExportPlugin.Db.RestoreFromFileDialog>("buttonOk")))
+                    {
+                        Click(host.Find<LinkLabel>("linkLabelRestoreFromFile"));
+                        Assert.Contains("error was encountered whilst attempting to restore", boxes.Single());
+                    }
+
+                    // To the drive: all storable parameters but the first are selected and stored.
+                    var all = (int)bench.Drive.ReadRaw("OSNVP_u16OperationalDataList_All_PgmLen");
+                    using (var boxes = MessageBoxes.Watch(DialogResult.OK, MessageBoxes.Form<SaveToDriveDialog>(d =>
+                    {
+                        ((CheckedListBox)d.Controls.Find("listParameters", true).Single()).SetItemChecked(0, false);
+                        ((Button)d.Controls.Find("buttonSave", true).Single()).PerformClick();
+                    })))
+                    {
+                        Click(host.Find<LinkLabel>("linkLabelSaveToDrive"));
+                        Assert.Empty(boxes);
+                    }
+
+                    Assert.Equal(all - 1, bench.Drive.ReadRaw("OSNVP_u16OperationalDataList_Selected_PgmLen"));
+                    Assert.Equal(bench.Drive.ReadRaw("OSNVP_au16OperationalDataList_All", 1), bench.Drive.ReadRaw("OSNVP_au16OperationalDataList_Selected", 0));
+
+                    bench.Drive.WriteRaw("OSNVP_u16OperationalDataList_Stored_PgmLen", 1);
+                    bench.Drive.WriteRaw("OSNVP_au16OperationalDataList_Stored", 32779);
+                    var stored = 0;
+                    using (var boxes = MessageBoxes.Watch(DialogResult.Yes, MessageBoxes.Form<RestoreFromDriveDialog>(d =>
+                    {
+                        stored = ((ListBox)d.Controls.Find("listParameters", true).Single()).Items.Count;
+                        ((Button)d.Controls.Find("buttonRestore", true).Single()).PerformClick();
+                    })))
+                    {
+                        Click(host.Find<LinkLabel>("linkLabelRestoreFromDrive"));
+                        Assert.Equal(1, stored);
+                        Assert.Single(boxes);
+                    }
+
+                    using (var boxes = MessageBoxes.Watch(DialogResult.Yes))
+                    {
+                        Click(host.Find<LinkLabel>("linkLabelResetToDefaults"));
+                        Assert.Contains("restored successfully", boxes.Last());
+                        Assert.Equal(4000, bench.Drive.ReadRaw("VCONT__s16Vdcb_Limit_Low"));
+                    }
+                }
+
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void ParameterAccessListsFiltersSortsAndEditsParameters()
+        {
+            using (var bench = new DriveBench("SoEDrive.xml"))
+            {
+                Assert.True(bench.Device.TrySetWriteAccess(DriveWriteAccess.Full));
+                using (var host = new PageHost(bench, typeof(ParameterAccessPage)))
+                {
+                    var list = host.Find<VirtualObjectListView>("parameterListView");
+                    Func<IEnumerable<ParameterTableInfo>> rows = () => Enumerable.Range(0, list.GetItemCount()).Select(i => (ParameterTableInfo)list.GetModelObject(i));
+                    Assert.Equal(bench.Device.ProfileParameters.Count, list.GetItemCount());
+                    DriveBench.Until(() => rows().First().IsInitialised);
+
+                    host.Find<TextBox>("textBoxFilter").Text = "voltage limit";
+                    Assert.Equal(new[] { "DC bus overvoltage limit", "DC bus undervoltage limit" }, rows().Select(x => x.Name).OrderBy(x => x));
+                    ColumnClick(list, 1);
+                    ColumnClick(list, 1);
+                    Assert.Equal("DC bus undervoltage limit", rows().First().Name);
+
+                    // A scalar, an enumerated and an array value edited in the table.
+                    Assert.Equal(4000.0, rows().First().Value);
+                    Edit(list, 0, c => c.Text = "4500");
+                    Assert.Equal(4500, bench.Drive.ReadRaw("VCONT__s16Vdcb_Limit_Low"));
+                    host.Find<TextBox>("textBoxFilter").Text = "Primary operation mode";
+                    Edit(list, 0, c => ((ComboBox)c).SelectedIndex = ((ComboBox)c).FindStringExact("Position1"));
+                    Assert.Equal(3, bench.Drive.ReadRaw("NC_en16OperatingMode_Primary"));
+                    host.Find<TextBox>("textBoxFilter").Text = "Data logger signals";
+                    Edit(list, 0, c => Edit(c.Controls.OfType<ObjectListView>().Single(), 1, t => t.Text = "7", 1));
+                    Assert.Equal(7, bench.Drive.ReadRaw("OSDL_au16DataLog_VarsList", 1));
+                }
+            }
+        }
+
+        /// <summary>Edits a cell as a double click does: the editor is opened, changed and closed.</summary>
+        private static void Edit(ObjectListView list, int row, Action<Control> change, int column = 2)
+        {
+            var x = list.Columns.Cast<ColumnHeader>().Take(column).Sum(c => c.Width) + 4;
+            Invoke(list, "StartCellEdit", new Point(x, list.GetItemRect(row).Y + 2));
+            change(list.Controls.Cast<Control>().Last());
+            Invoke(list, "FinishCellEdit", false);
+        }
+
+        private static void ColumnClick(ListView list, int column) =>
+            typeof(ListView).GetMethod("OnColumnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(list, new object[] { new ColumnClickEventArgs(column) });
+
+        private static void Invoke(object target, string method, params object[] arguments) =>
+            typeof(ObjectListView).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, arguments);
+
+        /// <summary>Stands in for the property grid's drop-down: picks a digital input, active low.</summary>
+        private sealed class PickInput : IServiceProvider, IWindowsFormsEditorService
+        {
+            private readonly int input;
+
+            public PickInput(int input) => this.input = input;
+
+            public object GetService(Type serviceType) => this;
+
+            public void DropDownControl(Control control)
+            {
+                ((RadioButton)control.Controls.Find("radioButton_DigitalInput" + input, true).Single()).Checked = true;
+                ((RadioButton)control.Controls.Find("radioButtonActiveLow" + input, true).Single()).Checked = true;
+            }
+
+            public void CloseDropDown()
+            {
+            }
+
+            public DialogResult ShowDialog(Form dialog) => DialogResult.None;
         }
 
         internal static void Click(Control control) =>
