@@ -445,28 +445,8 @@ namespace BelbeZa.MotionBench.Standard.Models
             // as having no analog I/O.
             if (device.VendorId == 1285 || device.VendorId == 16778501)
             {
-                // Product codes not listed here also leave the result false. The explicit false
-                // cases behave the same as the default.
-                switch (device.ProductCode)
-                {
-                    case ProductCodes.DevKitSCL:
-                    case ProductCodes.DevKitSCLASDI534:
-                    case ProductCodes.SclDcs16:
-                    case ProductCodes.SclDcs32:
-                    case ProductCodes.DevKitSCLEc:
-                    case ProductCodes.DevKitSCLASDI534Ec:
-                    case ProductCodes.SclDcs16Ec:
-                    case ProductCodes.SclDcs32Ec:
-                    case ProductCodes.SclDcs64:
-                        result = true;
-                        break;
-                    case ProductCodes.DevKitStrongMotor:
-                    case ProductCodes.SclFifty:
-                    case ProductCodes.SclZeroFive:
-                    case ProductCodes.AbaAw:
-                        result = false;
-                        break;
-                }
+                // The products with I/O, as the Connections module lists them.
+                result = device.ProductCode.HasIO();
             }
             return result;
         }
@@ -477,26 +457,8 @@ namespace BelbeZa.MotionBench.Standard.Models
             // whether the other should change too.
             if (device.VendorId == 1285 || device.VendorId == 16778501)
             {
-                switch (device.ProductCode)
-                {
-                    case ProductCodes.DevKitSCL:
-                    case ProductCodes.DevKitSCLASDI534:
-                    case ProductCodes.SclDcs16:
-                    case ProductCodes.SclDcs32:
-                    case ProductCodes.DevKitSCLEc:
-                    case ProductCodes.DevKitSCLASDI534Ec:
-                    case ProductCodes.SclDcs16Ec:
-                    case ProductCodes.SclDcs32Ec:
-                    case ProductCodes.SclDcs64:
-                        result = true;
-                        break;
-                    case ProductCodes.DevKitStrongMotor:
-                    case ProductCodes.SclFifty:
-                    case ProductCodes.SclZeroFive:
-                    case ProductCodes.AbaAw:
-                        result = false;
-                        break;
-                }
+                // The products with I/O, as the Connections module lists them.
+                result = device.ProductCode.HasIO();
             }
             return result;
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.ComponentModel.Composition.Hosting;
 using System.Drawing;
 using System.IO;
 using System.Reflection;
@@ -13,6 +14,7 @@ using BelbeZa.MotionBench.Devices.Domain;
 using BelbeZa.MotionBench.ExportPlugin;
 using BelbeZa.MotionBench.Standard.Presentation.Views.LoadSaveParameters;
 using BelbeZa.MotionBench.Standard.Domain;
+using BelbeZa.MotionBench.Standard.Models;
 using BelbeZa.MotionBench.Standard.Presentation.Controls;
 using BelbeZa.MotionBench.Standard.Presentation.Views.IoConfiguration;
 using BelbeZa.MotionBench.Standard.Presentation.Controls.PropertyGrid;
@@ -45,6 +47,83 @@ namespace MotionBench.Tests.Standard
                 }
             }
         }
+
+        [Fact]
+        public void PageTreeOfEachKindOfDriveWithIoPagesOnlyForProductsWithIo()
+        {
+            using (var bench = new DriveBench("SoEDrive.xml"))
+            {
+                var tree = Provider().GetPages(bench.Device, null).ToList();
+                Assert.Equal(new[] { "MotorControl", "ServoControl", "Graphs", "Miscellaneous", "Standalone" }.Select(Page), tree.Select(x => x.Text));
+                Assert.Equal(
+                    new[] { typeof(ParameterAccessPage), typeof(LoadSaveParametersPage), typeof(DataLoggerConfigurationPage), typeof(AnalogConfigurationPage), typeof(IOConfigurationPage) },
+                    tree[3].Nodes.Select(x => x.Type));
+                Assert.Equal(new[] { typeof(DriveControlledMovesPage), typeof(DchOperationModePage), typeof(DcsOperationModePage) }, tree[4].Nodes.Select(x => x.Type));
+
+                // Every page of the tree is made as the main window makes it.
+                foreach (var type in tree.SelectMany(x => x.Nodes.Concat(new[] { x })).Select(x => x.Type).Distinct())
+                {
+                    using (var page = Activator.CreateInstance(type) as Page)
+                    {
+                        Assert.NotNull(page);
+                    }
+                }
+            }
+
+            using (var bench = new DriveBench("CoEDrive.xml"))
+            {
+                var tree = Provider().GetPages(bench.Device, null).ToList();
+                Assert.Equal(new[] { "MotorControl", "ServoControl", "Graphs", "ModesOfOperation", "Miscellaneous" }.Select(Page), tree.Select(x => x.Text));
+                Assert.Equal(new[] { typeof(DchOperationModePage), typeof(PpmOperationModePage), typeof(PvmOperationModePage), typeof(DriveControlledMovesPage) }, tree[3].Nodes.Select(x => x.Type));
+                Assert.Contains(typeof(IOConfigurationPage), tree[4].Nodes.Select(x => x.Type));
+            }
+
+            // A product without I/O (product code 40) gets neither I/O page.
+            var description = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
+            File.WriteAllText(description, File.ReadAllText(Path.Combine(DriveBench.Root(), "stubs", "DriveSimulator", "Drives", "SoEDrive.xml")).Replace("<product_code>48</product_code>", "<product_code>40</product_code>"));
+            using (var bench = new DriveBench(description))
+            {
+                var misc = Provider().GetPages(bench.Device, null).ElementAt(3);
+                Assert.DoesNotContain(misc.Nodes, x => x.Type == typeof(IOConfigurationPage) || x.Type == typeof(AnalogConfigurationPage));
+            }
+
+            File.Delete(description);
+        }
+
+        [Fact]
+        public void GuidedConfigurationOffersItsStatesAndWritesTheChosenOne()
+        {
+            using (var bench = new DriveBench("SoEDrive.xml"))
+            {
+                var provider = Provider();
+                Assert.Empty(provider.GetUserStates(bench.Device));
+
+                Assert.True(bench.Device.TrySetWriteAccess(DriveWriteAccess.Full));
+                var states = provider.GetUserStates(bench.Device).ToList();
+                Assert.Equal(new[] { "Velocity control", "Standalone homing", "Gantry guided configuration" }, states.Select(x => x.ToString()));
+
+                bench.Drive.WriteRaw("NC_en16OperatingMode_Primary", 3);
+                Assert.True(provider.SetUserState(bench.Device, states[0]));
+                Assert.Equal(2, bench.Drive.ReadRaw("NC_en16OperatingMode_Primary"));
+                Assert.Equal(2, bench.Drive.ReadRaw("NC_en16OperatingMode_Secondary1"));
+                Assert.Equal(
+                    new[] { "1 - Digital I/O", "2 - Drive controlled homing", "3 - Load / save parameters" },
+                    provider.GetPages(bench.Device, states[1]).Select(x => x.Text));
+            }
+
+            // Not offered where its product code is listed as unsupported.
+            using (var bench = new DriveBench("CoEDrive.xml"))
+            {
+                Assert.True(bench.Device.TrySetWriteAccess(DriveWriteAccess.Full));
+                Assert.DoesNotContain("Standalone homing", Provider().GetUserStates(bench.Device).Select(x => x.ToString()));
+            }
+        }
+
+        /// <summary>The page provider as MEF exports it from the Standard module.</summary>
+        private static IPageProvider Provider() =>
+            new CompositionContainer(new AssemblyCatalog(typeof(IPageProvider).Assembly)).GetExportedValues<IPageProvider>().Single();
+
+        private static string Page(string name) => Resources(name + "PageName");
 
         [Fact]
         public void DigitalIoReadsChangesAndSavesInputFunctionsAndOutputs()
