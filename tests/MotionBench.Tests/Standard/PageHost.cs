@@ -42,17 +42,26 @@ namespace MotionBench.Tests.Standard
             Form.Controls.Add(Page);
             Application.DoEvents();
 
+            Exception error = null;
             ProgressBox.Show(Form, (s, e) =>
             {
                 var bw = (BackgroundWorker)s;
                 SynchronizationContext.SetSynchronizationContext(context);
-                Page.Start(bw, e);
-                Page.Invoke(new Action(() =>
+                try
                 {
-                    Page.Activate();
-                    Page.Enabled = true;
-                }));
+                    Page.Start(bw, e);
+                    Page.Invoke(new Action(() =>
+                    {
+                        Page.Activate();
+                        Page.Enabled = true;
+                    }));
+                }
+                catch (Exception ex)
+                {
+                    error = ex;
+                }
             }, null, true, true);
+            Xunit.Assert.Null(error);
             Application.DoEvents();
         }
 

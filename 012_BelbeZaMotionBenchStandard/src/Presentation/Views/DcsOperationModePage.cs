@@ -87,12 +87,12 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views
                 statusParameter.Add(new DeviceParameter(new Parameter("PEST_s32Velocity_Estim"), Device));
 
                 this.operationModeStatusDisplay = new OperationModeStatusDisplay(this.Device, this.MeasurementService);
+                // Shown first (as on the homing page): adding a row invokes on the display's list.
+                this.SetStatusPanel(this.operationModeStatusDisplay);
                 foreach (DeviceParameter param in statusParameter)
                 {
                     this.operationModeStatusDisplay.AddMonitorParameter(param);
                 }
-
-                this.SetStatusPanel(this.operationModeStatusDisplay);
                 
                 this.operationModeStatusDisplay.ResizeListViewColumns();
 
