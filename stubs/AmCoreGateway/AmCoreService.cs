@@ -1,0 +1,163 @@
+// Stand-in for the AMCore gateway process's service (a server that commands other machines): one gateway, its drives, one write control for all of them.
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.ServiceModel;
+using BelbeZa.MotionBench.Connections.Gateways.AMCoreGateway.Contract;
+
+namespace AmCoreGateway
+{
+    [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, ConcurrencyMode = ConcurrencyMode.Multiple)]
+    public class AmCoreService : IAmCoreService
+    {
+        private readonly object sync = new object();
+        private readonly string gatewayName;
+        private readonly List<IPAddress> drives;
+        private readonly Dictionary<string, IStatusCallback> subscribers = new Dictionary<string, IStatusCallback>();
+        private readonly HashSet<int> externalMasters = new HashSet<int>();
+        private string controlHolder;
+
+        public AmCoreService(string gatewayName, IEnumerable<IPAddress> drives)
+        {
+            this.gatewayName = gatewayName;
+            this.drives = drives.ToList();
+        }
+
+        /// <summary>The session that holds write control, or null.</summary>
+        public string ControlHolder
+        {
+            get { lock (sync) { return controlHolder; } }
+        }
+
+        public string CallerIdentity
+        {
+            get { return Caller; }
+        }
+
+        private static string Caller
+        {
+            get { return OperationContext.Current.SessionId; }
+        }
+
+        public IEnumerable<GatewayData> GetGateways()
+        {
+            return new[] { new GatewayData { Name = gatewayName } };
+        }
+
+        /// <summary>The context of a drive is its logical device id, 1 for the first.</summary>
+        public IEnumerable<DeviceEndPointData> GetGatewayEndpoints(string name)
+        {
+            if (name != gatewayName)
+            {
+                return new DeviceEndPointData[0];
+            }
+            return drives.Select((address, i) => new DeviceEndPointData { IPAddress = address, Context = i + 1 }).ToArray();
+        }
+
+        public void SubscribeStatusCallback()
+        {
+            var callback = OperationContext.Current.GetCallbackChannel<IStatusCallback>();
+            lock (sync)
+            {
+                subscribers[Caller] = callback;
+            }
+        }
+
+        public void UnsubscribeStatusCallback()
+        {
+            lock (sync)
+            {
+                subscribers.Remove(Caller);
+            }
+        }
+
+        /// <summary>
+        /// Grants control when nobody else holds it; gives it back when the caller holds it.
+        /// Subscribers are told of every change.
+        /// </summary>
+        public bool RequestControl(bool control)
+        {
+            var caller = Caller;
+            lock (sync)
+            {
+                if (control)
+                {
+                    if (controlHolder != null && controlHolder != caller)
+                    {
+                        return false;
+                    }
+                    controlHolder = caller;
+                }
+                else if (controlHolder == caller)
+                {
+                    controlHolder = null;
+                    externalMasters.Clear();
+                }
+            }
+            Notify();
+            return true;
+        }
+
+        /// <summary>Only the holder of control may become external master of a drive.</summary>
+        public bool RequestExternalMaster(int logicalDeviceId, bool control)
+        {
+            lock (sync)
+            {
+                if (logicalDeviceId < 1 || logicalDeviceId > drives.Count || controlHolder != Caller)
+                {
+                    return false;
+                }
+                if (control)
+                {
+                    externalMasters.Add(logicalDeviceId);
+                }
+                else
+                {
+                    externalMasters.Remove(logicalDeviceId);
+                }
+                return true;
+            }
+        }
+
+        public bool IsAlive()
+        {
+            return true;
+        }
+
+        /// <summary>The gateway takes control back from whoever holds it.</summary>
+        public void Revoke()
+        {
+            lock (sync)
+            {
+                controlHolder = null;
+                externalMasters.Clear();
+            }
+            Notify();
+        }
+
+        private void Notify()
+        {
+            KeyValuePair<string, IStatusCallback>[] targets;
+            string holder;
+            lock (sync)
+            {
+                targets = subscribers.ToArray();
+                holder = controlHolder;
+            }
+            foreach (var target in targets)
+            {
+                try
+                {
+                    target.Value.ControlStateChanged(target.Key == holder ? AmCoreAccessControl.ReadAndWrite : AmCoreAccessControl.ReadOnly);
+                }
+                catch (CommunicationException)
+                {
+                    lock (sync)
+                    {
+                        subscribers.Remove(target.Key);
+                    }
+                }
+            }
+        }
+    }
+}
