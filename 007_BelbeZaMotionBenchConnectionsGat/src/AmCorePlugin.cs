@@ -2,6 +2,7 @@ namespace BelbeZa.MotionBench.Connections.Gateways.AMCore
 {
     using System;
     using System.Collections.Generic;
+    using System.Linq;
     using BelbeZa.MotionBench.Connections.Gateways.Interfaces;
     using BelbeZa.MotionBench.Connections.Gateways.AMCore.Properties;
 
@@ -37,14 +38,16 @@ namespace BelbeZa.MotionBench.Connections.Gateways.AMCore
             }
         }
 
+        // Both lists are read from the gateway within the call, so that a caller's timeout on the
+        // call covers the service calls.
         public IEnumerable<GatewayInformation> GetGateways()
         {
-            return this.AmCoreController.GatewayInformation;
+            return this.AmCoreController.GatewayInformation.ToList();
         }
 
         public IEnumerable<DeviceEndPoint> GetGatewayEndpoints(string gatewayName)
         {
-            return this.AmCoreController.GetGatewayEndpointInformation(gatewayName);
+            return this.AmCoreController.GetGatewayEndpointInformation(gatewayName).ToList();
         }
 
         /// <summary>

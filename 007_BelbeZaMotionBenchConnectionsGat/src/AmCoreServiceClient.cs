@@ -7,9 +7,10 @@ namespace BelbeZa.MotionBench.Connections.Gateways.AMCore
 
     /// <summary>
     /// Wraps every contract call and logs failures instead of throwing, so callers see null, false
-    /// or a placeholder string rather than an exception.
+    /// or a placeholder string rather than an exception. A duplex client, so that the gateway's
+    /// callbacks are served (Mono serves them only through DuplexClientBase).
     /// </summary>
-    public class AmCoreServiceClient : ClientBase<IAmCoreService>, IAmCoreService, IDisposable
+    public class AmCoreServiceClient : DuplexClientBase<IAmCoreService>, IAmCoreService, IDisposable
     {
         private bool disposed;
 
@@ -28,7 +29,7 @@ namespace BelbeZa.MotionBench.Connections.Gateways.AMCore
                 }
                 catch (Exception ex)
                 {
-                    Slf.LoggerService.GetLogger().Error("AmCoreServiceClient: CallerIdentity ", ex.Message);
+                    Slf.LoggerService.GetLogger().Error("AmCoreServiceClient: CallerIdentity {0}", ex.Message);
                     // On failure this returns a fixed text, not an identity, so callers cannot
                     // tell the two apart by type.
                     return "Invalid CallerIdentity";

@@ -1,13 +1,20 @@
 using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.ComponentModel.Composition.Hosting;
 using System.Linq;
 using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using AmCoreGateway;
 using BelbeZa.MotionBench.Connections.Gateways.AMCore;
 using BelbeZa.MotionBench.Connections.Gateways.Interfaces;
+using BelbeZa.MotionBench.Foundation;
 using Xunit;
 
 // The gateway stand-in runs in this process: under Mono its named ready event is seen only here.
+// The plug-ins are left undisposed: under Mono closing their duplex client always waits out a fixed
+// 60 s close timeout.
 [Collection("AmCoreGateway")]
 public class AmCoreGatewayTests
 {
@@ -19,22 +26,79 @@ public class AmCoreGatewayTests
         return host;
     }
 
-    private static IGatewayPlugin Plugin(CompositionContainer container)
+    // Found as the program finds it: MEF export through IGatewayPlugin.
+    private static IGatewayPlugin Plugin()
     {
-        return container.GetExportedValues<IGatewayPlugin>().Single();
+        return new CompositionContainer(new AssemblyCatalog(typeof(AmCorePlugin).Assembly)).GetExportedValues<IGatewayPlugin>().Single();
     }
 
     [Fact]
     public void PluginListsGatewayAndDrives()
     {
-        using (var host = OpenGateway())
-        using (var container = new CompositionContainer(new AssemblyCatalog(typeof(AmCorePlugin).Assembly)))
+        using (OpenGateway())
         {
-            var plugin = Plugin(container);
+            var plugin = Plugin();
             Assert.Equal("AMCore", plugin.GetGateways().Single().Name);
             var endPoints = plugin.GetGatewayEndpoints("AMCore").ToList();
             Assert.Equal(new[] { "127.0.0.2", "127.0.0.3" }, endPoints.Select(x => x.IPAddress.ToString()));
             Assert.Equal(new object[] { 1, 2 }, endPoints.Select(x => x.Context));
+        }
+    }
+
+    // Taking write access requests control and the drive's write-access command, a change from the
+    // gateway comes back as AccessControlChanged, releasing gives control back.
+    [Fact]
+    public void WriteAccessRequestsControlAndFollowsGateway()
+    {
+        using (var host = OpenGateway())
+        {
+            var plugin = Plugin();
+            var drive = plugin.GetGatewayEndpoints("AMCore").First();
+            var services = plugin.GetGatewayServices("AMCore").ToList();
+            var control = services.OfType<IGatewayControlService>().Single();
+            var changed = new BlockingCollection<DeviceAccessControlChangedEventArgs>();
+            control.AccessControlChanged += (s, e) => changed.Add(e);
+
+            Assert.True(control.TrySetAccessControl(drive, DeviceAccessControl.Full));
+            Assert.NotNull(host.Service.ControlHolder);
+            var command = services.OfType<IGatewayWriteAccessService>().Single().GetWriteAccessCommand(drive);
+            Assert.Equal(ExecuteResult.Success, command.Execute());
+
+            host.Service.Revoke();
+            DeviceAccessControlChangedEventArgs change;
+            Assert.True(changed.TryTake(out change, 5000));
+            Assert.Equal(drive, change.EndPoint);
+            Assert.Equal(DeviceAccessControl.None, change.NewValue);
+            Assert.Equal(DeviceAccessControl.None, control.GetAccessControl(drive));
+
+            Assert.True(control.TrySetAccessControl(drive, DeviceAccessControl.Full));
+            Assert.True(control.TrySetAccessControl(drive, DeviceAccessControl.None));
+            Assert.Null(host.Service.ControlHolder);
+        }
+    }
+
+    // A gateway that runs (its ready event exists) but doesn't answer: the discovery service's call
+    // of the plug-in ends in its 10 s timeout (here 3 s) instead of waiting on the gateway.
+    [Fact]
+    public void SilentGatewayEndsInCallersTimeout()
+    {
+        var accepted = new List<Socket>();
+        var listener = new TcpListener(IPAddress.Loopback, Program.DefaultPort);
+        listener.Start();
+        listener.BeginAcceptSocket(r => accepted.Add(listener.EndAcceptSocket(r)), null);
+        using (new EventWaitHandle(false, EventResetMode.AutoReset, GatewayHost.ServiceReadyEventName))
+        {
+            try
+            {
+                var plugin = Plugin();
+                Assert.Throws<TimeoutException>(() =>
+                    WaitFor<IEnumerable<GatewayInformation>>.Run(TimeSpan.FromSeconds(3), () => plugin.GetGateways()));
+            }
+            finally
+            {
+                accepted.ForEach(x => x.Close());
+                listener.Stop();
+            }
         }
     }
 }
