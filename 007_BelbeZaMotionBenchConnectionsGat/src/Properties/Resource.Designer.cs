@@ -62,7 +62,7 @@ namespace BelbeZa.MotionBench.Connections.Gateways.AMCore.Properties
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to AmCoreGateway.exe.
+        ///   Looks up a localized string similar to AMCoreGateway/AmCoreGateway.exe.
         /// </summary>
         internal static string AmCoreGatewayProcessPath
         {
