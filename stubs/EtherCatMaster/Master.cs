@@ -48,6 +48,15 @@ namespace EtherCatMaster
         private const string Error = "ERR\r";
         private static readonly int[] States = { Init, PreOp, Bootstrap, SafeOp, Op };
 
+        /// <summary>
+        /// The firmware header: its magic number, its size, and where the drives keep it (the
+        /// address the program reads it from); the identification block follows it in the image.
+        /// </summary>
+        private const uint HeaderMagic = 0x0101012A;
+        private const uint HeaderAddress = 0x300008;
+        private const int HeaderSize = 44;
+        private const int IdentificationSize = 12;
+
         private readonly string adapterName;
         private readonly string adapterMac;
         private readonly List<Slave> slaves;
@@ -126,6 +135,12 @@ namespace EtherCatMaster
                     }
                     slaves[id].State = slaveState;
                     return new[] { Ack };
+                case "FileDownload":
+                    if (bits.Length != 3 || !TryParseSlave(bits[1], out id) || !File.Exists(bits[2]))
+                    {
+                        return new[] { Error };
+                    }
+                    return Download(slaves[id], bits[2]);
                 case "SetXmlConfiguration":
                     if (bits.Length != 2 || !File.Exists(bits[1]))
                     {
@@ -136,6 +151,50 @@ namespace EtherCatMaster
                 default:
                     return new[] { Error };
             }
+        }
+
+        /// <summary>
+        /// Hands the firmware image to the slave: the image is the firmware header (44 bytes) and
+        /// the identification block (12 bytes) the drive keeps in its memory. The master writes
+        /// the header where the drives keep it and the identification block where the header
+        /// points, over XCP on UDP, and answers "P&lt;percent&gt;\r" after each block, then "P\r".
+        /// An image that is no firmware header, or a slave that does not take it, gets "ERR\r".
+        /// </summary>
+        private static IEnumerable<string> Download(Slave slave, string fileName)
+        {
+            var image = File.ReadAllBytes(fileName);
+            if (image.Length < HeaderSize + IdentificationSize || BitConverter.ToUInt32(image, 0) != HeaderMagic)
+            {
+                yield return Error;
+                yield break;
+            }
+            yield return Ack;
+            yield return "P0\r";
+            var blocks = new[]
+            {
+                new KeyValuePair<uint, int>(HeaderAddress, 0),
+                new KeyValuePair<uint, int>(BitConverter.ToUInt32(image, 40), HeaderSize),
+            };
+            using (var xcp = new XcpClient(slave.Address))
+            {
+                if (!xcp.Connect())
+                {
+                    yield return Error;
+                    yield break;
+                }
+                for (int i = 0; i < blocks.Length; i++)
+                {
+                    var length = i == 0 ? HeaderSize : IdentificationSize;
+                    if (!xcp.Write(blocks[i].Key, image, blocks[i].Value, length))
+                    {
+                        yield return Error;
+                        yield break;
+                    }
+                    yield return string.Format(CultureInfo.InvariantCulture, "P{0}\r", (blocks[i].Value + length) * 100 / (HeaderSize + IdentificationSize));
+                }
+                xcp.Disconnect();
+            }
+            yield return "P\r";
         }
 
         private static bool TryParseState(string text, out int value)

@@ -29,7 +29,7 @@ namespace MotionBench.Tests.Connections
     public class ConnectionsTests
     {
         private const string Gateway = "Loopback (Standalone)";
-        private static readonly string Drives = Path.Combine(Root(), "stubs", "DriveSimulator", "Drives");
+        internal static readonly string Drives = Path.Combine(Root(), "stubs", "DriveSimulator", "Drives");
 
         [Fact]
         public void DiscoveryListsTheStandaloneGatewayAndIdentifiesItsDrives()
@@ -165,7 +165,7 @@ namespace MotionBench.Tests.Connections
             }
         }
 
-        private static CompositionContainer Compose()
+        internal static CompositionContainer Compose()
         {
             var catalog = new AggregateCatalog(
                 new AssemblyCatalog(typeof(ConnectionService).Assembly),
@@ -173,7 +173,7 @@ namespace MotionBench.Tests.Connections
             return new CompositionContainer(catalog);
         }
 
-        private static SimulatedDrive Drive(string description, string address)
+        internal static SimulatedDrive Drive(string description, string address)
         {
             var drive = new SimulatedDrive(Path.Combine(Drives, description), IPAddress.Parse(address));
             drive.Start();
@@ -183,7 +183,7 @@ namespace MotionBench.Tests.Connections
         /// <summary>
         /// Puts the drive's firmware package into the firmware cache, as a firmware update does.
         /// </summary>
-        private static void Cache(string description)
+        internal static void Cache(string description)
         {
             var package = Path.GetTempFileName();
             FirmwarePackage.Write(Path.Combine(Drives, description), package);
@@ -209,7 +209,7 @@ namespace MotionBench.Tests.Connections
             return copy;
         }
 
-        private static T Find<T>(Control parent, string name) where T : Control
+        internal static T Find<T>(Control parent, string name) where T : Control
         {
             return (T)parent.Controls.Find(name, true).Single();
         }
@@ -217,7 +217,7 @@ namespace MotionBench.Tests.Connections
         /// <summary>
         /// Lets the background workers of the screens complete on this thread.
         /// </summary>
-        private static void WaitFor(Func<bool> condition)
+        internal static void WaitFor(Func<bool> condition)
         {
             var watch = Stopwatch.StartNew();
             while (!condition())

@@ -102,8 +102,9 @@ namespace BelbeZa.MotionBench.Connections.Applications.Services
         /// <summary>
         /// Keeps the firmware package in the firmware cache, so the drive's new description is
         /// found when it is connected again, and downloads the package's firmware image (.efw)
-        /// to the drive through the download service of its gateway. Progress and completion
-        /// are raised on the thread that called.
+        /// to the drive through the download service of its gateway. On success the drive is
+        /// connected again with its new firmware. Progress and completion are raised on the thread
+        /// that called.
         /// </summary>
         public void UpdateAsync(DeviceInformation device, string fileName)
         {
@@ -131,7 +132,12 @@ namespace BelbeZa.MotionBench.Connections.Applications.Services
                 downloadService.DownloadCompleted -= completed;
                 File.Delete(image);
                 // The gateway passes whether the download succeeded as the user state.
-                OnUpdateCompleted(e.Error == null && !e.Cancelled && (e.UserState as bool?) != false ? UpdateResult.Success : UpdateResult.ErrorDownload);
+                var result = e.Error == null && !e.Cancelled && (e.UserState as bool?) != false ? UpdateResult.Success : UpdateResult.ErrorDownload;
+                if (result == UpdateResult.Success)
+                {
+                    Reconnect(device);
+                }
+                OnUpdateCompleted(result);
             };
             downloadService.DownloadProgressChanged += progressChanged;
             downloadService.DownloadCompleted += completed;
@@ -247,6 +253,20 @@ namespace BelbeZa.MotionBench.Connections.Applications.Services
             finally
             {
                 File.Delete(description);
+            }
+        }
+
+        /// <summary>
+        /// The updated drive is identified again, now by its new firmware, and connected under its
+        /// name with the description of the package just cached.
+        /// </summary>
+        private void Reconnect(DeviceInformation device)
+        {
+            DeviceInformation updated;
+            if (DiscoveryService.TryGetDeviceInformation(device.EndPoint, out updated))
+            {
+                updated.Name = device.Name;
+                AddDevice(updated);
             }
         }
 
