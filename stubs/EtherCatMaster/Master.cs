@@ -172,8 +172,8 @@ namespace EtherCatMaster
             yield return "P0\r";
             var blocks = new[]
             {
-                new KeyValuePair<uint, int>(HeaderAddress, 0),
-                new KeyValuePair<uint, int>(BitConverter.ToUInt32(image, 40), HeaderSize),
+                (Address: HeaderAddress, Offset: 0, Length: HeaderSize),
+                (Address: BitConverter.ToUInt32(image, 40), Offset: HeaderSize, Length: IdentificationSize),
             };
             using (var xcp = new XcpClient(slave.Address))
             {
@@ -182,15 +182,14 @@ namespace EtherCatMaster
                     yield return Error;
                     yield break;
                 }
-                for (int i = 0; i < blocks.Length; i++)
+                foreach (var block in blocks)
                 {
-                    var length = i == 0 ? HeaderSize : IdentificationSize;
-                    if (!xcp.Write(blocks[i].Key, image, blocks[i].Value, length))
+                    if (!xcp.Write(block.Address, image, block.Offset, block.Length))
                     {
                         yield return Error;
                         yield break;
                     }
-                    yield return string.Format(CultureInfo.InvariantCulture, "P{0}\r", (blocks[i].Value + length) * 100 / (HeaderSize + IdentificationSize));
+                    yield return string.Format(CultureInfo.InvariantCulture, "P{0}\r", (block.Offset + block.Length) * 100 / (HeaderSize + IdentificationSize));
                 }
                 xcp.Disconnect();
             }
