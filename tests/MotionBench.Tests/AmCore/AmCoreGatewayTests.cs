@@ -13,8 +13,6 @@ using BelbeZa.MotionBench.Foundation;
 using Xunit;
 
 // The gateway stand-in runs in this process: under Mono its named ready event is seen only here.
-// The plug-ins are left undisposed: under Mono closing their duplex client always waits out a fixed
-// 60 s close timeout.
 [Collection("AmCoreGateway")]
 public class AmCoreGatewayTests
 {
@@ -27,9 +25,21 @@ public class AmCoreGatewayTests
     }
 
     // Found as the program finds it: MEF export through IGatewayPlugin.
-    private static IGatewayPlugin Plugin()
+    private static IGatewayPlugin Plugin(CompositionContainer container)
     {
-        return new CompositionContainer(new AssemblyCatalog(typeof(AmCorePlugin).Assembly)).GetExportedValues<IGatewayPlugin>().Single();
+        return container.GetExportedValues<IGatewayPlugin>().Single();
+    }
+
+    private static CompositionContainer Container()
+    {
+        return new CompositionContainer(new AssemblyCatalog(typeof(AmCorePlugin).Assembly));
+    }
+
+    // Disposing the plug-in closes its duplex client, which under Mono always waits out a fixed 60 s
+    // close timeout (the client's receive loop never signals its end); the test does not wait for it.
+    private static void DisposeLater(IDisposable container)
+    {
+        new Thread(container.Dispose) { IsBackground = true }.Start();
     }
 
     [Fact]
@@ -37,11 +47,13 @@ public class AmCoreGatewayTests
     {
         using (OpenGateway())
         {
-            var plugin = Plugin();
+            var container = Container();
+            var plugin = Plugin(container);
             Assert.Equal("AMCore", plugin.GetGateways().Single().Name);
             var endPoints = plugin.GetGatewayEndpoints("AMCore").ToList();
             Assert.Equal(new[] { "127.0.0.2", "127.0.0.3" }, endPoints.Select(x => x.IPAddress.ToString()));
             Assert.Equal(new object[] { 1, 2 }, endPoints.Select(x => x.Context));
+            DisposeLater(container);
         }
     }
 
@@ -52,7 +64,8 @@ public class AmCoreGatewayTests
     {
         using (var host = OpenGateway())
         {
-            var plugin = Plugin();
+            var container = Container();
+            var plugin = Plugin(container);
             var drive = plugin.GetGatewayEndpoints("AMCore").First();
             var services = plugin.GetGatewayServices("AMCore").ToList();
             var control = services.OfType<IGatewayControlService>().Single();
@@ -74,6 +87,7 @@ public class AmCoreGatewayTests
             Assert.True(control.TrySetAccessControl(drive, DeviceAccessControl.Full));
             Assert.True(control.TrySetAccessControl(drive, DeviceAccessControl.None));
             Assert.Null(host.Service.ControlHolder);
+            DisposeLater(container);
         }
     }
 
@@ -82,21 +96,23 @@ public class AmCoreGatewayTests
     [Fact]
     public void SilentGatewayEndsInCallersTimeout()
     {
-        var accepted = new List<Socket>();
         var listener = new TcpListener(IPAddress.Loopback, Program.DefaultPort);
         listener.Start();
-        listener.BeginAcceptSocket(r => accepted.Add(listener.EndAcceptSocket(r)), null);
         using (new EventWaitHandle(false, EventResetMode.AutoReset, GatewayHost.ServiceReadyEventName))
         {
             try
             {
-                var plugin = Plugin();
+                var plugin = Plugin(Container());
                 Assert.Throws<TimeoutException>(() =>
                     WaitFor<IEnumerable<GatewayInformation>>.Run(TimeSpan.FromSeconds(3), () => plugin.GetGateways()));
             }
             finally
             {
-                accepted.ForEach(x => x.Close());
+                // The plug-in's call still waits on the gateway; a closed connection ends it.
+                if (listener.Pending())
+                {
+                    listener.AcceptSocket().Close();
+                }
                 listener.Stop();
             }
         }
