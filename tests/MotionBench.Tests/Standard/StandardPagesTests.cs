@@ -328,6 +328,7 @@ namespace MotionBench.Tests.Standard
                     Assert.Equal("DC bus undervoltage limit", rows().First().Name);
 
                     // A scalar, an enumerated and an array value edited in the table.
+                    DriveBench.Until(() => rows().First().Value != null);
                     Assert.Equal(4000.0, rows().First().Value);
                     Edit(list, 0, c => c.Text = "4500");
                     Assert.Equal(4500, bench.Drive.ReadRaw("VCONT__s16Vdcb_Limit_Low"));
