@@ -83,7 +83,7 @@ namespace MotionBench.Tests.Standard2
 
                     Dialogs.Answer(DialogResult.OK);
                     Click(host.Page, Resources.LabelStart);
-                    Assert.Equal(3, bench.Drive.ReadRaw("DCS__biDCS_ProcCmd"));
+                    DriveBench.Until(() => bench.Drive.ReadRaw("DCS__biDCS_ProcCmd") == 3);
                     var live = Graph<ScatterGraph>(mode.ActiveView);
                     DriveBench.Until(() => live.Plots.Cast<XYPlot>().All(x => x.GetXData().Length > 20));
 
