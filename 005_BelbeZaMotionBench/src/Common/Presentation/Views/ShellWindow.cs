@@ -830,7 +830,11 @@ namespace BelbeZa.MotionBench.Common.Presentation.Views
 
             this.UpdateDisplayType();
 
-            ToolStripManager.RevertMerge(this.toolStrip);
+            // The main window's menu was merged into the main menu; that merge is undone.
+            if (this.currentMdiChild != null)
+            {
+                ToolStripManager.RevertMerge(MainMenuStrip, this.currentMdiChild.MainMenuStrip);
+            }
 
             this.fileService.NewCommand.Execute(null);
 
