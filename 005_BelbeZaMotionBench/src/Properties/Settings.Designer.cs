@@ -84,7 +84,7 @@ namespace BelbeZa.MotionBench.Properties {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("%Configurations%")]
+        [global::System.Configuration.DefaultSettingValueAttribute("%Configurations%\\Configurations.xml")]
         public string ExportPath {
             get {
                 return ((string)(this["ExportPath"]));
@@ -108,7 +108,7 @@ namespace BelbeZa.MotionBench.Properties {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("%Configurations%")]
+        [global::System.Configuration.DefaultSettingValueAttribute("%Configurations%\\Configurations.xml")]
         public string ImportPath {
             get {
                 return ((string)(this["ImportPath"]));

@@ -102,7 +102,7 @@ namespace BelbeZa.MotionBench.Common.Domain
                                   MessageBoxDefaultButton.Button2 ) == DialogResult.Yes )
             {
                 // The /Select switch opens the folder with the report file already highlighted.
-                var arg = string.Format( "/Select, {0}", filePath );
+                var arg = string.Format( "/Select, \"{0}\"", filePath );
                 Process.Start( new ProcessStartInfo( "Explorer.exe", arg ) );
             }
 

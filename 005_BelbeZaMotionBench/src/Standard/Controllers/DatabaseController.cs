@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.ComponentModel.Composition;
 using System.Linq;
 using System.Windows.Forms;
@@ -39,6 +40,7 @@ namespace BelbeZa.MotionBench.Standard.Controllers
                 }
 
                 LoggerService.GetLogger().Info(string.Format("Exporting {0} as {1} to {2}", setting.Device.Name, setting.DeviceName, setting.FileName));
+                Directory.CreateDirectory(Path.GetDirectoryName(setting.FileName));
                 plugin.PrepareExportSilent(setting.DeviceName);
                 if (!plugin.ExportFile(owner as Control, parameters, setting.FileName, false))
                 {
