@@ -11,17 +11,12 @@ using Xunit;
 
 namespace MotionBench.Tests.Export
 {
-    [CollectionDefinition("Export", DisableParallelization = true)]
-    public class ExportCollection
-    {
-    }
-
     /// <summary>
     /// Saving and restoring a stand-in drive's parameters through the export plug-ins as the
-    /// discovery service composes them for the drive. Not run beside other drive benches, which
-    /// share the firmware cache file.
+    /// discovery service composes them for the drive. In the drive benches' collection, which share
+    /// the firmware cache file.
     /// </summary>
-    [Collection("Export")]
+    [Collection("Stand-in drives at 127.0.0.2 and 127.0.0.3")]
     public class ExportTests : IDisposable
     {
         private const string Scaling = "ECSOESC__s16Scale_Velocity_Exp";

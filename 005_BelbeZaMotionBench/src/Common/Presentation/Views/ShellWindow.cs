@@ -830,11 +830,7 @@ namespace BelbeZa.MotionBench.Common.Presentation.Views
 
             this.UpdateDisplayType();
 
-            // The main window's menu was merged into the main menu; that merge is undone.
-            if (this.currentMdiChild != null)
-            {
-                ToolStripManager.RevertMerge(MainMenuStrip, this.currentMdiChild.MainMenuStrip);
-            }
+            if (this.currentMdiChild != null) ToolStripManager.RevertMerge(this.MainMenuStrip, this.currentMdiChild.MainMenuStrip);
 
             this.fileService.NewCommand.Execute(null);
 
