@@ -36,6 +36,7 @@ namespace MotionBench.Tests.Program
                 var modules = bench.Locator.GetAllInstances<IModuleController>().Select(x => x.GetType().Assembly.GetName().Name + ".dll").ToList();
                 Assert.Contains("BelbeZa.MotionBench.Connections.dll", modules);
                 Assert.Contains("BelbeZa.MotionBench.Devices.dll", modules);
+                Assert.All(Settings.Default.ModuleAssemblies.Cast<string>(), x => Assert.NotEmpty(bench.Catalogues.Single(c => c.Assembly.GetName().Name + ".dll" == x).Parts));
             }
         }
 
@@ -106,6 +107,16 @@ namespace MotionBench.Tests.Program
                 var overview = Assert.IsType<DeviceOverviewPage>(pages.Controls[0]);
                 Assert.True(overview.Enabled);
                 Assert.False(bench.Field<Label>(main, "labelNotAvailable").Visible);
+
+                // The page provider's tree hangs below the drive; Next steps into it, Previous back.
+                Assert.Contains(StandardResources.MotorControlPageName, tree.Nodes[0].Nodes.Cast<TreeNode>().Select(x => x.Text));
+                using (DriveBench.Answer(DialogResult.No))
+                {
+                    bench.Field<ToolStripButton>(main, "buttonNext").PerformClick();
+                    Assert.Same(tree.Nodes[0].Nodes[0], tree.SelectedNode);
+                    bench.Field<ToolStripButton>(main, "buttonPrevious").PerformClick();
+                    Assert.Same(tree.Nodes[0], tree.SelectedNode);
+                }
 
                 // Refresh builds the page again.
                 bench.Field<ToolStripButton>(main, "buttonPageRefresh").PerformClick();
