@@ -316,15 +316,17 @@ namespace BelbeZa.MotionBench.Devices.Domain
             {
                 var lorrevexParameter = ((LORREVEX.RT.LORREVEX_RTCharacteristic)deviceParameter) as LORREVEX.RT.LORREVEX_RTCharacteristic_ValBlock;
 
-                var data = lorrevexParameter.GetCachedValueArray(new int[1]);
+                // Represented builds a new array on each get, so the converted elements are kept
+                // in one copy of it.
+                var data = lorrevexParameter.GetCachedValueArray(new int[1]).Represented;
 
-                for (var i = 0; i < data.Represented.Length; i++)
+                for (var i = 0; i < data.Length; i++)
                 {
                     // Each element goes through ConvertBack, as a single double does.
-                    data.Represented[i] = (double)this.valueConverter.ConvertBack(data.Represented[i], deviceParameter);
+                    data[i] = (double)this.valueConverter.ConvertBack(data[i], deviceParameter);
                 }
 
-                return data.Represented;
+                return data;
             }
 
             // Types not handled above end here. Read catches only comms and socket exceptions, so

@@ -351,8 +351,8 @@ namespace MotionBench.Tests.Standard
                 bench.Drive.WriteRaw("DCM__au16MoveTbl_DelayTime", 120, 2);
                 bench.Drive.WriteRaw("DCM__aen16MoveTbl_MoveType", 1, 2);
                 bench.Drive.WriteRaw("DCM__u16FirstMove_Idx", 3);
-                // Dwell and next move: 009 reads a whole array raw but writes one element through
-                // its conversion, so only columns without one round-trip (see the report).
+                // Target position in mm, 1/10000 mm on the drive: shown converted, written back unchanged.
+                bench.Drive.WriteRaw("DCM__as32MoveTbl_TargetPos", 12345, 2);
                 var file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
                 using (var host = new PageHost(bench, typeof(DriveControlledMovesPage)))
                 {
@@ -361,6 +361,7 @@ namespace MotionBench.Tests.Standard
                     Assert.Equal(120.0, grid[3, 2].Value);
                     Assert.Equal("Continue", grid[7, 2].Value);
                     Assert.Equal(true, grid[0, 2].Value);
+                    Assert.Equal(1.2345, grid[5, 2].Value);
 
                     // Segment 4 edited, made the first move and written.
                     grid[3, 3].Value = 250.0;
@@ -378,6 +379,7 @@ namespace MotionBench.Tests.Standard
                     Assert.Equal(5, bench.Drive.ReadRaw("DCM__au16MoveTbl_NextMove", 3));
                     Assert.Equal(2, bench.Drive.ReadRaw("DCM__aen16MoveTbl_MoveType", 3));
                     Assert.Equal(4, bench.Drive.ReadRaw("DCM__u16FirstMove_Idx"));
+                    Assert.Equal(12345, bench.Drive.ReadRaw("DCM__as32MoveTbl_TargetPos", 2));
 
                     // To a file and back; then from the drive again.
                     using (MessageBoxes.Watch(DialogResult.Yes, MessageBoxes.FileDialog(file)))

@@ -62,7 +62,7 @@ namespace MotionBench.Tests.Standard2
                 var graph = Find<WaveformGraph>(page);
                 Assert.Equal(2, graph.Plots.Count);
                 Assert.All(graph.Plots.Cast<XYPlot>(), x => Assert.Equal(2048, x.GetYData().Length));
-                Assert.Equal(1000, graph.Plots[1].GetYData().Max());
+                Assert.Equal(1, graph.Plots[1].GetYData().Max());
             }
         }
 

@@ -46,7 +46,7 @@ namespace MotionBench.Tests.Standard2
                     Click(host.Page, Resources.LabelCapture);
                     var capture = Graph<WaveformGraph>(mode.ActiveView);
                     Assert.All(capture.Plots.Cast<XYPlot>(), x => Assert.Equal(2048, x.GetYData().Length));
-                    Assert.Equal(1000, capture.Plots[0].GetYData().Max());
+                    Assert.Equal(1, capture.Plots[0].GetYData().Max());
                     Assert.Equal(33050, bench.Drive.ReadRaw("OSDL_au16DataLog_VarsList", 0));
 
                     var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
