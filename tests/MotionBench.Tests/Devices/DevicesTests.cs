@@ -34,12 +34,15 @@ namespace MotionBench.Tests.Devices
                 Assert.True(drive.TrySetWriteAccess(DriveWriteAccess.Full));
                 Assert.Equal(3, bench.Drive.ReadRaw("OSUA_biExternalMaster_ProcCmd"));
 
-                // Disposing the drive gives its write access back.
+                // Disposing the drive gives its write access back; the strips are disposed, not
+                // left to a finalizer that runs after the display has closed.
+                var strips = bench.Shell.CommandItems.Concat(bench.Shell.StatusItems).OfType<ToolStripControlHost>().Where(x => x.Control.GetType().Name.StartsWith("Drive")).ToList();
                 bench.Connections.RemoveDevice(bench.Monitored);
+                Assert.All(strips, x => Assert.True(x.IsDisposed));
                 Assert.Equal(0, bench.Drive.ReadRaw("OSUA_biExternalMaster_ProcCmd"));
                 Assert.Empty(bench.Devices.Devices);
                 Assert.Null(bench.Devices.ActiveDevice);
-                Assert.Empty(bench.Shell.StatusItems.OfType<ToolStripControlHost>().Where(x => x.Control.GetType().Name == "DriveStatusStrip"));
+                Assert.DoesNotContain(bench.Shell.StatusItems.OfType<ToolStripControlHost>(), x => x.Control.GetType().Name == "DriveStatusStrip");
             }
         }
 

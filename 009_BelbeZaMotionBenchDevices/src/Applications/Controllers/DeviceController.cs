@@ -134,6 +134,9 @@ namespace BelbeZa.MotionBench.Devices.Applications.Controllers
                         foreach (var shellItem in this.shellItems)
                         {
                             this.shellService.RemoveItem(shellItem);
+                            // The strips are this controller's own: disposed here, they leave the
+                            // drive's events and are not finalized after the display has closed.
+                            shellItem.Dispose();
                         }
 
                         this.shellItems.Clear();
