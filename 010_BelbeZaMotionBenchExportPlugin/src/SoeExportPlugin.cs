@@ -126,8 +126,9 @@ namespace BelbeZa.MotionBench.ExportPlugin
                 // recalculate the scaling after these first scaling
                 ProcedureCommand recalc = new ProcedureCommand(this.Device, "ECSOESC_biRecalcScaling_ProcCmd", true);
                 // The remaining parameters are written only when the drive recalculates its
-                // scaling successfully; otherwise they are skipped.
-                if (recalc.Execute() == ExecuteResult.Success)
+                // scaling successfully; otherwise they are skipped. A drive without the command
+                // (CoE) has nothing to recalculate.
+                if (!this.Device.ParameterExists("ECSOESC_biRecalcScaling_ProcCmd") || recalc.Execute() == ExecuteResult.Success)
                 {
                     // reset the parameter scaling for latest calculation in the device
                     this.Device.ResetParameterScaling();

@@ -268,7 +268,9 @@ namespace BelbeZa.MotionBench.Devices.Domain {
             var idValid = false;
 
             foreach (var characteristic in BaseDevice.rtCharacteristics) {
-                if (characteristic.dbCharacteristic.Id == id) {
+                // The ids of a parameter list are CoE object indexes without a subindex; Compare
+                // matches them with any entry of the object.
+                if (ProfileId.Compare(characteristic.dbCharacteristic.Id, id) == 0) {
                     idValid = true;
                     break;
                 }

@@ -6,6 +6,7 @@ using BelbeZa.MotionBench.Connections.Domain;
 using BelbeZa.MotionBench.Devices.Domain;
 using BelbeZa.MotionBench.ExportPlugin;
 using BelbeZa.MotionBench.ExportPlugin.Interfaces;
+using BelbeZa.MotionBench.Infrastructure;
 using MotionBench.Tests.Devices;
 using Xunit;
 
@@ -84,29 +85,35 @@ namespace MotionBench.Tests.Export
             }
         }
 
-        [Fact]
-        public void RestoreWritesScalingThenRecalculatesThenTheRestThenStores()
+        [Theory]
+        [InlineData("SoEDrive.xml")]
+        [InlineData("CoEDrive.xml")]
+        public void RestoreWritesScalingThenRecalculatesThenTheRestThenStores(string description)
         {
-            using (var bench = new DriveBench("SoEDrive.xml"))
+            using (var bench = new DriveBench(description))
             {
                 // The drive's connection under a device that notes each parameter write in order.
                 var device = new RecordingDevice(bench.Monitored);
+                // The CoE drive (XML only) has neither the SoE scaling nor its recalculation command.
+                var soe = device.FieldBusType == FieldBusType.SoE;
+                var names = soe ? Names : Names.Skip(1).ToArray();
+                var selected = bench.Drive.ReadRaw(Selected, 1);
                 // A profile id the drive does not know is dropped from the selected list.
                 bench.Drive.WriteRaw(Selected, 7, 0);
                 var plugins = new ExportPluginDiscoveryService(device).GetExportPlugins().ToList();
-                var saved = Names.Select(x => bench.Drive.ReadRaw(x)).ToArray();
-                plugins.ForEach(x => Assert.True(Save(x, device, Path.Combine(folder, "p." + x.FileExtension), device.Name)));
+                var saved = names.Select(x => bench.Drive.ReadRaw(x)).ToArray();
+                plugins.ForEach(x => Assert.True(Save(x, device, Path.Combine(folder, "p." + x.FileExtension), device.Name, names)));
 
                 foreach (var plugin in plugins)
                 {
-                    Array.ForEach(Names, x => bench.Drive.WriteRaw(x, 1));
+                    Array.ForEach(names, x => bench.Drive.WriteRaw(x, 1));
                     device.Writes.Clear();
 
-                    Assert.Equal(Names.Length, Restore(plugin, Path.Combine(folder, "p." + plugin.FileExtension), new TestInteraction { LogicalId = 1 }));
+                    Assert.Equal(names.Length, Restore(plugin, Path.Combine(folder, "p." + plugin.FileExtension), new TestInteraction { LogicalId = 1 }));
 
-                    Assert.Equal(new[] { Scaling, Recalc, Recalc }.Concat(Names.Skip(1)).Concat(new[] { Store, Store }), device.Writes);
-                    Assert.Equal(saved.Take(4), Names.Take(4).Select(x => bench.Drive.ReadRaw(x)));
-                    Assert.Equal(32779, bench.Drive.ReadRaw(Selected, 0));
+                    Assert.Equal((soe ? new[] { Scaling, Recalc, Recalc } : new string[0]).Concat(Names.Skip(1)).Concat(new[] { Store, Store }), device.Writes);
+                    Assert.Equal(saved.Take(names.Length - 1), names.Take(names.Length - 1).Select(x => bench.Drive.ReadRaw(x)));
+                    Assert.Equal(selected, bench.Drive.ReadRaw(Selected, 0));
                 }
             }
         }
@@ -142,9 +149,9 @@ namespace MotionBench.Tests.Export
         }
 
         /// <summary>Reads the parameters from the drive and saves them as the section of the given name.</summary>
-        private static bool Save(IExportPlugin plugin, Device device, string file, string name)
+        private static bool Save(IExportPlugin plugin, Device device, string file, string name, string[] names = null)
         {
-            var parameters = Names.Select(x => new DeviceParameter(new Parameter(x), device)).ToList();
+            var parameters = (names ?? Names).Select(x => new DeviceParameter(new Parameter(x), device)).ToList();
             using (var reader = device.CreateReader())
             {
                 Assert.True(reader.Read(parameters));

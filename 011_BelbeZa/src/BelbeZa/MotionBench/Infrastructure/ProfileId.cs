@@ -60,9 +60,10 @@ namespace BelbeZa.MotionBench.Infrastructure
         public int Index { get; set; }
 
         /// <summary>
-        /// SubIndex has no DataMember, so it is not serialized; a deserialized instance always has
-        /// a null SubIndex.
+        /// Saved only when set (CoE object entries), so a file tells entries of one object apart
+        /// and an id without one is written as before.
         /// </summary>
+        [DataMember(EmitDefaultValue = false)]
         public int? SubIndex { get; set; }
 
         /// <summary>
