@@ -243,7 +243,7 @@ static class CrashHost {
             var exe = Path.Combine(directory, "CrashHost-" + Guid.NewGuid().ToString("N") + ".exe");
             var parameters = new CompilerParameters(new[] { "System.dll", "System.Core.dll", "System.Drawing.dll", "System.Windows.Forms.dll", Path.Combine(directory, "BelbeZa.MotionBench.exe") }, exe) { GenerateExecutable = true };
             var compiled = new CSharpCodeProvider().CompileAssemblyFromSource(parameters, host);
-            Assert.Empty(compiled.Errors.Cast<CompilerError>().Where(x => !x.IsWarning));
+            Assert.DoesNotContain(compiled.Errors.Cast<CompilerError>(), x => !x.IsWarning);
 
             var config = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
             var start = new ProcessStartInfo("mono", "\"" + exe + "\"") { UseShellExecute = false, WorkingDirectory = directory };
