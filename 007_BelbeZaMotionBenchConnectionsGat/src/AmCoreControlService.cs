@@ -4,6 +4,7 @@ namespace BelbeZa.MotionBench.Connections.Gateways.AMCore
     using System.Collections.Generic;
     using System.Linq;
     using System.ServiceModel;
+    using System.Threading;
     using BelbeZa.MotionBench.Connections.Gateways.AMCoreGateway.Contract;
     using BelbeZa.MotionBench.Connections.Gateways.Interfaces;
 
@@ -86,6 +87,14 @@ namespace BelbeZa.MotionBench.Connections.Gateways.AMCore
         /// event. When there are no subscribers the list is left unchanged.
         /// </summary>
         public void ControlStateChanged(AmCoreAccessControl accessControl)
+        {
+            // Mono reads the gateway's replies and callbacks on one loop: a handler that calls the
+            // gateway (a drive giving control back) would wait for a reply that loop cannot read
+            // while it runs this callback, so the change is handed on off that loop.
+            ThreadPool.QueueUserWorkItem(state => this.OnControlStateChanged(accessControl));
+        }
+
+        private void OnControlStateChanged(AmCoreAccessControl accessControl)
         {
             try
             {

@@ -1,4 +1,5 @@
 // Stand-in for the AMCore gateway process's service (a server that commands other machines): one gateway, its drives, one write control for all of them.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
@@ -73,13 +74,15 @@ namespace AmCoreGateway
 
         /// <summary>
         /// Grants control when nobody else holds it; gives it back when the caller holds it.
-        /// Subscribers are told of every change.
+        /// The other subscribers are told of a change; the caller has the answer.
         /// </summary>
         public bool RequestControl(bool control)
         {
             var caller = Caller;
+            bool changed;
             lock (sync)
             {
+                var holder = controlHolder;
                 if (control)
                 {
                     if (controlHolder != null && controlHolder != caller)
@@ -93,8 +96,12 @@ namespace AmCoreGateway
                     controlHolder = null;
                     externalMasters.Clear();
                 }
+                changed = controlHolder != holder;
             }
-            Notify();
+            if (changed)
+            {
+                Notify(caller);
+            }
             return true;
         }
 
@@ -127,21 +134,26 @@ namespace AmCoreGateway
         /// <summary>The gateway takes control back from whoever holds it.</summary>
         public void Revoke()
         {
+            bool changed;
             lock (sync)
             {
+                changed = controlHolder != null;
                 controlHolder = null;
                 externalMasters.Clear();
             }
-            Notify();
+            if (changed)
+            {
+                Notify(null);
+            }
         }
 
-        private void Notify()
+        private void Notify(string caller)
         {
             KeyValuePair<string, IStatusCallback>[] targets;
             string holder;
             lock (sync)
             {
-                targets = subscribers.ToArray();
+                targets = subscribers.Where(x => x.Key != caller).ToArray();
                 holder = controlHolder;
             }
             foreach (var target in targets)
@@ -150,7 +162,9 @@ namespace AmCoreGateway
                 {
                     target.Value.ControlStateChanged(target.Key == holder ? AmCoreAccessControl.ReadAndWrite : AmCoreAccessControl.ReadOnly);
                 }
-                catch (CommunicationException)
+                // A subscriber whose session has gone: Mono reports its disposed channel as
+                // ObjectDisposedException, a stuck one as TimeoutException.
+                catch (Exception ex) when (ex is CommunicationException || ex is ObjectDisposedException || ex is TimeoutException)
                 {
                     lock (sync)
                     {

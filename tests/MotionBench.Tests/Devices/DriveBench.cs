@@ -25,13 +25,14 @@ namespace MotionBench.Tests.Devices
     /// A stand-in drive on a loopback address of its own, connected the way the program does it:
     /// its firmware package in the firmware cache, the drive read by the discovery service and
     /// added to the connection service, and the Devices module composed by MEF around it (the
-    /// shell and options, which the main program exports, are small test parts here).
+    /// shell and options, which the main program exports, are small test parts here). A drive
+    /// behind a gateway comes with the end point that the gateway lists for it.
     /// </summary>
     internal sealed class DriveBench : IDisposable
     {
         private static readonly Random Random = new Random();
 
-        public DriveBench(string description)
+        public DriveBench(string description, Func<DriveBench, DeviceEndPoint> gatewayEndPoint = null)
         {
             var path = Path.Combine(Root(), "stubs", "DriveSimulator", "Drives", description);
             var package = Path.GetTempFileName();
@@ -50,9 +51,10 @@ namespace MotionBench.Tests.Devices
             Drive.Start();
 
             // DeviceAccessController hands write access to the gateway of the drive; with no
-            // gateway plug-in here it would refuse every change, so it is left out.
+            // gateway plug-in here it would refuse every change, so it is left out, unless the drive
+            // is reached through a gateway.
             var devices = new FilteredCatalog(new AssemblyCatalog(typeof(Device).Assembly),
-                part => ReflectionModelServices.GetPartType(part).Value.Name != "DeviceAccessController");
+                part => gatewayEndPoint != null || ReflectionModelServices.GetPartType(part).Value.Name != "DeviceAccessController");
             Container = new CompositionContainer(new AggregateCatalog(
                 new AssemblyCatalog(typeof(ConnectionService).Assembly), devices, new TypeCatalog(typeof(TestShell), typeof(TestOptions))));
             foreach (var module in Container.GetExportedValues<IModuleController>())
@@ -65,7 +67,7 @@ namespace MotionBench.Tests.Devices
             Shell = (TestShell)Container.GetExportedValue<IShellService>();
 
             DeviceInformation information;
-            Assert.True(DiscoveryService.TryGetDeviceInformation(new DeviceEndPoint(Address, null), out information));
+            Assert.True(DiscoveryService.TryGetDeviceInformation(gatewayEndPoint != null ? gatewayEndPoint(this) : new DeviceEndPoint(Address, null), out information));
             Monitored = information;
             Assert.Equal(ConnectResult.Success, Connections.AddDevice(information));
         }
