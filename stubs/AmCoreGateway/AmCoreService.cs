@@ -30,6 +30,12 @@ namespace AmCoreGateway
             get { lock (sync) { return controlHolder; } }
         }
 
+        /// <summary>The logical ids of the drives whose external master is the control holder.</summary>
+        public int[] ExternalMasters
+        {
+            get { lock (sync) { return externalMasters.ToArray(); } }
+        }
+
         public string CallerIdentity
         {
             get { return Caller; }

@@ -167,6 +167,7 @@ public class AmCoreDeviceAccessTests
             var drive = bench.Device;
             Assert.True(drive.TrySetWriteAccess(DriveWriteAccess.Full));
             Assert.NotNull(host.Service.ControlHolder);
+            Assert.Equal(new[] { 1 }, host.Service.ExternalMasters);
             Assert.True(drive.TrySetWriteAccess(DriveWriteAccess.None));
             Assert.Null(host.Service.ControlHolder);
 
