@@ -13,7 +13,7 @@ using Slf;
 
 namespace BelbeZa.MotionBench.ExportPlugin
 {
-    [FieldBus(FieldBusType.SoE)]
+    [FieldBus(FieldBusType.Ethernet)]
     public class DatabaseExportPlugin : IExportPlugin
     {
         private int[] scalingParameterIdentifiers = {
@@ -215,7 +215,7 @@ namespace BelbeZa.MotionBench.ExportPlugin
                     unscaled.Add(new ParameterExportEntry
                     {
                         DisplayName = deviceParameter.DisplayName,
-                        Identifier = new ProfileId(33450, ProfileId.DisplayFormatType.Dec),
+                        Identifier = new ProfileId(33450, ProfileId.DisplayFormatType.Decimal),
                         Value = 3,
                         Size = 2
                     });
@@ -427,7 +427,7 @@ namespace BelbeZa.MotionBench.ExportPlugin
                         var id = Convert.ToInt32(part.Split('.').Last());
                         var value = line.Substring(line.IndexOf(":") + 1).Trim();
 
-                        var name = Device.GetParameterName(id);
+                        var name = DeviceParameter.ConvertIdToName(Device, id);
                         // Ids unknown to the device are skipped without logging.
                         if (!string.IsNullOrEmpty(name))
                         {
