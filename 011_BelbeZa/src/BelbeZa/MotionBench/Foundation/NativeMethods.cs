@@ -16,10 +16,6 @@ namespace BelbeZa.MotionBench.Foundation
         /// </summary>
         public const int WM_SHOW_RUNNING_INSTANCE = 0x8000 + 0x0974;
 
-        public const int WM_SYSCOMMAND = 0x0112;
-
-        public const int SC_CLOSE = 0xF060;
-
         public const int SW_RESTORE = 9;
 
         /// <summary>
