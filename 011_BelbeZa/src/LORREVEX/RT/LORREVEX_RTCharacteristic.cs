@@ -470,8 +470,6 @@ namespace LORREVEX.RT
             this.rtCharacteristic = rtCharacteristic;
         }
 
-        public LORREVEX_RTCharacteristic RtCharacteristic { get { return rtCharacteristic; } }
-
         public double Value
         {
             get

@@ -61,9 +61,6 @@ namespace LORREVEX.RT
         /// <summary>Milliseconds between heartbeats while DAQ runs.</summary>
         public int HeartBeatPeriod { get; set; }
 
-        public int BytesReceived { get { return protocol.BytesReceived; } }
-        public int BytesSent { get { return protocol.BytesSent; } }
-
         /// <summary>
         /// Opens the transport to the address of the device description and sends CONNECT.
         /// </summary>
