@@ -133,7 +133,8 @@ namespace LORREVEX.RT
             }
         }
 
-        private BelbeZa.MotionBench.Infrastructure.IConversionData ConversionData
+        /// <summary>The conversion context of this characteristic, new on each get.</summary>
+        internal BelbeZa.MotionBench.Infrastructure.IConversionData ConversionData
         {
             get
             {

@@ -235,12 +235,7 @@ namespace LORREVEX.RT
 
         public double ConvertRepToProfile(double p)
         {
-            return (double)rtCharacteristic.ValueConverter.ConvertBack(p, new ConversionData()
-            {
-                RTCharacteristic = rtCharacteristic,
-                RtDevice = rtCharacteristic.rtDevice,
-                ProfileMetaData = rtCharacteristic.dbCharacteristic.ProfileMetaData
-            });
+            return (double)rtCharacteristic.ValueConverter.ConvertBack(p, rtCharacteristic.ConversionData);
         }
 
         #endregion
