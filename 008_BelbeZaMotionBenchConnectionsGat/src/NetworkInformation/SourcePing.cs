@@ -13,7 +13,6 @@ namespace BelbeZa.MotionBench.Connections.NetworkInformation
     /// </summary>
     public class SourcePing : IDisposable
     {
-        private const int HeaderLength = 20;
         private static readonly ushort Identifier = (ushort)Process.GetCurrentProcess().Id;
         private ushort sequence;
         private Socket socket;
@@ -52,7 +51,7 @@ namespace BelbeZa.MotionBench.Connections.NetworkInformation
                     int remaining = timeout - (int)watch.ElapsedMilliseconds;
                     if (remaining <= 0 || !this.socket.Poll(remaining * 1000, SelectMode.SelectRead))
                     {
-                        return CreateReply(new object[] { IPStatus.TimedOut });
+                        return CreateReply(IPStatus.TimedOut);
                     }
 
                     EndPoint from = new IPEndPoint(IPAddress.Any, 0);
@@ -65,11 +64,7 @@ namespace BelbeZa.MotionBench.Connections.NetworkInformation
                         && buffer[icmp + 4] == request[4] && buffer[icmp + 5] == request[5]
                         && buffer[icmp + 6] == request[6] && buffer[icmp + 7] == request[7])
                     {
-                        if (icmp != HeaderLength)
-                        {
-                            return CreateReply(new object[] { IPStatus.Success });
-                        }
-                        return CreateReply(new object[] { buffer, length, destination, (int)watch.ElapsedMilliseconds });
+                        return CreateReply(IPStatus.Success);
                     }
                 }
             }
@@ -89,15 +84,12 @@ namespace BelbeZa.MotionBench.Connections.NetworkInformation
         }
 
         /// <summary>
-        /// PingReply has no public constructor; those Ping itself uses take a status, or the
-        /// received packet (IP header and ICMP message) with its length, sender and round-trip
-        /// time.
+        /// PingReply has no public constructor; Ping itself makes one from a status.
         /// </summary>
-        private static PingReply CreateReply(object[] arguments)
+        private static PingReply CreateReply(IPStatus status)
         {
-            var types = Array.ConvertAll(arguments, x => x.GetType());
-            var constructor = typeof(PingReply).GetConstructor(BindingFlags.Instance | BindingFlags.NonPublic, null, types, null);
-            return (PingReply)constructor.Invoke(arguments);
+            var constructor = typeof(PingReply).GetConstructor(BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(IPStatus) }, null);
+            return (PingReply)constructor.Invoke(new object[] { status });
         }
 
         private static ushort Checksum(byte[] data)
