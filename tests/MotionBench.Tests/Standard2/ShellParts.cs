@@ -1,10 +1,7 @@
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using System;
 using BelbeZa.MotionBench.Common.Presentation.Views;
-using MotionBench.Tests.Devices;
-using MotionBench.Tests.Standard;
 
 namespace MotionBench.Tests.Standard2
 {
@@ -41,24 +38,5 @@ namespace MotionBench.Tests.Standard2
 
         private static object Field(object owner, string name) =>
             typeof(FileDialog).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
-    }
-
-    /// <summary>What the shell window does while measurements run: on each heartbeat of the drive's link it polls the link's measurements on the UI thread.</summary>
-    internal static class Shell
-    {
-        public static void PollMeasurements(DriveBench bench, PageHost host)
-        {
-            var link = bench.Device.BaseDevice.rtLink;
-            link.EventRTLinkHeartBeatProcessorThread += () =>
-            {
-                try
-                {
-                    host.Form.BeginInvoke(new Action(link.PollUpdateMeasurements));
-                }
-                catch (InvalidOperationException)
-                {
-                }
-            };
-        }
     }
 }

@@ -26,7 +26,6 @@ namespace MotionBench.Tests.Standard2
                 Assert.True(bench.Device.TrySetWriteAccess(DriveWriteAccess.Full));
                 using (var host = new PageHost(bench, typeof(CurrentControllerTuningPage)))
                 {
-                    Shell.PollMeasurements(bench, host);
                     var mode = ((PageModePage)host.Page).Mode;
                     Assert.Equal(64, bench.Drive.ReadRaw("OSSTIM_u16SamplePeriodFactor"));
 
@@ -75,7 +74,6 @@ namespace MotionBench.Tests.Standard2
                 Assert.True(bench.Device.TrySetWriteAccess(DriveWriteAccess.Full));
                 using (var host = new PageHost(bench, typeof(VelocityControllerTuningPage)))
                 {
-                    Shell.PollMeasurements(bench, host);
                     var mode = ((PageModePage)host.Page).Mode;
                     // Bit 0 of the stroking control word is one of the defaults; 12 is written first.
                     Assert.Equal(12 | 1, bench.Drive.ReadRaw("DCS__biControlWord"));
@@ -102,7 +100,6 @@ namespace MotionBench.Tests.Standard2
             using (var bench = new DriveBench("SoEDrive.xml"))
             using (var host = new PageHost(bench, pageType))
             {
-                Shell.PollMeasurements(bench, host);
                 var frame = Find<PlotFrame>(host.Page);
                 var graph = Graph<ScatterGraph>((Control)frame.CurrentPlotPage);
                 int Points() => graph.Plots.Cast<XYPlot>().Sum(x => x.GetXData().Length);
