@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.IO;
 using System.Linq;
@@ -16,6 +15,7 @@ using BelbeZa.MotionBench.Infrastructure.Logging;
 using CommonServiceLocator;
 using LORREVEX.RT;
 using MotionBench.Tests.Devices;
+using MotionBench.Tests.Standard;
 using NationalInstruments.UI.WindowsForms;
 using Xunit;
 
@@ -34,7 +34,7 @@ namespace MotionBench.Tests.Advanced
             using (var bench = new DriveBench("SoEDrive.xml"))
             using (var window = new ParameterExplorerWindow(bench.Devices))
             {
-                ServiceLocator.SetLocatorProvider(() => new ContainerLocator(bench.Container));
+                ServiceLocator.SetLocatorProvider(() => new PageHost.ContainerLocator(bench.Container));
                 window.Show();
                 var tree = Find<TreeView>(window);
                 var group = All(tree.Nodes).Single(x => x.Text == "Power");
@@ -330,22 +330,6 @@ namespace MotionBench.Tests.Advanced
             };
             timer.Start();
             return timer;
-        }
-
-        private sealed class ContainerLocator : ServiceLocatorImplBase
-        {
-            private readonly CompositionContainer container;
-
-            public ContainerLocator(CompositionContainer container)
-            {
-                this.container = container;
-            }
-
-            protected override object DoGetInstance(Type serviceType, string key) =>
-                container.GetExportedValue<object>(key ?? AttributedModelServices.GetContractName(serviceType));
-
-            protected override IEnumerable<object> DoGetAllInstances(Type serviceType) =>
-                container.GetExportedValues<object>(AttributedModelServices.GetContractName(serviceType));
         }
     }
 }

@@ -82,7 +82,7 @@ namespace MotionBench.Tests.Standard
             Form.Dispose();
         }
 
-        private sealed class ContainerLocator : ServiceLocatorImplBase
+        internal sealed class ContainerLocator : ServiceLocatorImplBase
         {
             private readonly CompositionContainer container;
 
