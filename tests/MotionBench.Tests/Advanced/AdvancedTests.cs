@@ -15,6 +15,7 @@ using BelbeZa.MotionBench.Infrastructure.Logging;
 using CommonServiceLocator;
 using LORREVEX.RT;
 using MotionBench.Tests.Devices;
+using MotionBench.Tests.Program;
 using MotionBench.Tests.Standard;
 using NationalInstruments.UI.WindowsForms;
 using Xunit;
@@ -48,7 +49,7 @@ namespace MotionBench.Tests.Advanced
 
                 // Double-click opens the edit dialog; a value typed there (in V) goes to the drive on Return.
                 tree.SelectedNode = node;
-                using (OnDialog<Form_EditCharacteristic>(form =>
+                using (ShellBench.When<Form_EditCharacteristic>(form =>
                 {
                     form.ValueElement.ValueControl.Text = "41.5";
                     Invoke(form.ValueElement.ValueControl, "OnKeyDown", new KeyEventArgs(Keys.Return));
@@ -314,22 +315,5 @@ namespace MotionBench.Tests.Advanced
 
         private static object Invoke(object target, string method, params object[] arguments) =>
             target.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, arguments);
-
-        /// <summary>Acts on the modal dialog of that type once it shows, on this thread.</summary>
-        private static IDisposable OnDialog<T>(Action<T> act) where T : Form
-        {
-            var timer = new Timer { Interval = 50 };
-            timer.Tick += (s, e) =>
-            {
-                var form = Application.OpenForms.OfType<T>().FirstOrDefault(x => x.Visible);
-                if (form != null)
-                {
-                    timer.Stop();
-                    act(form);
-                }
-            };
-            timer.Start();
-            return timer;
-        }
     }
 }
