@@ -15,6 +15,7 @@ using BelbeZa.MotionBench.Connections.Presentation.Controls;
 using BelbeZa.MotionBench.Connections.Presentation.Views;
 using BelbeZa.MotionBench.Foundation;
 using DriveSimulator;
+using MotionBench.Tests.Devices;
 using Xunit;
 
 namespace MotionBench.Tests.Connections
@@ -29,7 +30,7 @@ namespace MotionBench.Tests.Connections
     public class ConnectionsTests
     {
         private const string Gateway = "Loopback (Standalone)";
-        internal static readonly string Drives = Path.Combine(Root(), "stubs", "DriveSimulator", "Drives");
+        internal static readonly string Drives = Path.Combine(DriveBench.Root(), "stubs", "DriveSimulator", "Drives");
 
         [Fact]
         public void DiscoveryListsTheStandaloneGatewayAndIdentifiesItsDrives()
@@ -226,16 +227,6 @@ namespace MotionBench.Tests.Connections
                 Application.DoEvents();
                 System.Threading.Thread.Sleep(20);
             }
-        }
-
-        private static string Root()
-        {
-            var folder = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(folder, "Directory.Build.props")))
-            {
-                folder = Path.GetDirectoryName(folder);
-            }
-            return folder;
         }
 
         /// <summary>

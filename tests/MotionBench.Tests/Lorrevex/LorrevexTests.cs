@@ -10,6 +10,7 @@ using LORREVEX;
 using LORREVEX.DB;
 using LORREVEX.RT;
 using LORREVEX.RT.DAQClock;
+using MotionBench.Tests.Devices;
 using Xunit;
 
 namespace MotionBench.Tests.Lorrevex
@@ -17,8 +18,8 @@ namespace MotionBench.Tests.Lorrevex
     /// <summary>The LORREVEX jobs against the simulated drive on a loopback port.</summary>
     public class LorrevexTests
     {
-        private static readonly string Description = Path.Combine(Root(), "stubs", "DriveSimulator", "Drives", "SoEDrive.xml");
-        private static readonly string Profile = Path.Combine(Root(), "005_BelbeZaMotionBench", "Profiles", "SoECommsProfile.xml");
+        private static readonly string Description = Path.Combine(DriveBench.Root(), "stubs", "DriveSimulator", "Drives", "SoEDrive.xml");
+        private static readonly string Profile = Path.Combine(DriveBench.Root(), "005_BelbeZaMotionBench", "Profiles", "SoECommsProfile.xml");
 
         [Fact]
         public void DescriptionConvertsBetweenRawAndPhysical()
@@ -168,16 +169,6 @@ namespace MotionBench.Tests.Lorrevex
             {
                 return ((IPEndPoint)probe.Client.LocalEndPoint).Port;
             }
-        }
-
-        private static string Root()
-        {
-            var directory = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-            while (!Directory.Exists(Path.Combine(directory.FullName, "stubs")))
-            {
-                directory = directory.Parent;
-            }
-            return directory.FullName;
         }
     }
 }
