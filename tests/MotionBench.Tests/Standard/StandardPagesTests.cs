@@ -37,7 +37,6 @@ namespace MotionBench.Tests.Standard
                 {
                     var grid = host.Find<PropertyGrid>("propertyGrid1");
                     var properties = (DynamicPropertyCollection)grid.SelectedObject;
-                    var names = properties.GetPropertyNames().ToList();
                     Assert.Equal("SIM-SOE-0001", properties[Resources("LabelSerialNumber")].GetValue(properties));
                     Assert.Equal("Northwind Drives (0x0505)", properties[Resources("LabelVendorId")].GetValue(properties));
 
