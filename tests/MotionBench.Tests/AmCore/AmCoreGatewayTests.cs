@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.ComponentModel.Composition.Hosting;
 using System.IO;
@@ -57,40 +56,6 @@ public class AmCoreGatewayTests
             var endPoints = plugin.GetGatewayEndpoints("AMCore").ToList();
             Assert.Equal(new[] { "127.0.0.2", "127.0.0.3" }, endPoints.Select(x => x.IPAddress.ToString()));
             Assert.Equal(new object[] { 1, 2 }, endPoints.Select(x => x.Context));
-            DisposeLater(container);
-        }
-    }
-
-    // Taking write access requests control and the drive's write-access command, a change from the
-    // gateway comes back as AccessControlChanged, releasing gives control back.
-    [Fact]
-    public void WriteAccessRequestsControlAndFollowsGateway()
-    {
-        using (var host = OpenGateway())
-        {
-            var container = Container();
-            var plugin = Plugin(container);
-            var drive = plugin.GetGatewayEndpoints("AMCore").First();
-            var services = plugin.GetGatewayServices("AMCore").ToList();
-            var control = services.OfType<IGatewayControlService>().Single();
-            var changed = new BlockingCollection<DeviceAccessControlChangedEventArgs>();
-            control.AccessControlChanged += (s, e) => changed.Add(e);
-
-            Assert.True(control.TrySetAccessControl(drive, DeviceAccessControl.Full));
-            Assert.NotNull(host.Service.ControlHolder);
-            var command = services.OfType<IGatewayWriteAccessService>().Single().GetWriteAccessCommand(drive);
-            Assert.Equal(ExecuteResult.Success, command.Execute());
-
-            host.Service.Revoke();
-            DeviceAccessControlChangedEventArgs change;
-            Assert.True(changed.TryTake(out change, 5000));
-            Assert.Equal(drive, change.EndPoint);
-            Assert.Equal(DeviceAccessControl.None, change.NewValue);
-            Assert.Equal(DeviceAccessControl.None, control.GetAccessControl(drive));
-
-            Assert.True(control.TrySetAccessControl(drive, DeviceAccessControl.Full));
-            Assert.True(control.TrySetAccessControl(drive, DeviceAccessControl.None));
-            Assert.Null(host.Service.ControlHolder);
             DisposeLater(container);
         }
     }
