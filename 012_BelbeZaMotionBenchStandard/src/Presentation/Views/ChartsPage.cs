@@ -19,11 +19,6 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views
             this.Controls.Add(this.parameterPlotControl);
         }
 
-        public ParameterPlotControl ParameterPlotControl
-        {
-            get { return this.parameterPlotControl; }
-        }
-
         protected override void OnActivated(object sender, EventArgs e)
         {
             base.OnActivated(sender, e);

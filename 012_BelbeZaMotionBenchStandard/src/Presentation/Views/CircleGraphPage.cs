@@ -36,16 +36,6 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views
             splitContainer.SplitterDistance = 280;
         }
 
-        public PlotFrame PlotFrame
-        {
-            get { return this.plotFrame; }
-        }
-
-        public CirclePlotData CirclePlotData
-        {
-            get { return this.circlePlotData; }
-        }
-
         protected override void OnActivated(object sender, EventArgs e)
         {
             base.OnActivated(sender, e);

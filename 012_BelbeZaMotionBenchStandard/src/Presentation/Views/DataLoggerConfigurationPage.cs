@@ -56,19 +56,9 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views
             splitContainer.SplitterDistance = 300;
         }
 
-        public DataLoggerConfigurationData DataLoggerConfigurationData
-        {
-            get { return this.data; }
-        }
-
         public DynamicPropertyCollection Properties
         {
             get { return this.properties; }
-        }
-
-        public DataloggerParameterPlot DataloggerParameterPlot
-        {
-            get { return this.dataloggerParameterPlot; }
         }
 
         protected override void OnLoad(BackgroundWorker worker, DoWorkEventArgs e)

@@ -19,11 +19,6 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views
             this.Controls.Add(this.plotFrame);
         }
 
-        public PlotFrame PlotFrame
-        {
-            get { return this.plotFrame; }
-        }
-
         protected override void OnActivated(object sender, EventArgs e)
         {
             base.OnActivated(sender, e);

@@ -50,11 +50,6 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views
             splitContainer.SplitterDistance = 250;
         }
 
-        public IRepository<Motor> Repository
-        {
-            get { return this.repository; }
-        }
-
         public Motor SelectedMotor
         {
             get { return this.listMotors.SelectedItem as Motor; }

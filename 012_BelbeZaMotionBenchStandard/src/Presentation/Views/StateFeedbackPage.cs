@@ -38,11 +38,6 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views
             this.Controls.Add(this.propertyGrid);
         }
 
-        public DynamicPropertyCollection Properties
-        {
-            get { return this.properties; }
-        }
-
         protected override void OnLoad(System.ComponentModel.BackgroundWorker worker, System.ComponentModel.DoWorkEventArgs e)
         {
             base.OnLoad(worker, e);
