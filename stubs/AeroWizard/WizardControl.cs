@@ -39,7 +39,6 @@ namespace AeroWizard
     /// the page's Commit and then moves on; Back returns along the pages visited. Finishing or
     /// cancelling closes the form that holds the control, with DialogResult OK or Cancel.
     /// </summary>
-    [DefaultEvent("Finished")]
     public class WizardControl : UserControl, ISupportInitialize
     {
         private readonly System.Collections.Generic.Stack<WizardPage> history = new System.Collections.Generic.Stack<WizardPage>();
@@ -103,16 +102,6 @@ namespace AeroWizard
             this.Controls.Add(commandBar);
             this.UpdateNavigation(null);
         }
-
-        /// <summary>
-        /// Raised by Cancel before the form is closed; setting Cancel keeps the wizard open.
-        /// </summary>
-        public event CancelEventHandler Cancelling;
-
-        /// <summary>
-        /// Raised when Next is pressed on a finish page (or the last page) and its Commit passed.
-        /// </summary>
-        public event EventHandler Finished;
 
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
         public WizardPageCollection Pages { get; private set; }
@@ -277,18 +266,12 @@ namespace AeroWizard
 
         private void Finish()
         {
-            this.Finished?.Invoke(this, EventArgs.Empty);
             this.CloseForm(DialogResult.OK);
         }
 
         private void Cancel()
         {
-            var e = new CancelEventArgs();
-            this.Cancelling?.Invoke(this, e);
-            if (!e.Cancel)
-            {
-                this.CloseForm(DialogResult.Cancel);
-            }
+            this.CloseForm(DialogResult.Cancel);
         }
 
         private void CloseForm(DialogResult result)
