@@ -9,8 +9,6 @@ using System.Windows.Forms;
 
 namespace BrightIdeasSoftware
 {
-    public delegate object AspectGetterDelegate(object rowObject);
-
     public class OLVColumn : ColumnHeader
     {
         private const BindingFlags Flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.IgnoreCase;
@@ -28,13 +26,6 @@ namespace BrightIdeasSoftware
         /// </summary>
         [DefaultValue(null)]
         public string AspectName { get; set; }
-
-        /// <summary>
-        /// Gets or sets a delegate that gives the cell value; it takes precedence over AspectName.
-        /// </summary>
-        [Browsable(false)]
-        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
-        public AspectGetterDelegate AspectGetter { get; set; }
 
         [DefaultValue(true)]
         public bool IsEditable { get; set; }
@@ -59,11 +50,6 @@ namespace BrightIdeasSoftware
         /// </summary>
         public object GetValue(object rowObject)
         {
-            if (this.AspectGetter != null)
-            {
-                return this.AspectGetter(rowObject);
-            }
-
             if (string.IsNullOrEmpty(this.AspectName) || rowObject == null)
             {
                 return null;
