@@ -71,8 +71,6 @@ namespace EtherCatMaster
             this.slaves = slaves.ToList();
         }
 
-        public string ConfigurationFile { get; private set; }
-
         public IEnumerable<string> Handle(string command)
         {
             var bits = command.Trim('\0', '\r', '\n', ' ').Split('|');
@@ -146,7 +144,6 @@ namespace EtherCatMaster
                     {
                         return new[] { Error };
                     }
-                    ConfigurationFile = bits[1];
                     return new[] { Ack };
                 default:
                     return new[] { Error };
