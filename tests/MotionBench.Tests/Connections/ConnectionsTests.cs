@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -77,12 +76,12 @@ namespace MotionBench.Tests.Connections
                     wizard.Show();
                     var pages = wizard.Controls.OfType<WizardControl>().Single();
                     var gateways = Find<ListBox>(wizard, "listBoxGateways");
-                    WaitFor(() => gateways.Items.Count > 0);
+                    DriveBench.Until(() => gateways.Items.Count > 0, 30000);
                     gateways.SelectedItem = gateways.Items.Cast<object>().Single(x => x.ToString() == Gateway);
                     pages.NextPage();
 
                     var drives = Find<CheckedListBox>(wizard, "checkedListBoxDevices");
-                    WaitFor(() => drives.Items.Count == 2);
+                    DriveBench.Until(() => drives.Items.Count == 2, 30000);
                     drives.SetItemChecked(0, true);
                     drives.SetItemChecked(1, true);
                     soe.Dispose();
@@ -215,19 +214,6 @@ namespace MotionBench.Tests.Connections
             return (T)parent.Controls.Find(name, true).Single();
         }
 
-        /// <summary>
-        /// Lets the background workers of the screens complete on this thread.
-        /// </summary>
-        internal static void WaitFor(Func<bool> condition)
-        {
-            var watch = Stopwatch.StartNew();
-            while (!condition())
-            {
-                Assert.True(watch.Elapsed < TimeSpan.FromSeconds(30), "timed out");
-                Application.DoEvents();
-                System.Threading.Thread.Sleep(20);
-            }
-        }
 
         /// <summary>
         /// The main window's command and status bars, as 005's shell service offers them.

@@ -15,6 +15,7 @@ using BelbeZa.MotionBench.Connections.Models;
 using BelbeZa.MotionBench.Connections.Presentation.Views;
 using DriveSimulator;
 using Xunit;
+using MotionBench.Tests.Devices;
 using static MotionBench.Tests.Connections.ConnectionsTests;
 
 namespace MotionBench.Tests.Firmware
@@ -111,18 +112,18 @@ namespace MotionBench.Tests.Firmware
                     wizard.Show();
                     var pages = wizard.Controls.OfType<WizardControl>().Single();
                     var gateways = Find<ListBox>(wizard, "listBoxGateways");
-                    WaitFor(() => gateways.Items.Count > 0);
+                    DriveBench.Until(() => gateways.Items.Count > 0, 30000);
                     gateways.SelectedItem = gateways.Items.Cast<object>().Single(x => x.ToString() == Gateway);
                     pages.NextPage();
 
                     var drives = Find<ListBox>(wizard, "listBoxDevices");
-                    WaitFor(() => drives.Items.Count == 2);
+                    DriveBench.Until(() => drives.Items.Count == 2, 30000);
                     drives.SelectedItem = soe;
                     pages.NextPage();
 
                     Find<TextBox>(wizard, "textBoxFilename").Text = package;
                     pages.NextPage();
-                    WaitFor(() => wizard.IsDisposed && progress.Contains(100));
+                    DriveBench.Until(() => wizard.IsDisposed && progress.Contains(100), 30000);
                 }
 
                 var updated = connections.MonitoredDevices.Cast<DeviceInformation>().Single();
