@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -15,6 +14,7 @@ using BelbeZa.MotionBench.Connections.Presentation.Controls;
 using BelbeZa.MotionBench.Connections.Presentation.Views;
 using BelbeZa.MotionBench.Foundation;
 using DriveSimulator;
+using MotionBench.Tests.Devices;
 using Xunit;
 
 namespace MotionBench.Tests.Connections
@@ -29,7 +29,7 @@ namespace MotionBench.Tests.Connections
     public class ConnectionsTests
     {
         private const string Gateway = "Loopback (Standalone)";
-        internal static readonly string Drives = Path.Combine(Root(), "stubs", "DriveSimulator", "Drives");
+        internal static readonly string Drives = Path.Combine(DriveBench.Root(), "stubs", "DriveSimulator", "Drives");
 
         [Fact]
         public void DiscoveryListsTheStandaloneGatewayAndIdentifiesItsDrives()
@@ -76,12 +76,12 @@ namespace MotionBench.Tests.Connections
                     wizard.Show();
                     var pages = wizard.Controls.OfType<WizardControl>().Single();
                     var gateways = Find<ListBox>(wizard, "listBoxGateways");
-                    WaitFor(() => gateways.Items.Count > 0);
+                    DriveBench.Until(() => gateways.Items.Count > 0, 30000);
                     gateways.SelectedItem = gateways.Items.Cast<object>().Single(x => x.ToString() == Gateway);
                     pages.NextPage();
 
                     var drives = Find<CheckedListBox>(wizard, "checkedListBoxDevices");
-                    WaitFor(() => drives.Items.Count == 2);
+                    DriveBench.Until(() => drives.Items.Count == 2, 30000);
                     drives.SetItemChecked(0, true);
                     drives.SetItemChecked(1, true);
                     soe.Dispose();
@@ -214,29 +214,6 @@ namespace MotionBench.Tests.Connections
             return (T)parent.Controls.Find(name, true).Single();
         }
 
-        /// <summary>
-        /// Lets the background workers of the screens complete on this thread.
-        /// </summary>
-        internal static void WaitFor(Func<bool> condition)
-        {
-            var watch = Stopwatch.StartNew();
-            while (!condition())
-            {
-                Assert.True(watch.Elapsed < TimeSpan.FromSeconds(30), "timed out");
-                Application.DoEvents();
-                System.Threading.Thread.Sleep(20);
-            }
-        }
-
-        private static string Root()
-        {
-            var folder = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(folder, "Directory.Build.props")))
-            {
-                folder = Path.GetDirectoryName(folder);
-            }
-            return folder;
-        }
 
         /// <summary>
         /// The main window's command and status bars, as 005's shell service offers them.
