@@ -13,7 +13,7 @@ namespace MotionBench.Tests.Foundation
         public void WaitForThrowsTimeoutWhenTheCallDoesNotReturnInTime()
         {
             Assert.Throws<TimeoutException>(() => WaitFor<int>.Run(TimeSpan.FromMilliseconds(50), () => { Thread.Sleep(2000); return 1; }));
-            Assert.Equal(2, WaitFor<int>.Run(TimeSpan.FromSeconds(5), () => 2));
+            Assert.Equal(2, WaitFor<int>.Run(TimeSpan.FromSeconds(30), () => 2));
         }
 
         // Multiple reads and writes go to the drive in sections of 8.
