@@ -16,7 +16,7 @@ namespace BelbeZa.MotionBench.Connections.Gateways.AMCore
     {
         /// <summary>
         /// Holds the last requested or reported access for each endpoint; endpoints that are not
-        /// listed count as Read.
+        /// listed count as None.
         /// </summary>
         private readonly Dictionary<DeviceEndPoint, DeviceAccessControl> endPointControlStateList =
             new Dictionary<DeviceEndPoint, DeviceAccessControl>();
@@ -32,7 +32,7 @@ namespace BelbeZa.MotionBench.Connections.Gateways.AMCore
 
         /// <summary>
         /// Records the requested access and then asks the gateway for control if any endpoint wants
-        /// Write, or releases it if none do. The result is the gateway's answer, not whether the
+        /// Full, or releases it if none do. The result is the gateway's answer, not whether the
         /// entry was stored.
         /// </summary>
         public bool TrySetAccessControl(DeviceEndPoint endPoint, DeviceAccessControl access)
@@ -144,7 +144,7 @@ namespace BelbeZa.MotionBench.Connections.Gateways.AMCore
 
         private static DeviceAccessControl MapControlState(AmCoreAccessControl accessControl)
         {
-            // Only ReadAndWrite maps to Write; every other state maps to Read.
+            // Only ReadAndWrite maps to Full; every other state maps to None.
             if (accessControl == AmCoreAccessControl.ReadAndWrite)
             {
                 return DeviceAccessControl.Full;

@@ -389,7 +389,7 @@ namespace NationalInstruments.Tdms.Internal
         public static void SetSingleProperty(NativeChannelHandle channel, string name, float value)
         {
             // The float is widened to double and passed in a double array while tagged as
-            // SingleFloat. It does not go in a float array.
+            // Float. It does not go in a float array.
             int errorCode = TdmsNative.TDMS_SetChannelPropertyV(channel, name, TdmsPropertyDataType.Float, new double[] { value });
             ExceptionBuilder.CheckErrorAndThrow(errorCode);
         }

@@ -266,7 +266,7 @@ namespace NationalInstruments.Tdms.Internal
 		public static void SetFileProperty(NativeFileHandle file, string name, float property)
 		{
 			// The float is widened to double before it is passed, while the type tag still says
-			// Single. Keep this pairing in line with what the native setter expects for that tag.
+			// Float. Keep this pairing in line with what the native setter expects for that tag.
 			int result = TdmsNative.TDMS_SetFilePropertyV(file, name, TdmsPropertyDataType.Float, new double[1] { property });
 			ExceptionBuilder.CheckErrorAndThrow(result);
 		}

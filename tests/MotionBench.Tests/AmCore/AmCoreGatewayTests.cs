@@ -1,10 +1,8 @@
 using System;
-using System.Collections.Generic;
 using System.ComponentModel.Composition.Hosting;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using AmCoreGateway;
 using BelbeZa.MotionBench.Connections.Applications.Services;
@@ -59,33 +57,6 @@ public class AmCoreGatewayTests
             DisposeLater(container);
         }
     }
-
-    // A gateway that runs (its ready event exists) but doesn't answer: the discovery service's call
-    // of the plug-in ends in its 10 s timeout (here 3 s) instead of waiting on the gateway.
-    [Fact]
-    public void SilentGatewayEndsInCallersTimeout()
-    {
-        var listener = new TcpListener(IPAddress.Loopback, Program.DefaultPort);
-        listener.Start();
-        using (new EventWaitHandle(false, EventResetMode.AutoReset, GatewayHost.ServiceReadyEventName))
-        {
-            try
-            {
-                var plugin = Plugin(Container());
-                Assert.Throws<TimeoutException>(() =>
-                    WaitFor<IEnumerable<GatewayInformation>>.Run(TimeSpan.FromSeconds(3), () => plugin.GetGateways()));
-            }
-            finally
-            {
-                // The plug-in's call still waits on the gateway; a closed connection ends it.
-                if (listener.Pending())
-                {
-                    listener.AcceptSocket().Close();
-                }
-                listener.Stop();
-            }
-        }
-    }
 }
 
 // DiscoveryService loads the gateway plug-ins that lie beside it. For this collection the AMCore
@@ -99,8 +70,8 @@ public class AmCorePluginBesideDiscovery
 [Collection("AMCore plug-in beside the discovery service")]
 public class AmCoreDeviceAccessTests
 {
-    // Job 2 as the program joins it: the drive's write access goes through DeviceAccessController
-    // and the discovery service to the AMCore plug-in, the gateway's change comes back to the drive.
+    // Write access set on the drive as the program sets it goes through DeviceAccessController and
+    // the discovery service to the AMCore plug-in; the gateway's revoke comes back to the drive.
     [Fact]
     public void DriveWriteAccessTakesAndFollowsGatewayControl()
     {

@@ -830,7 +830,10 @@ namespace BelbeZa.MotionBench.Common.Presentation.Views
 
             this.UpdateDisplayType();
 
-            if (this.currentMdiChild != null) ToolStripManager.RevertMerge(this.MainMenuStrip, this.currentMdiChild.MainMenuStrip);
+            if (this.currentMdiChild != null)
+            {
+                ToolStripManager.RevertMerge(this.MainMenuStrip, this.currentMdiChild.MainMenuStrip);
+            }
 
             this.fileService.NewCommand.Execute(null);
 
@@ -843,7 +846,7 @@ namespace BelbeZa.MotionBench.Common.Presentation.Views
         private void UpdateDisplayType()
         {
             // Developer mode is on exactly when the description setting is "Developer". It selects
-            // physical display values; every other value selects native values.
+            // physical display values; every other value selects profile-specific values.
             this.optionsService.IsDeveloperMode = Settings.Default.Description == "Developer";
 
             if (this.optionsService.IsDeveloperMode)
