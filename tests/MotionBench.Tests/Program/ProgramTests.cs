@@ -3,6 +3,7 @@ using System.CodeDom.Compiler;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using Microsoft.CSharp;
@@ -146,6 +147,8 @@ namespace MotionBench.Tests.Program
             File.WriteAllText(other, "not a workspace");
             using (var bench = new ShellBench())
             {
+                bench.ConnectDrive("SoEDrive.xml");
+                bench.ConnectDrive("CoEDrive.xml");
                 bench.MenuItem("menuItemAdvanced").PerformClick();
                 var files = bench.Locator.GetInstance<IFileService>();
                 files.ActiveDocument.FileName = path;
@@ -172,6 +175,15 @@ namespace MotionBench.Tests.Program
                 }
                 Assert.True(error);
                 Assert.Same(document, files.ActiveDocument);
+
+                // Exit after the visit: the windows that Open replaced leave the drives' removal alone.
+                Exception exiting = null;
+                ThreadExceptionEventHandler seen = (s, e) => exiting = e.Exception;
+                Application.ThreadException += seen;
+                bench.MenuItem("menuItemExit").PerformClick();
+                Application.ThreadException -= seen;
+                Assert.Null(exiting);
+                Assert.Empty(bench.Devices.Devices);
             }
             File.Delete(path);
             File.Delete(other);

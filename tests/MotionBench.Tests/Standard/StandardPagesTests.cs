@@ -6,6 +6,7 @@ using System.Drawing;
 using System.IO;
 using System.Reflection;
 using System.Text.RegularExpressions;
+using System.Threading;
 using System.Linq;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
@@ -337,6 +338,16 @@ namespace MotionBench.Tests.Standard
                     host.Find<TextBox>("textBoxFilter").Text = "Data logger signals";
                     Edit(list, 0, c => Edit(c.Controls.OfType<ObjectListView>().Single(), 1, t => t.Text = "7", 1));
                     Assert.Equal(7, bench.Drive.ReadRaw("OSDL_au16DataLog_VarsList", 1));
+
+                    // Left for another page: the list is painted again after the page has stopped.
+                    Exception painting = null;
+                    ThreadExceptionEventHandler seen = (s, e) => painting = e.Exception;
+                    Application.ThreadException += seen;
+                    host.Page.Stop();
+                    list.Invalidate();
+                    Application.DoEvents();
+                    Application.ThreadException -= seen;
+                    Assert.Null(painting);
                 }
             }
         }

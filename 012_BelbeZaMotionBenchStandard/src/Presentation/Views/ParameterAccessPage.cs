@@ -59,6 +59,8 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views
             {
                 this.dataSource.ParameterAvailable -= this.DataSource_ParameterAvailable;
                 this.dataSource.OnDataRefreshed -= this.DataSource_OnDataRefreshed;
+                // The list lets go of the source first, so no later paint asks its stopped timer.
+                this.parameterListView.VirtualListDataSource = null;
                 this.dataSource.Abort();
             }
         }

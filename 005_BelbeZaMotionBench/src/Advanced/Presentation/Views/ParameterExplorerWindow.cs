@@ -485,6 +485,12 @@ namespace BelbeZa.MotionBench.Advanced.Presentation.Views
             {
                 components.Dispose();
             }
+            // The shell disposes its windows without closing them, so FormClosing may not have
+            // unhooked the device list.
+            if (disposing)
+            {
+                ((INotifyCollectionChanged)deviceService.Devices).CollectionChanged -= Devices_CollectionChanged;
+            }
             base.Dispose(disposing);
         }
 
