@@ -11,6 +11,7 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using BrightIdeasSoftware;
+using BelbeZa.MotionBench.Devices.Applications.Services;
 using BelbeZa.MotionBench.Devices.Domain;
 using BelbeZa.MotionBench.ExportPlugin;
 using BelbeZa.MotionBench.Standard.Presentation.Views.LoadSaveParameters;
@@ -190,6 +191,17 @@ namespace MotionBench.Tests.Standard
             using (var bench = new DriveBench("CoEDrive.xml"))
             {
                 Assert.True(bench.Device.TrySetWriteAccess(DriveWriteAccess.Full));
+                var measurements = bench.Container.GetExportedValue<IMeasurementService>();
+                using (var host = new PageHost(bench, typeof(PpmOperationModePage)))
+                {
+                    host.Find<Button>("buttonRun").PerformClick();
+                    DriveBench.Until(() => ((int)bench.Drive.ReadRaw("CIA__biControlWord") & 0x10) != 0);
+                    host.Find<Button>("buttonRun").PerformClick();
+                    Assert.False(measurements.IsRunning);
+                }
+
+                // Nothing the closed page plotted is sampled while the next page opens.
+                Assert.Empty(measurements.Measurements);
                 using (var host = new PageHost(bench, typeof(PvmOperationModePage)))
                 {
                     var properties = (DynamicPropertyCollection)host.Find<PropertyGrid>("propertyGrid").SelectedObject;

@@ -14,8 +14,8 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views
     /// <summary>
     /// The base of the operation mode pages: the mode's parameters in a grid, a status panel the
     /// page fills, a Run button and a plot of the mode's signals. Run starts the measurements and
-    /// the operation command (OperarionModeName), Run again stops the command; the command stops
-    /// too when the page closes. Run needs full write access.
+    /// the operation command (OperarionModeName), Run again stops both; the command stops too
+    /// when the page closes, and the page's measurements are dropped. Run needs full write access.
     /// </summary>
     public class OperationModePage : Page
     {
@@ -119,6 +119,9 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views
                 this.OperationCommand.Reset();
                 this.isRunning = false;
             }
+
+            // The plot has no way to deregister its measurements, so all are dropped.
+            this.MeasurementService.Reset();
         }
 
         /// <summary>
@@ -150,6 +153,7 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views
             if (this.isRunning)
             {
                 this.OperationCommand.Reset();
+                this.MeasurementService.Stop();
                 this.IsRunning = false;
                 return;
             }
