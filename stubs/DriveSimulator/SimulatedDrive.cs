@@ -255,7 +255,8 @@ namespace DriveSimulator
         /// <summary>
         /// The data logger records at once when its command is set: each buffer whose signal
         /// (OSDL_au16DataLog_VarsList) is set gets a sine over its length, a quarter period apart
-        /// from buffer to buffer.
+        /// from buffer to buffer; negative samples are held as two's complement, as an unsigned
+        /// buffer holds them.
         /// </summary>
         private void RecordDataLog()
         {
@@ -270,7 +271,7 @@ namespace DriveSimulator
                 for (int k = 0; k < buffer.Count; k++)
                 {
                     var raw = Math.Round(1000 * Math.Sin(2 * Math.PI * k / 512 + i * Math.PI / 2));
-                    Memory.Write(buffer.Address + (uint)(k * Memory.Stride(buffer.Size)), Encode(buffer, raw));
+                    Memory.Write(buffer.Address + (uint)(k * Memory.Stride(buffer.Size)), MemoryImage.Encode(buffer.Size, raw, true));
                 }
             }
         }

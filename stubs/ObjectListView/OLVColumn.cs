@@ -65,7 +65,12 @@ namespace BrightIdeasSoftware
 
                 string name = part.Trim();
                 Type type = target.GetType();
-                PropertyInfo property = type.GetProperty(name, Flags);
+                // The most derived declaration first, so a property that hides another is taken.
+                PropertyInfo property = null;
+                for (Type declaring = type; property == null && declaring != null; declaring = declaring.BaseType)
+                {
+                    property = declaring.GetProperty(name, Flags | BindingFlags.DeclaredOnly);
+                }
                 if (property != null && property.GetIndexParameters().Length == 0)
                 {
                     target = property.GetValue(target, null);

@@ -44,9 +44,9 @@ namespace BelbeZa.MotionBench.Devices.Domain
 			    {
 				    srcValue = s.ScalingObject.Convert(srcValue);
 			    }
-                // The cast truncates the scaled double toward zero before the shift, so any
-                // fraction of srcValue * RxMantissa is lost here rather than rounded.
-                long ires = (long)(srcValue * s.RxMantissa);
+                // The scaled double is rounded to the nearest whole number before the shift, so
+                // 0.3 mm at 10000 per mm gives 3000 even where the product is 2999.9999.
+                long ires = (long)Math.Round(srcValue * s.RxMantissa);
                
                 if (s.RxShift > 0)
                 {

@@ -146,6 +146,12 @@ namespace MotionBench.Tests.Devices
                         Assert.Equal(unscaledPosition, Read(unscaled, new Parameter("NC_s32Position_Cmd")));
                     }
 
+                    // Values read back as written; the stimulus is in the units of its alias, as the current page writes it.
+                    Assert.True(writer.Write(new Parameter("PEST__s32GearRatio_FeedConstant"), 0.3));
+                    Assert.Equal(0.3, Read(reader, new Parameter("PEST__s32GearRatio_FeedConstant")));
+                    Assert.True(writer.Write(new DeviceParameter(new Parameter("OSSTIM_s32Stimulus_Amplitude", null, "ICONT_as32Idq_Cmd_Additive"), drive), 0.25));
+                    Assert.Equal(250, bench.Drive.ReadRaw("OSSTIM_s32Stimulus_Amplitude"));
+
                     Assert.True(writer.Write(new Parameter("DCS__biControlWord", 1), true));
                     Assert.Equal(2, bench.Drive.ReadRaw("DCS__biControlWord"));
                     Assert.Equal(true, Read(reader, new Parameter("DCS__biControlWord", 1)));

@@ -170,7 +170,7 @@ namespace MotionBench.Tests.Standard
                 using (var host = new PageHost(bench, typeof(DchOperationModePage)))
                 {
                     var properties = (DynamicPropertyCollection)host.Find<PropertyGrid>("propertyGrid").SelectedObject;
-                    Assert.Contains("DCH__s32HomingVelocity", properties.GetPropertyNames());
+                    Assert.Equal(10.0, properties["DCH__s32HomingVelocity"].GetValue(properties));
 
                     // The trigger picker: homing is started by input 3, active low.
                     var function = properties[Resources("DigitalInput")].GetValue(properties);
@@ -332,6 +332,9 @@ namespace MotionBench.Tests.Standard
                     Func<IEnumerable<ParameterTableInfo>> rows = () => Enumerable.Range(0, list.GetItemCount()).Select(i => (ParameterTableInfo)list.GetModelObject(i));
                     Assert.Equal(bench.Device.ProfileParameters.Count, list.GetItemCount());
                     DriveBench.Until(() => rows().First().IsInitialised);
+                    ColumnClick(list, 0);
+                    var ids = rows().Select(x => x.DeviceParameter.Identifier.Index).ToList();
+                    Assert.Equal(ids.OrderBy(x => x), ids);
 
                     host.Find<TextBox>("textBoxFilter").Text = "voltage limit";
                     Assert.Equal(new[] { "DC bus overvoltage limit", "DC bus undervoltage limit" }, rows().Select(x => x.Name).OrderBy(x => x));
@@ -380,6 +383,7 @@ namespace MotionBench.Tests.Standard
                 {
                     var grid = host.Find<CheckBoxDataGridView>("moveGrid");
                     Assert.Equal(16, grid.Rows.Count);
+                    Assert.EndsWith(" [mm]", grid.Columns[5].HeaderText);
                     Assert.Equal(120.0, grid[3, 2].Value);
                     Assert.Equal("Continue", grid[7, 2].Value);
                     Assert.Equal(true, grid[0, 2].Value);

@@ -103,6 +103,7 @@ namespace MotionBench.Tests.Standard2
                         grid["MCTH__s32Motor_IContinuous"].SetValue(grid, 1.5);
                         Click(page, "Apply");
                         Assert.Equal(1500, bench.Drive.ReadRaw("MCTH__s32Motor_IContinuous"));
+                        Assert.Equal(20, bench.Drive.ReadRaw("MCPOS_u32EncoderLinearResolution_Motor"));
                         Assert.Contains(">1.5<", File.ReadAllText(Path.Combine(library, custom.Name + ".amm")));
 
                         // No imports the drive's motor as a new one.

@@ -46,6 +46,7 @@ namespace MotionBench.Tests.Standard2
                     var capture = Graph<WaveformGraph>(mode.ActiveView);
                     Assert.All(capture.Plots.Cast<XYPlot>(), x => Assert.Equal(2048, x.GetYData().Length));
                     Assert.Equal(1, capture.Plots[0].GetYData().Max());
+                    Assert.Equal(-1, capture.Plots[0].GetYData().Min());
                     Assert.Equal(33050, bench.Drive.ReadRaw("OSDL_au16DataLog_VarsList", 0));
 
                     var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
@@ -56,7 +57,7 @@ namespace MotionBench.Tests.Standard2
                         var files = Directory.GetFiles(folder, "*.dat").OrderBy(x => x).ToArray();
                         Assert.Equal(2, files.Length);
                         Assert.EndsWith("_commanded_current.dat", files[0]);
-                        Assert.Equal(2047, File.ReadAllLines(files[1]).Length);
+                        Assert.Equal(2048, File.ReadAllLines(files[1]).Length);
                     }
                     finally
                     {
@@ -78,6 +79,7 @@ namespace MotionBench.Tests.Standard2
                     // Bit 0 of the stroking control word is one of the defaults; 12 is written first.
                     Assert.Equal(12 | 1, bench.Drive.ReadRaw("DCS__biControlWord"));
                     Assert.Equal(1, bench.Drive.ReadRaw("OSDL_s32Trigger_Value"));
+                    Assert.Equal(400, bench.Drive.ReadRaw("DCS__u16StrokingDelay_Positive"));
 
                     Dialogs.Answer(DialogResult.OK);
                     Click(host.Page, Resources.LabelStart);

@@ -378,9 +378,9 @@ namespace BelbeZa.MotionBench.Devices.Applications.Services
         {
             using (TextWriter writer = new StreamWriter(fileName, false))
             {
-                // The loop starts at 1, so buffer[0] is never written; the x value is the sample
-                // index times increment, so sample 3 with increment 0.5 is written at 1.5.
-                for (var i = 1; i < buffer.Length; i++)
+                // One line a sample; the x value is the sample index times increment, so sample 3
+                // with increment 0.5 is written at 1.5.
+                for (var i = 0; i < buffer.Length; i++)
                 {
                     // This format call uses the current culture, so the decimal separator follows
                     // the machine setting.

@@ -57,7 +57,7 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views
                 {
                     if (!string.IsNullOrEmpty(units[i]))
                     {
-                        this.moveGrid.Columns[i + 1].HeaderText += string.Format(CultureInfo.CurrentCulture, " [{0}]", units[i]);
+                        this.moveGrid.Columns[i + 1].HeaderText += " " + units[i];
                     }
                 }
             });

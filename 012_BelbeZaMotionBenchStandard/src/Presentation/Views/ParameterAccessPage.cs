@@ -173,7 +173,7 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views
         private void InitializeComponent()
         {
             this.parameterListView = new VirtualObjectListView();
-            this.columnId = new OLVColumn { AspectName = "ID", Text = "ID", Width = 90, Sortable = true };
+            this.columnId = new OLVColumn { AspectName = "DeviceParameter.Identifier", Text = "ID", Width = 90, Sortable = true };
             this.columnName = new OLVColumn { AspectName = "Name", Text = "Name", Width = 220, Sortable = true };
             this.columnValue = new OLVColumn { AspectName = "Value", Text = "Value", Width = 160, Sortable = true, IsEditable = true };
             this.columnUnits = new OLVColumn { AspectName = "Units", Text = "Units", Width = 70, Sortable = true };

@@ -13,7 +13,7 @@ namespace BelbeZa.MotionBench.Infrastructure
     /// Identifies profiles
     /// </summary>
     [DataContract(Namespace = "http://schemas.belbeza.com/motionbench/2018/12")]
-    public class ProfileId : IComparable<ProfileId>
+    public class ProfileId : IComparable<ProfileId>, IComparable
     {
         public enum DisplayFormatType
         {
@@ -225,6 +225,14 @@ namespace BelbeZa.MotionBench.Infrastructure
             }
 
             return cmp;
+        }
+
+        /// <summary>
+        /// Compares with another ProfileId as above, for sorters that take any IComparable.
+        /// </summary>
+        int IComparable.CompareTo(object obj)
+        {
+            return this.CompareTo(obj as ProfileId);
         }
 
         public override bool Equals(object obj)
