@@ -127,7 +127,7 @@ namespace BelbeZa.MotionBench.ExportPlugin
                 ProcedureCommand recalc = new ProcedureCommand(this.Device, "ECSOESC_biRecalcScaling_ProcCmd", true);
                 // The remaining parameters are written only when the drive recalculates its
                 // scaling successfully; otherwise they are skipped. A drive without the command
-                // (CoE) has nothing to recalculate.
+                // has nothing to recalculate.
                 if (!this.Device.ParameterExists("ECSOESC_biRecalcScaling_ProcCmd") || recalc.Execute() == ExecuteResult.Success)
                 {
                     // reset the parameter scaling for latest calculation in the device

@@ -94,25 +94,24 @@ namespace MotionBench.Tests.Export
             {
                 // The drive's connection under a device that notes each parameter write in order.
                 var device = new RecordingDevice(bench.Monitored);
-                // The CoE drive (XML only) has neither the SoE scaling nor its recalculation command.
+                // Scaling first is told by SoE IDNs: on CoE the scaling follows the recalculation with the rest.
                 var soe = device.FieldBusType == FieldBusType.SoE;
-                var names = soe ? Names : Names.Skip(1).ToArray();
                 var selected = bench.Drive.ReadRaw(Selected, 1);
                 // A profile id the drive does not know is dropped from the selected list.
                 bench.Drive.WriteRaw(Selected, 7, 0);
                 var plugins = new ExportPluginDiscoveryService(device).GetExportPlugins().ToList();
-                var saved = names.Select(x => bench.Drive.ReadRaw(x)).ToArray();
-                plugins.ForEach(x => Assert.True(Save(x, device, Path.Combine(folder, "p." + x.FileExtension), device.Name, names)));
+                var saved = Names.Select(x => bench.Drive.ReadRaw(x)).ToArray();
+                plugins.ForEach(x => Assert.True(Save(x, device, Path.Combine(folder, "p." + x.FileExtension), device.Name, Names)));
 
                 foreach (var plugin in plugins)
                 {
-                    Array.ForEach(names, x => bench.Drive.WriteRaw(x, 1));
+                    Array.ForEach(Names, x => bench.Drive.WriteRaw(x, 1));
                     device.Writes.Clear();
 
-                    Assert.Equal(names.Length, Restore(plugin, Path.Combine(folder, "p." + plugin.FileExtension), new TestInteraction { LogicalId = 1 }));
+                    Assert.Equal(Names.Length, Restore(plugin, Path.Combine(folder, "p." + plugin.FileExtension), new TestInteraction { LogicalId = 1 }));
 
-                    Assert.Equal((soe ? new[] { Scaling, Recalc, Recalc } : new string[0]).Concat(Names.Skip(1)).Concat(new[] { Store, Store }), device.Writes);
-                    Assert.Equal(saved.Take(names.Length - 1), names.Take(names.Length - 1).Select(x => bench.Drive.ReadRaw(x)));
+                    Assert.Equal((soe ? new[] { Scaling, Recalc, Recalc } : new[] { Recalc, Recalc, Scaling }).Concat(Names.Skip(1)).Concat(new[] { Store, Store }), device.Writes);
+                    Assert.Equal(saved.Take(Names.Length - 1), Names.Take(Names.Length - 1).Select(x => bench.Drive.ReadRaw(x)));
                     Assert.Equal(selected, bench.Drive.ReadRaw(Selected, 0));
                 }
             }

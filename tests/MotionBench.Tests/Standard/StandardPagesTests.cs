@@ -223,7 +223,9 @@ namespace MotionBench.Tests.Standard
         [Fact]
         public void SoEScalingShowsTheDrivesScalingAndAppliesIt()
         {
-            using (var bench = new DriveBench("SoEDrive.xml"))
+            // The CoE page tree has the same page, on the CoE drive's scaling parameters.
+            foreach (var drive in new[] { "SoEDrive.xml", "CoEDrive.xml" })
+            using (var bench = new DriveBench(drive))
             {
                 Assert.True(bench.Device.TrySetWriteAccess(DriveWriteAccess.Full));
                 using (var host = new PageHost(bench, typeof(SoEScalingPage)))
