@@ -205,12 +205,14 @@ namespace BelbeZa.MotionBench.Advanced.Presentation.Controls
                 this.parameterSetProgressBar.Value = 100;
                 this.ParameterSetProgressBarLabel = "Done";
 
-                // Filename changes only when every step succeeds. On failure the empty catch
-                // leaves the bar part-filled and the label at "In progress...".
+                // Filename changes only when every step succeeds. On failure the catch reports
+                // the error and leaves the bar part-filled.
                 this.ParameterSet.Filename = saveFileDialog.FileName;
             }
-            catch
+            catch (Exception ex)
             {
+                this.ParameterSetProgressBarLabel = "Failed";
+                MessageBox.Show(ex.Message, "Save parameter set", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -272,8 +274,10 @@ namespace BelbeZa.MotionBench.Advanced.Presentation.Controls
 
                     this.ParameterSet.Filename = openFileDialog.FileName;
                 }
-                catch
+                catch (Exception ex)
                 {
+                    this.ParameterSetProgressBarLabel = "Failed";
+                    MessageBox.Show(ex.Message, "Load parameter set", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }
         }
