@@ -504,7 +504,7 @@ namespace BelbeZa.MotionBench.Advanced.Presentation.Controls
 
             PointF point = new PointF();
             point.Y = 1 - y / oldHeight;
-            point.X = x / oldWidth;
+            point.X = x;
 
             // Each call appends one point to exportPoints.
             exportPoints.Add(point);
