@@ -55,6 +55,7 @@ namespace BelbeZa.MotionBench.Advanced.Presentation.Controls
 				if (characteristic != null)
 				{
 					characteristic.OnUpdateBinding -= Characteristic_OnUpdateBinding;
+					characteristic.rtDevice.rtLink.EventDeviceStateChanged -= SafeUpdateElement;
 
 				}
 
@@ -730,6 +731,10 @@ namespace BelbeZa.MotionBench.Advanced.Presentation.Controls
 			if (disposing && (components != null))
 			{
 				components.Dispose();
+			}
+			if (disposing && characteristic != null && characteristic.rtDevice?.rtLink != null)
+			{
+				characteristic.rtDevice.rtLink.EventDeviceStateChanged -= SafeUpdateElement;
 			}
 			base.Dispose(disposing);
 		}
