@@ -87,6 +87,7 @@ namespace BelbeZa.MotionBench.Advanced.Presentation.Controls
                 {
                     LegendItem graphLegendItem = new LegendItem(rtMedItem.NiPlot, rtMedItem.RtMeasurementItem.Display_name);
                     this.axLegend.Items.Add(graphLegendItem);
+                    rtMedItem.RtMeasurementItem.Display_nameChange -= HandleDisplayNameChange;
                     rtMedItem.RtMeasurementItem.Display_nameChange += HandleDisplayNameChange;
                     graphLegendItem.AfterDraw += GraphAfterDraw;
                     i++;
@@ -109,7 +110,7 @@ namespace BelbeZa.MotionBench.Advanced.Presentation.Controls
         public void GraphAfterDraw(object sender, AfterDrawLegendItemEventArgs e)
         {
             // A dark grey frame is drawn around the selected entry after the legend paints it.
-            if ((sender as LegendItem) == this.axLegend.Items[SelectedIdx])
+            if (SelectedIdx >= 0 && SelectedIdx < this.axLegend.Items.Count && (sender as LegendItem) == this.axLegend.Items[SelectedIdx])
             {
                 Pen dashPen = new Pen(Color.DarkGray, 1);
 
