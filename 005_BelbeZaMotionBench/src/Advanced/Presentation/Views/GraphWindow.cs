@@ -4,6 +4,7 @@ using System;
 using System.ComponentModel;
 using System.ComponentModel.Composition;
 using System.Drawing;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
@@ -294,6 +295,8 @@ namespace BelbeZa.MotionBench.Advanced.Presentation.Views
 			toolStripButton_GlobalCursor.Checked = GlobalMeasurementCursor_Enabled;
 		}
 
+		private bool applyingGlobalCursor;
+
 		private void HandleGlobalMeasurementCursorChanged(object sender, EventArgs e)
 		{
 			// The window that moved its cursors raises the event itself, so it returns here and
@@ -303,15 +306,27 @@ namespace BelbeZa.MotionBench.Advanced.Presentation.Views
 				return;
 			}
 
-			// Setting XPosition here can raise AfterMove, which calls AfterCursorMoved and raises
-			// the event again with this window as sender. Every other window then returns early,
-			// since they already hold the same positions.
-			this.axGraph.Cursors[0].XPosition = globalCursorPositions[0];
-			this.axGraph.Cursors[1].XPosition = globalCursorPositions[1];
+			// Setting XPosition here can raise AfterMove, which calls AfterCursorMoved. That call
+			// ignores these moves, so the shared positions are kept and the event is not raised
+			// again.
+			applyingGlobalCursor = true;
+			try
+			{
+				this.axGraph.Cursors[0].XPosition = globalCursorPositions[0];
+				this.axGraph.Cursors[1].XPosition = globalCursorPositions[1];
+			}
+			finally
+			{
+				applyingGlobalCursor = false;
+			}
 		}
 
 		private void AfterCursorMoved(object sender, EventArgs e)
 		{
+			if (applyingGlobalCursor)
+			{
+				return;
+			}
 			globalCursorPositions[0] = this.axGraph.Cursors[0].XPosition;
 			globalCursorPositions[1] = this.axGraph.Cursors[1].XPosition;
 			if (GlobalMeasurementCursor_Enabled)
@@ -505,9 +520,8 @@ namespace BelbeZa.MotionBench.Advanced.Presentation.Views
 					= this.axGraph.Plots[ctr].XAxis.Visible.ToString();
 				child.Attributes.Append(thisNode.OwnerDocument.CreateAttribute("yAxisVisible")).Value
 					= this.axGraph.Plots[ctr].YAxis.Visible.ToString();
-				// Colours are saved by Color.Name and read back with Color.FromName. A colour that
-				// has no known name is saved as its hex name, which FromName does not turn back
-				// into the same colour.
+				// Colours are saved by Color.Name. A colour that has no known name is saved as its
+				// hex name, which ColorFromStoredName turns back into the same colour.
 				child.Attributes.Append(thisNode.OwnerDocument.CreateAttribute("lineColor")).Value
 					= this.axGraph.Plots[ctr].LineColor.Name.ToString();
 				child.Attributes.Append(thisNode.OwnerDocument.CreateAttribute("pointColor")).Value =
@@ -572,9 +586,9 @@ namespace BelbeZa.MotionBench.Advanced.Presentation.Views
 			// The line colour is written to the measurement item, not to the plot. This relies on
 			// signal list position N holding the item behind plot N, which is true because
 			// AddMeasurementItem adds to both in the same order.
-			this.rtUIGraphSignalList[plotIndex].RtMeasurementItem.Colour = Color.FromName(lineColor);
+			this.rtUIGraphSignalList[plotIndex].RtMeasurementItem.Colour = ColorFromStoredName(lineColor);
 			pointColor = childNode.GetAttribute("pointColor");
-			this.axGraph.Plots[plotIndex].PointColor = Color.FromName(pointColor);
+			this.axGraph.Plots[plotIndex].PointColor = ColorFromStoredName(pointColor);
 			pointStyle = childNode.GetAttribute("pointStyle");
 			switch (pointStyle)
 			{
@@ -634,6 +648,17 @@ namespace BelbeZa.MotionBench.Advanced.Presentation.Views
 					break;
 			}
 			this.axGraph.Plots[plotIndex].PointStyle = pointStyleType;
+		}
+
+		private static Color ColorFromStoredName(string name)
+		{
+			Color colour = Color.FromName(name);
+			int argb;
+			if (!colour.IsKnownColor && int.TryParse(name, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out argb))
+			{
+				return Color.FromArgb(argb);
+			}
+			return colour;
 		}
 
 		void SetUpXAxes(int xAxesIndex, XmlElement childNode)
