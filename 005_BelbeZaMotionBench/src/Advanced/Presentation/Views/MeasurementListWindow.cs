@@ -88,8 +88,8 @@ namespace BelbeZa.MotionBench.Advanced.Presentation.Views
             columnEvent.Name = "Event";
             columnEvent.DataPropertyName = "eventName";
             columnEvent.ReadOnly = false;
-            // These are the initial choices. Moving onto an Event cell replaces them with the row
-            // device's own events.
+            // These are the initial choices. Moving onto an Event cell replaces that cell's choices
+            // with the row device's own events.
             columnEvent.Items.Add("On Start");
             columnEvent.Items.Add("On Stop");
             columnEvent.Items.Add("Polling");
@@ -174,16 +174,18 @@ namespace BelbeZa.MotionBench.Advanced.Presentation.Views
                     // Add list for event column
                     if (dataGridView.Columns[dataGridView.CurrentCell.ColumnIndex] == columnEvent)
                     {
-                        // Replaces the fixed list built in InitList with this device's event
-                        // names, so the choices offered depend on the current row's device.
-                        columnEvent.Items.Clear();
+                        // Replaces the current cell's copy of the fixed list built in InitList with
+                        // this device's event names, so the choices offered depend on the current
+                        // row's device.
+                        DataGridViewComboBoxCell eventCell = (DataGridViewComboBoxCell)dataGridView.CurrentCell;
+                        eventCell.Items.Clear();
                         // Indexes the service list by grid row index, so this assumes grid rows
                         // and LegacyMeasurements stay in the same order.
                         var devEvents = measurementService.LegacyMeasurements[dataGridView.CurrentCell.RowIndex].RtCharacteristic.rtDevice.dbDevice.dbEvents;
 
                         foreach (LORREVEX.DB.LORREVEX_DBEvent eve in devEvents)
                         {
-                            columnEvent.Items.Add(eve.name);
+                            eventCell.Items.Add(eve.name);
                         }
                     }
 
