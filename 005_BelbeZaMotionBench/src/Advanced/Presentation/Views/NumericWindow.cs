@@ -120,6 +120,12 @@ namespace BelbeZa.MotionBench.Advanced.Presentation.Views
             tableLayoutPanel1.Controls.Remove(removedLabel);
             myLabels.RemoveAt(indexOfControl);
 
+            for (int i = indexOfControl; i < myTextBoxes.Count; i++)
+            {
+                tableLayoutPanel1.SetRow(myLabels[i], i + 1);
+                tableLayoutPanel1.SetRow(myTextBoxes[i], i + 1);
+            }
+
             // Keeps RowCount - 1 equal to the number of rows for the layout height calculation.
             tableLayoutPanel1.RowCount--;
         }
