@@ -326,8 +326,8 @@ namespace BelbeZa.MotionBench.Advanced.Presentation.Views
             foreach (var dBCharacteristic in group.Characteristics)
             {
                 string str;
-                // Under Record the authority filter applies, and descriptions are always used
-                // regardless of the view.
+                // Under Record descriptions are always used regardless of the view; the authority
+                // filter applies in both branches.
                 if (Settings.Default.Authority == MaintenanceAuthority.Record)
                 {
                     // Use descriptions for this authority
@@ -356,7 +356,10 @@ namespace BelbeZa.MotionBench.Advanced.Presentation.Views
 
                     var iconType = dBCharacteristic.IsCharacteristic ? (int)Icons.ParamIcon : (int)Icons.SignalIcon;
                     var treeNode2 = new LORREVEX_TreeNodeObject(str, dBCharacteristic, iconType);
-                    treeNode1.Nodes.Add(treeNode2);
+                    if ((Settings.Default.Authority & dBCharacteristic.Authority) > 0)
+                    {
+                        treeNode1.Nodes.Add(treeNode2);
+                    }
                 }
             }
 
