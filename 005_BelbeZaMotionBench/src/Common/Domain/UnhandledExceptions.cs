@@ -178,7 +178,7 @@ namespace BelbeZa.MotionBench.Common.Domain
 	}
 
 	/// <summary>
-	/// An XML element for one exception: the element name is the full type name, and it holds the
+	/// An XML element for one exception: the element name is the encoded full type name, and it holds the
 	/// message, the stack frames, the Data entries and each inner exception nested in turn.
 	/// </summary>
 	public class ExceptionXElement : XElement
@@ -200,7 +200,7 @@ namespace BelbeZa.MotionBench.Common.Domain
 					throw new ArgumentNullException("exception");
 				}
 
-				var exceptions = new XElement(exception.GetType().ToString());
+				var exceptions = new XElement(XmlConvert.EncodeLocalName(exception.GetType().ToString()));
 
                 if (exception.Message != null)
                 {
@@ -230,7 +230,7 @@ namespace BelbeZa.MotionBench.Common.Domain
                                                            .Cast<System.Collections.DictionaryEntry>()
                                                            .Select( entry => new { entry, key = entry.Key.ToString() } )
                                                            .Select( a => new { a, value = a.entry.Value == null ? "null" : a.entry.Value.ToString() } )
-                                                           .Select( a => new XElement( a.a.key, a.value ) ) ) );
+                                                           .Select( a => new XElement( XmlConvert.EncodeLocalName( a.a.key ), a.value ) ) ) );
                 }
 
 				if (exception.InnerException != null)
