@@ -65,9 +65,9 @@ namespace BelbeZa.MotionBench.Common.Domain
                 shellService.Open( stream );
             }
 
-            // Marks the document as modified just after it is opened, and the same happens after
+            // Marks the document as unmodified just after it is opened, and the same happens after
             // saving.
-            document.Modified = true;
+            document.Modified = false;
             return document;
         }
 
@@ -79,7 +79,7 @@ namespace BelbeZa.MotionBench.Common.Domain
                 shellService.Save( stream );
             }
 
-            document.Modified = true;
+            document.Modified = false;
         }
     }
 }
