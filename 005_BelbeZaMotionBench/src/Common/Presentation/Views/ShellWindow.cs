@@ -492,7 +492,7 @@ namespace BelbeZa.MotionBench.Common.Presentation.Views
                 sw.Write(windows.InnerXml);
                 sw.Flush();
 
-                this.dockingManager.LoadConfigFromArray(mStream.GetBuffer());
+                this.dockingManager.LoadConfigFromArray(mStream.ToArray());
             }
 
             // Resume normal behaviour.
