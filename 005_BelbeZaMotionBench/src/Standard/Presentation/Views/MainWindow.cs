@@ -166,7 +166,7 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views
                         foreach (object userStateVal in userStates)
                         {
                             //Only one drive is supported for gantry guidied configuration yet, so exclude this feature if multiple drives are present
-                            if (!userStateVal.ToString().Equals(Properties.Resources.GantryGuidedConfigContextName) || deviceService.Devices.Count != 1)
+                            if (!userStateVal.ToString().Equals(Properties.Resources.GantryGuidedConfigContextName) || deviceService.Devices.Count == 1)
                             {
                                 ToolStripMenuItem tMenu = new ToolStripMenuItem(userStateVal.ToString()) { Tag = userStateVal };
                                 guidedConfigurationToolStripMenuItem.DropDownItems.Add(tMenu);
@@ -239,7 +239,7 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views
                             foreach (object userStateVal in userStates)
                             {
                                 //Only one drive is supported for gantry guidied configuration yet, so exclude this feature if multiple drives are present
-                                if (!userStateVal.ToString().Equals(Properties.Resources.GantryGuidedConfigContextName) || deviceService.Devices.Count != 1)
+                                if (!userStateVal.ToString().Equals(Properties.Resources.GantryGuidedConfigContextName) || deviceService.Devices.Count == 1)
                                 {
                                     ToolStripMenuItem tMenu = new ToolStripMenuItem(userStateVal.ToString()) { Tag = userStateVal };
                                     treeView1.SelectedNode.ContextMenuStrip.Items.Add(tMenu);
@@ -266,6 +266,10 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views
 
                 // Removes every control in Panel2, not only the page.
                 this.splitContainer1.Panel2.Controls.Clear();
+                if (currentPage != null)
+                {
+                    currentPage.Dispose();
+                }
             }
         }
 
@@ -329,6 +333,12 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views
                 // Lets queued window messages run before the page is started. Other handlers,
                 // including a nested RefreshPage, can run here.
                 Application.DoEvents();
+
+                // A nested RefreshPage has replaced and disposed this page.
+                if (page.IsDisposed)
+                {
+                    return;
+                }
 
                 // An offline device gets its page added but never started or enabled. The finally
                 // block still resumes drawing on this early return.
