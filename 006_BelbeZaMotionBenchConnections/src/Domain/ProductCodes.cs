@@ -147,6 +147,7 @@ namespace BelbeZa.MotionBench.Connections.Domain
 				case ProductCode.AMD5X_20A:
 				case ProductCode.AMD5X_12A:
 				case ProductCode.AMD5X_35A:
+				case ProductCode.AMD5X_55A:
 				case ProductCode.AMD2000_20A_STO_SoE:
 				case ProductCode.AMD5X_3A:
 				case ProductCode.AMD5X_6A:
