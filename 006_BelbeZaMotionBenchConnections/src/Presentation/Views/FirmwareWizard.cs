@@ -220,7 +220,7 @@ namespace BelbeZa.MotionBench.Connections.Presentation.Views
                     };
                     worker.RunWorkerCompleted += delegate(object s, RunWorkerCompletedEventArgs e)
                     {
-                        foreach (var item in e.Result as IEnumerable<GatewayInformation>)
+                        foreach (var item in e.Error == null ? e.Result as IEnumerable<GatewayInformation> : new GatewayInformation[0])
                         {
                             this.listBoxGateways.Items.Add(item);
                         }
@@ -481,7 +481,7 @@ namespace BelbeZa.MotionBench.Connections.Presentation.Views
             this.wizardPage2.AllowBack = true;
             this.linkLabelGatewayName.Enabled = true;
 
-            var devices = e.Result as IEnumerable<DeviceInformation>;
+            var devices = e.Error == null ? e.Result as IEnumerable<DeviceInformation> : null;
             if (devices != null)
             {
                 foreach (var newDevice in devices)
