@@ -98,7 +98,8 @@ namespace BelbeZa.MotionBench.Connections.Properties
             {
                 var settingsSection = (ClientSettingsSection)sectionGroup.Sections[sectionName];
 
-                list = settingsSection.Settings.OfType<ConfigurationElement>().ToList();
+                if (settingsSection != null)
+                    list = settingsSection.Settings.OfType<ConfigurationElement>().ToList();
             }
 
             // Exact type match, so subclasses of ConnectionStringsSection are ignored.
