@@ -230,8 +230,11 @@ namespace BelbeZa.MotionBench.Connections.Gateways.Standalone
                 {
                     if (adapterName.Equals(list.Name))
                     {
-                        this.selectedNetworkAdapter = list;
-                        this.masterService.SetAdapter(list);
+                        if (this.masterService.SetAdapter(list))
+                        {
+                            this.selectedNetworkAdapter = list;
+                        }
+
                         break;
                     }
                 }
