@@ -73,8 +73,9 @@ namespace BelbeZa.MotionBench.Connections.Gateways.Standalone.Models
         /// <param name="message">The received message.</param>
         public void RaiseMessageReceived(String sender, String message)
         {
-            if (_messageReceived != null)
-                _messageReceived(sender, new MessageReceivedEventArgs(message));
+            var handler = _messageReceived;
+            if (handler != null)
+                handler(sender, new MessageReceivedEventArgs(message));
         }
 
         #endregion

@@ -33,9 +33,10 @@ namespace BelbeZa.MotionBench.Connections.Gateways.Standalone.Services
         public void RaiseMessageReceived(string sender, string message)
         {
             // Handlers run on the pool thread that read the reply, not on the caller's thread.
-            if (MessageReceived != null)
+            var handler = MessageReceived;
+            if (handler != null)
             {
-                MessageReceived(sender, new MessageReceivedEventArgs(message));
+                handler(sender, new MessageReceivedEventArgs(message));
             }
         }
         #endregion
