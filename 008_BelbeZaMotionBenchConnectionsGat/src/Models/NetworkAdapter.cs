@@ -29,12 +29,12 @@ namespace BelbeZa.MotionBench.Connections.Gateways.Standalone.Models
         }
         /// <summary>
         /// Adapters are equal only by physical address; Id and Name are ignored. A null
-        /// PhysicalAddress on this instance throws here and in GetHashCode.
+        /// PhysicalAddress equals only another null one; GetHashCode throws on it.
         /// </summary>
         public override bool Equals(object obj)
         {
             var other = obj as NetworkAdapter;
-            return other != null && other.PhysicalAddress.Equals(PhysicalAddress);
+            return other != null && object.Equals(PhysicalAddress, other.PhysicalAddress);
         }
         public override int GetHashCode()
         {
