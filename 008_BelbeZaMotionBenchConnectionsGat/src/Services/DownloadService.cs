@@ -44,7 +44,23 @@ namespace BelbeZa.MotionBench.Connections.Gateways.Standalone.Services
         {
             AsyncOperation asyncOp = AsyncOperationManager.CreateOperation(null);
             var workerDelegate = new WorkerEventHandler(this.RunDownload);
-            workerDelegate.BeginInvoke(downloadUnits, asyncOp, null, null);
+            workerDelegate.BeginInvoke(
+                downloadUnits,
+                asyncOp,
+                ar =>
+                {
+                    try
+                    {
+                        workerDelegate.EndInvoke(ar);
+                    }
+                    catch (Exception ex)
+                    {
+                        asyncOp.PostOperationCompleted(
+                            s => this.DownloadCompleted?.Invoke(this, s as AsyncCompletedEventArgs),
+                            new AsyncCompletedEventArgs(ex, false, false));
+                    }
+                },
+                null);
         }
 
         public void Dispose()
