@@ -1,5 +1,5 @@
 /* Stand-in for user32.dll (Windows windowing, missing here): FindWindowW, GetWindowThreadProcessId and
- * SendMessageA for the calls the Standalone gateway makes to close the EtherCAT master's window.
+ * PostMessageA for the calls the Standalone gateway makes to close the EtherCAT master's window.
  * A window is a file named by its process id in $TMPDIR/user32-windows (default /tmp), holding the
  * window title in UTF-8; the window handle is the process id. A process opens its window by writing
  * that file (see stubs/EtherCatMaster). */
@@ -99,15 +99,15 @@ uint32_t GetWindowThreadProcessId(intptr_t hwnd, uint32_t *processId)
 }
 
 /* WM_SYSCOMMAND with SC_CLOSE closes the window: its file goes and its process is asked to end
- * (SIGTERM). Other messages are not handled and give 0. */
-intptr_t SendMessageA(intptr_t hwnd, int msg, intptr_t wParam, intptr_t lParam)
+ * (SIGTERM); the call gives nonzero. Other messages and windows are not handled and give 0. */
+int PostMessageA(intptr_t hwnd, int msg, intptr_t wParam, intptr_t lParam)
 {
     char path[4352];
     (void)lParam;
     if (msg == WM_SYSCOMMAND && (wParam & 0xFFF0) == SC_CLOSE && hwnd > 0) {
         window_file(hwnd, path, sizeof path);
         if (unlink(path) == 0)
-            kill((pid_t)hwnd, SIGTERM);
+            return kill((pid_t)hwnd, SIGTERM) == 0;
     }
     return 0;
 }

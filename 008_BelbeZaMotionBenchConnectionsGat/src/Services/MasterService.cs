@@ -143,7 +143,7 @@ namespace BelbeZa.MotionBench.Connections.Gateways.Standalone.Services
                             (int)processId);
                         // Posts WM_SYSCOMMAND with SC_CLOSE, asking the window to close normally.
                         // The process gets 1 s before it is killed.
-                        NativeMethods.SendMessage(hwnd, 0x112, new IntPtr(0xF060), IntPtr.Zero);
+                        NativeMethods.PostMessage(hwnd, 0x112, new IntPtr(0xF060), IntPtr.Zero);
                         if (!ecatMasterProcess.WaitForExit(1000))
                         {
                             ecatMasterProcess.Kill();
