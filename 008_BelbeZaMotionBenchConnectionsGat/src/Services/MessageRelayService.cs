@@ -50,6 +50,8 @@ namespace BelbeZa.MotionBench.Connections.Gateways.Standalone.Services
         {
             ThreadPool.QueueUserWorkItem((o) =>
                 {
+                    try
+                    {
                     using (var client = new PipeService())
                     {
                         client.Connect();
@@ -67,6 +69,10 @@ namespace BelbeZa.MotionBench.Connections.Gateways.Standalone.Services
                             }
                         }
                         while (!string.IsNullOrEmpty(reply) && reply.Length > 0);
+                    }
+                    }
+                    catch (Exception)
+                    {
                     }
                 });
             return true;
