@@ -33,8 +33,19 @@ namespace BelbeZa.MotionBench.Connections.Gateways.Standalone
             {
                 msb += this.stream.ReadByte();
                 var inBuffer = new byte[msb];
-                this.stream.Read(inBuffer, 0, msb);
-                return this.streamEncoding.GetString(inBuffer);
+                int offset = 0;
+                while (offset < msb)
+                {
+                    int read = this.stream.Read(inBuffer, offset, msb - offset);
+                    if (read <= 0)
+                    {
+                        break;
+                    }
+
+                    offset += read;
+                }
+
+                return this.streamEncoding.GetString(inBuffer, 0, offset);
             }
 
             return string.Empty;
