@@ -203,9 +203,6 @@ namespace BelbeZa.MotionBench.Devices.Applications.Services
 
             if (measurement != null)
             {
-                // The file name is cleared even when the measurement stays registered.
-                measurement.FileName = null;
-
                 var rtItem = this.LegacyMeasurements.FindItem(measurement.Device.BaseDevice, measurement.Parameter.Name,
                     measurement.Parameter.Index.GetValueOrDefault());
 
@@ -218,6 +215,7 @@ namespace BelbeZa.MotionBench.Devices.Applications.Services
                     // subscriber has gone, so shared measurements survive one caller leaving.
                     if (updatedHandler == null || measurement.SubscriberCount == 0)
                     {
+                        measurement.FileName = null;
                         // The handler is detached for the same reason as in Register, so
                         // ItemDeleted does not run again on a collection that is being edited.
                         this.LegacyMeasurements.ListChanged -= this.LegacyMeasurements_ListChanged;
@@ -351,8 +349,10 @@ namespace BelbeZa.MotionBench.Devices.Applications.Services
 
                     if (measurement.SampleRate.ToString() != taskName)
                     {
-                        // Single throws if the event name matches no supported rate.
-                        measurement.SampleRate = SampleRate.SupportedSampleRates.Single(x => x.ToString() == taskName);
+                        // Task4 is used if the event name matches no supported rate, as when adding.
+                        measurement.SampleRate = SampleRate.SupportedSampleRates.Any(x => x.ToString() == taskName)
+                            ? SampleRate.SupportedSampleRates.First(x => x.ToString() == taskName)
+                            : SampleRate.Task4;
                     }
 
                     if ((measurement.Parameter.Index.HasValue && item.IndexX != measurement.Parameter.Index.Value) ||
@@ -373,8 +373,10 @@ namespace BelbeZa.MotionBench.Devices.Applications.Services
         {
            if (e.Action == NotifyCollectionChangedAction.Remove || e.Action == NotifyCollectionChangedAction.Reset)
             {
-                // For a Reset action OldItems may be null, in which case Cast throws.
-                var devices = e.OldItems.Cast<Device>();
+                // For a Reset action OldItems may be null, so devices no longer known are used instead.
+                var devices = e.OldItems != null
+                    ? e.OldItems.Cast<Device>().ToArray()
+                    : this.Measurements.Select(x => x.Device).Where(x => !this.deviceService.Devices.Contains(x)).ToArray();
 
                 // Makes sure unregistered measurements are removed from existing devices when the device service
                 // removes a device
