@@ -645,6 +645,7 @@ namespace BelbeZa.MotionBench.Devices.Domain
                         {
                             this.WriteAccess = DriveWriteAccess.Full;
                             OnWriteAccessChanged(oldAccess, access);
+                            OnControlChanged();
                             return true;
                         }
                     }
