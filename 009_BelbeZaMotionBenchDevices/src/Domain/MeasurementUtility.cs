@@ -26,27 +26,27 @@ namespace BelbeZa.MotionBench.Devices.Domain
                     // If the start is never found, firstIndex stays -1 and count stays 0, so
                     // nothing is copied.
                     int firstIndex = -1;
-                    // Both the scan index i and the matched index are limited to the shorter
-                    // length, so a start that lies beyond it is never found.
-                    int length = Math.Min(measurement2SamplesIn.Length, measurement1SamplesIn.Length);
+                    // The scan index i runs over series 2 and the matched index over series 1,
+                    // each limited to the length of its own series.
                     int index = 1;
                     int count = 0;
                     // The scan ends at the first mismatch after the match. Series 1 at 5,6,7 and
-                    // series 2 at 3,4,5,6,7 gives firstIndex 2 and count 2.
-                    for (int i = 0; ((i < length) && (index < length)); i++)
+                    // series 2 at 3,4,5,6,7 gives firstIndex 2 and count 3.
+                    for (int i = 0; ((i < measurement2SamplesIn.Length) && (firstIndex == -1 || index < measurement1SamplesIn.Length)); i++)
                     {
                         if (firstIndex == -1)
                         {
                             if (measurement2SamplesIn[i].Timestamp == measurement1SamplesIn[0].Timestamp)
                             {
                                 firstIndex = i;
+                                count++;
                             }
                         }
                         else if (measurement2SamplesIn[i].Timestamp == measurement1SamplesIn[index].Timestamp)
                         {
                             index++;
-                            // Count only counts matches after the first one. In the example above
-                            // the result is 5,6 and not 5,6,7.
+                            // Count includes the first match, so in the example above the
+                            // result is 5,6,7.
                             count++;
                         }
                         else
@@ -71,16 +71,16 @@ namespace BelbeZa.MotionBench.Devices.Domain
                     // This branch mirrors the one above with the two series swapped. Here series 2
                     // starts later and is found inside series 1.
                     int firstIndex = -1;
-                    int length = Math.Min(measurement2SamplesIn.Length, measurement1SamplesIn.Length);
                     int index = 1;
                     int count = 0;
-                    for (int i = 0; ((i < length) && (index < length)); i++)
+                    for (int i = 0; ((i < measurement1SamplesIn.Length) && (firstIndex == -1 || index < measurement2SamplesIn.Length)); i++)
                     {
                         if (firstIndex == -1)
                         {
                             if (measurement1SamplesIn[i].Timestamp == measurement2SamplesIn[0].Timestamp)
                             {
                                 firstIndex = i;
+                                count++;
                             }
                         }
                         else if (measurement1SamplesIn[i].Timestamp == measurement2SamplesIn[index].Timestamp)
