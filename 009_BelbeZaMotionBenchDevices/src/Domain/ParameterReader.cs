@@ -134,7 +134,10 @@ namespace BelbeZa.MotionBench.Devices.Domain
                 var lengthParam = deviceParameter as ProgrammedLengthParameter;
                 if (lengthParam != null)
                 {
-                    this.Read(lengthParam.LengthParameter);
+                    if (!this.Read(lengthParam.LengthParameter))
+                    {
+                        return false;
+                    }
                     if (parameter.Value is string)
                     {
                         var value = (string)parameter.Value;
@@ -196,7 +199,10 @@ namespace BelbeZa.MotionBench.Devices.Domain
 
                     foreach (var p in unReadable)
                     {
-                        Read(p);
+                        if (!Read(p))
+                        {
+                            return false;
+                        }
                     }
 
                     foreach (var paramGroup in nonMultiReadable.Section(8))
@@ -227,6 +233,10 @@ namespace BelbeZa.MotionBench.Devices.Domain
                 }
             }
             catch(LORREVEX.RT.LORREVEX_RTCommsException)
+            {
+                return false; // Pretend the call failed.
+            }
+            catch(SocketException)
             {
                 return false; // Pretend the call failed.
             }
