@@ -60,9 +60,9 @@ namespace BelbeZa.MotionBench.Devices.Domain
         }
 
         /// <summary>
-        /// Reads the raw field. For example, 62.5 microseconds gives 0.0000625 seconds.
+        /// Reads Microseconds. For example, 62.5 microseconds gives 0.0000625 seconds.
         /// </summary>
-        public double Seconds => this.microseconds * 0.000001d;
+        public double Seconds => this.Microseconds * 0.000001d;
 
         public static int Compare(SampleRate left, SampleRate right)
         {
