@@ -163,13 +163,17 @@ namespace BelbeZa.MotionBench.ExportPlugin
 
                 var recalcScaling = new ProcedureCommand(Device, "ECSOESC_biRecalcScaling_ProcCmd", true);
                 // If the recalculation does not succeed, the remaining parameters are never
-                // written, and the result reflects only the first write.
+                // written, and the result reports failure when any were left unwritten.
                 if (recalcScaling.Execute() == Foundation.ExecuteResult.Success)
                 {
                     // Cached scaling is dropped so the second conversion uses the recalculated
                     // factors.
                     Device.ResetParameterScaling();
                     result = writer.Write(new ParameterConverter(Device).ConvertFromExport(scaledParameters));
+                }
+                else if (scaledParameters.Count > 0)
+                {
+                    result = false;
                 }
 
                 // save NVP
@@ -301,9 +305,9 @@ namespace BelbeZa.MotionBench.ExportPlugin
             var replacement = sb.ToString();
             // The section is found by the literal tag text, so the end tag is the first
             // "#endregion" after the begin tag. Because a regex pattern is built from it, the
-            // logical id must stay a plain number. Also, "... device 1" also matches inside "...
-            // device 12", so a section for id 12 can be replaced when exporting id 1.
-            var replacePattern = $"{begin}(.*?){end}";
+            // logical id must stay a plain number. A word boundary after the id keeps "...
+            // device 1" from matching inside "... device 12".
+            var replacePattern = $"{begin}\\b(.*?){end}";
             var regex = new Regex(replacePattern, RegexOptions.Singleline);
             var newContent = regex.Replace(content, replacement);
             // If the replacement text is present after Replace, an existing section was
@@ -405,7 +409,7 @@ namespace BelbeZa.MotionBench.ExportPlugin
 
                 var begin = $"{BeginTag} {selectedLogicalId}";
                 var end = EndTag;
-                var pattern = $"{begin}(.*?){end}";
+                var pattern = $"{begin}\\b(.*?){end}";
                 var regex = new Regex(pattern, RegexOptions.Singleline);
                 var match = regex.Match(content);
 

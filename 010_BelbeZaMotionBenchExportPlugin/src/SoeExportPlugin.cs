@@ -108,7 +108,7 @@ namespace BelbeZa.MotionBench.ExportPlugin
         public bool WriteParameters(List<ParameterConfiguration> parameters)
         {
             // The result comes from the last write attempted; when the recalculation fails, it
-            // reflects only the scaling write, or false when there was none.
+            // is false if any parameters were left unwritten.
             bool result = false;
 
             using (IParameterWriter writer = this.Device.CreateWriter())
@@ -135,6 +135,10 @@ namespace BelbeZa.MotionBench.ExportPlugin
 
                     // set on the rest of the parameters after recalculating for correct values
                     result = writer.TryWrite(this.ParameterConverter.ConvertFromExport(notScaling));
+                }
+                else if (notScaling.Count > 0)
+                {
+                    result = false;
                 }
 
                 // The non-volatile store command runs only when the file included the selected
