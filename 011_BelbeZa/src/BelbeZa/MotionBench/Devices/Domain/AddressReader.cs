@@ -40,7 +40,8 @@ namespace BelbeZa.MotionBench.Devices.Domain
             }
             else
             {
-                returnValue = (uint)profile.AddressCache[address];
+                object cached = profile.AddressCache[address];
+                returnValue = cached is int ? unchecked((uint)(int)cached) : (uint)cached;
             }
             return returnValue;
         }
@@ -59,9 +60,10 @@ namespace BelbeZa.MotionBench.Devices.Domain
             }
             else
             {
-                // Unboxing throws InvalidCastException if this address was first cached by
-                // ReadUInt32 or ReadUInt16, because those store a uint.
-                returnValue = (int)profile.AddressCache[address];
+                // This address may have been first cached by ReadUInt32 or ReadUInt16, which
+                // store a uint, so the value is unboxed by its stored type.
+                object cached = profile.AddressCache[address];
+                returnValue = cached is uint ? unchecked((int)(uint)cached) : (int)cached;
             }
             return returnValue;
         }
@@ -82,7 +84,8 @@ namespace BelbeZa.MotionBench.Devices.Domain
             }
             else
             {
-                returnValue = (uint)profile.AddressCache[address];
+                object cached = profile.AddressCache[address];
+                returnValue = (cached is int ? unchecked((uint)(int)cached) : (uint)cached) & 0xFFFFu;
             }
             return returnValue;
         }
@@ -102,7 +105,8 @@ namespace BelbeZa.MotionBench.Devices.Domain
             }
             else
             {
-                returnValue = (int)profile.AddressCache[address];
+                object cached = profile.AddressCache[address];
+                returnValue = unchecked((short)(cached is uint ? (int)(uint)cached : (int)cached));
             }
             return returnValue;
         }
