@@ -122,7 +122,7 @@ namespace BelbeZa.MotionBench.Infrastructure
 
         public static bool operator !=(ProfileId left, int right)
         {
-            return !(left == new ProfileId(right));
+            return !(left == right);
         }
 
         public static bool operator <(ProfileId left, ProfileId right)
