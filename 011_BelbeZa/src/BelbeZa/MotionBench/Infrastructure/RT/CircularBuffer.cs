@@ -100,10 +100,11 @@ namespace BelbeZa.MotionBench.Infrastructure.RT
 				{
 					this.CopyTo(dst);
 				}
-				// head and tail are not changed here, so they keep their old positions against the
-				// reordered array.
+				// head and tail are reset to match the reordered array.
 				this.buffer = dst;
 				this.capacity = value;
+				this.head = 0;
+				this.tail = this.size;
 			}
 		}
 
@@ -208,7 +209,11 @@ namespace BelbeZa.MotionBench.Infrastructure.RT
 				//余数 modulus
 				this.buffer[(this.tail % this.capacity)] = src[srcIndex];
 			}
-			// Size is capped at capacity. head is not moved when items are overwritten.
+			// Size is capped at capacity. head moves to the oldest item when items are overwritten.
+			if (this.size + count > this.capacity)
+			{
+				this.head = this.tail % this.capacity;
+			}
 			this.size = Math.Min(this.size + count, this.capacity);
 			return count;
 		}
@@ -227,6 +232,10 @@ namespace BelbeZa.MotionBench.Infrastructure.RT
 			uint index = this.tail % this.capacity;
 			this.buffer[index] = item;
 			tail++;
+			if (this.size == this.capacity)
+			{
+				this.head = this.tail % this.capacity;
+			}
 			this.size = Math.Min(this.size + 1, this.capacity);
 		}
 
@@ -237,13 +246,14 @@ namespace BelbeZa.MotionBench.Infrastructure.RT
 		/// <param name="count">The number of items to skip</param>
 		public void Skip(uint count)
 		{
-			// Size is not reduced here. A count of twice the capacity or more leaves head out of
-			// range.
+			// At most size items are skipped, and size is reduced by the skipped count.
+			count = Math.Min(count, this.size);
 			this.head += count;
 			if (this.head >= this.capacity)
 			{
 				this.head -= this.capacity;
 			}
+			this.size -= count;
 		}
 
 		/// <summary>
@@ -284,12 +294,16 @@ namespace BelbeZa.MotionBench.Infrastructure.RT
 			int dstIndex = offset;
 			for (int i = 0; i < toRead; i++, this.head++, dstIndex++)
 			{
-				// head is wrapped before the read, so after the last read it may equal capacity.
+				// head is wrapped before each read and once more after the loop, so it never stays at capacity.
 				if (this.head == this.capacity)
 				{
 					this.head = 0;
 				}
 				dst[dstIndex] = this.buffer[this.head];
+			}
+			if (this.head == this.capacity)
+			{
+				this.head = 0;
 			}
 			this.size -= toRead;
 			return toRead;
