@@ -64,11 +64,14 @@ namespace BelbeZa.MotionBench.Infrastructure.RT
 
 		public void Dispose()
 		{
-			// The timer is stopped first so the last flush does not race a timer flush on a stream
-			// that is already disposed.
+			// The timer is stopped first, and the last flush and the close share the flush lock, so
+			// a timer flush that was already queued finds the stream closed and writes nothing.
 			timer.Dispose();
-			FlushBuffer();
-			stream.Dispose();
+			lock (this)
+			{
+				FlushBuffer();
+				stream.Dispose();
+			}
 		}
 
 
@@ -107,6 +110,11 @@ namespace BelbeZa.MotionBench.Infrastructure.RT
 			// The same lock as GetAll, so reads never see a half-written line.
 			lock (this)
 			{
+				if (!stream.CanWrite)
+				{
+					return;
+				}
+
 				// The writer is not disposed, because disposing it would close the shared stream.
 				var writer = new StreamWriter(stream);
 				T item;
