@@ -50,7 +50,14 @@ namespace LORREVEX
                     using (CryptoStream decrStream = new CryptoStream(decrMemoryStream, decryptor, CryptoStreamMode.Read))
                     {
                         byte[] decryptedBytes = new byte[encryptedData.Length];
-                        byte[] decryptedBytesCol = new byte[decrStream.Read(decryptedBytes, 0, decryptedBytes.Length)];
+                        int totalRead = 0;
+                        int bytesRead;
+                        while (totalRead < decryptedBytes.Length && (bytesRead = decrStream.Read(decryptedBytes, totalRead, decryptedBytes.Length - totalRead)) > 0)
+                        {
+                            totalRead += bytesRead;
+                        }
+
+                        byte[] decryptedBytesCol = new byte[totalRead];
                         Array.Copy(decryptedBytes, decryptedBytesCol, decryptedBytesCol.Length);
                         return decryptedBytesCol;
                     }
