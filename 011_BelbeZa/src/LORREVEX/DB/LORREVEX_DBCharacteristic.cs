@@ -343,11 +343,10 @@ namespace LORREVEX.DB
                     Address = LORREVEX_DBUtils.StringToUInt32_withPrefix(tempNode.InnerText.Trim());
                 }
 
-                // This parse uses the current culture, unlike min, max and scale, which use the
-                // invariant culture.
+                // This parse uses the invariant culture, like min, max and scale.
                 Exec.IgnoreExceptions(() =>
                     {
-                        MaxDifference = Convert.ToDouble(newElement.SelectSingleNode("maxdiff").InnerText.Trim());
+                        MaxDifference = Convert.ToDouble(newElement.SelectSingleNode("maxdiff").InnerText.Trim(), CultureInfo.InvariantCulture);
                     });
 
                 Exec.IgnoreExceptions(() =>
@@ -437,8 +436,8 @@ namespace LORREVEX.DB
         {
             XmlDocument doc = new XmlDocument();
             doc.LoadXml(string.Format("<item><name>{0}</name><description>{1}</description><class>{2}</class></item>",
-                                      this.name,
-                                      this.comment,
+                                      System.Security.SecurityElement.Escape(this.name),
+                                      System.Security.SecurityElement.Escape(this.comment),
                                       this.GetType().Name
                                       ));
             return doc;
