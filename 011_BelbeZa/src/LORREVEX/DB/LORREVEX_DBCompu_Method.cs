@@ -120,7 +120,7 @@ namespace LORREVEX.DB
             // otherwise we take the custom string
             if (string.IsNullOrEmpty(physicalFormatString))
             {
-                string[] fields = Format.Split(new string[] { "%", "." }, StringSplitOptions.RemoveEmptyEntries);
+                string[] fields = (Format ?? string.Empty).Split(new string[] { "%", "." }, StringSplitOptions.RemoveEmptyEntries);
                 if (fields.Length == 2)
                 {
                     int width = int.Parse(fields[0]);
@@ -158,7 +158,7 @@ namespace LORREVEX.DB
             // otherwise we take the custom string
             if (string.IsNullOrEmpty(physicalFormatString))
             {
-                string[] fields = Format.Split(new string[] { "%", "." }, StringSplitOptions.RemoveEmptyEntries);
+                string[] fields = (Format ?? string.Empty).Split(new string[] { "%", "." }, StringSplitOptions.RemoveEmptyEntries);
                 if (fields.Length == 2)
                 {
                     int width = int.Parse(fields[0]);
