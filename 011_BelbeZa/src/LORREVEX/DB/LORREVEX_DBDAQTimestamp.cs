@@ -35,8 +35,8 @@ namespace LORREVEX.DB
             switch (this.unit)
             {
                 case Unit_Time.Unit_1S:
-                    // This factor is 100000000 where the 10x pattern gives 10000000.
-                    this.scaleRepresentedToInternal = 100000000 * this.ticks;
+                    // One second is 10000000 steps of 100 ns.
+                    this.scaleRepresentedToInternal = 10000000 * this.ticks;
                     break;
                 case Unit_Time.Unit_100MS:
                     this.scaleRepresentedToInternal = 1000000 * this.ticks;
@@ -81,7 +81,7 @@ namespace LORREVEX.DB
                     this.maximumRepresentedTime = 0xFFFF;
                     break;
                 case Address_Size.DWord:
-                    this.maximumRepresentedTime = 0xFFFF0000;
+                    this.maximumRepresentedTime = 0xFFFFFFFF;
                     break;
                 case Address_Size.DLong:
                     this.maximumRepresentedTime = 0xFFFF0000;
