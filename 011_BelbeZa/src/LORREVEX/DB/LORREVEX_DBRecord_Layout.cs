@@ -104,13 +104,13 @@ namespace LORREVEX.DB
                 catch { }
             }
 
-            // The XPath asks for axis_pts_X but the check below accepts only axis_pts_x, so a
-            // layout found by that name is rejected.
+            // The XPath asks for axis_pts_X; the name is lowered so the check below accepts it
+            // as axis_pts_x.
             XmlNode layoutNode = newNode.SelectSingleNode("fcn_values|axis_pts_X");
 
             if (layoutNode != null)
             {
-                typeString = layoutNode.Name.Trim();
+                typeString = layoutNode.Name.Trim().ToLower();
                 if ((typeString != "fcn_values") && (typeString != "axis_pts_x"))
                 {
                     throw new LORREVEX_DBException("Unknown record_layout type.");
