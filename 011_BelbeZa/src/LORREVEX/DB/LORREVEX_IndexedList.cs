@@ -48,11 +48,10 @@ namespace LORREVEX.DB
 
         public void Clear()
         {
-            // The Reset event is raised before the data is cleared, so handlers still see the old
-            // items.
-            this.OnListChanged(new ListChangedEventArgs(ListChangedType.Reset, 0));
+            // The Reset event is raised after the data is cleared, so handlers see the empty list.
             contents.Clear();
             contentsDict.Clear();
+            this.OnListChanged(new ListChangedEventArgs(ListChangedType.Reset, 0));
         }
 
         public int IndexOf(Object value)
@@ -91,11 +90,11 @@ namespace LORREVEX.DB
         public void Remove(Object value)
         {
             T obj = (T)value;
-            contents.IndexOf((T)value);
+            int index = contents.IndexOf((T)value);
             contents.Remove(obj);
             this.contentsDict.Remove(obj.Hashkey);
-            // Deleted is always reported at index 0, not at the item's real position.
-            this.OnListChanged(new ListChangedEventArgs(ListChangedType.ItemDeleted, 0));
+            // Deleted is reported at the item's real position.
+            this.OnListChanged(new ListChangedEventArgs(ListChangedType.ItemDeleted, index));
         }
 
         public void RemoveAt(int index)
@@ -113,10 +112,20 @@ namespace LORREVEX.DB
             set
             {
                 T si = (T)value;
-                // The replaced item's key is not removed, and the new key must not already exist,
-                // or this throws. No ListChanged event is raised.
-                this.contentsDict.Add(si.Hashkey, si);
+                // The replaced item's key is removed, and the new key must not already belong to
+                // another item, or this throws. An ItemChanged event is raised.
+                T old = contents[index];
+                if (old.Hashkey == si.Hashkey)
+                {
+                    this.contentsDict[si.Hashkey] = si;
+                }
+                else
+                {
+                    this.contentsDict.Add(si.Hashkey, si);
+                    this.contentsDict.Remove(old.Hashkey);
+                }
                 contents[index] = si;
+                this.OnListChanged(new ListChangedEventArgs(ListChangedType.ItemChanged, index));
             }
         }
 
