@@ -169,9 +169,9 @@ namespace LORREVEX
                         p.name = dbChar.name;
                         p.units = dbChar.Unit;
 
-                        rtChar.ReadAll();
                         try
                         {
+                            rtChar.ReadAll();
                             LORREVEX_ValueArray value = rtChar.GetCachedValueArray(new int[4]);
                             p.oValue = value;
                             p.boError = false;
