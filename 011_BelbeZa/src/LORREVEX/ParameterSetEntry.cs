@@ -149,7 +149,7 @@ namespace LORREVEX
                 }
                 else
                 {
-                    currElem.AppendChild(currElem.OwnerDocument.CreateTextNode(this.Value_string));
+                    currElem.AppendChild(currElem.OwnerDocument.CreateTextNode((this.boError || this.boNotLoaded) ? this.Value_string : this.oValue.Physical[0].ToString(CultureInfo.InvariantCulture)));
                 }
             }
         }
@@ -223,11 +223,13 @@ namespace LORREVEX
                     else
                     {
                         double val;
-                        double.TryParse(currElem.InnerText, NumberStyles.Any, CultureInfo.InvariantCulture, out val);
-                        LORREVEX_Value v = newValues.GetValue(0);
-                        v.Physical = val;
-                        newValues.SetValue(0, v);
-                        boValueFound = true;
+                        if (double.TryParse(currElem.InnerText, NumberStyles.Any, CultureInfo.InvariantCulture, out val))
+                        {
+                            LORREVEX_Value v = newValues.GetValue(0);
+                            v.Physical = val;
+                            newValues.SetValue(0, v);
+                            boValueFound = true;
+                        }
 
                     }
                     // set parameter value
