@@ -864,7 +864,7 @@ namespace LORREVEX.RT
 			}
 
 			// Always round up away from zero because parsed data will always have a trailing 0 in it
-			string[] binaryDataParsed = new string[(int)Math.Round(binaryStringLength / 4.0, MidpointRounding.AwayFromZero)];
+			string[] binaryDataParsed = new string[(int)Math.Ceiling(binaryStringLength / 4.0)];
 
 			// Make the data have an even amount of nibbles
 			if(binaryDataParsed.Length % 2 != 0)
