@@ -79,7 +79,7 @@ namespace LORREVEX.RT
 
             for (int i = 0; i < result.Length; i++)
             {
-                result[i].Value = this.measurementConverter.ConvertRepToProfile(result[i].Value);
+                result[i] = new MeasurementSample() { Value = this.measurementConverter.ConvertRepToProfile(result[i].Value), Timestamp = result[i].Timestamp };
             }
 
             return result;
@@ -102,7 +102,7 @@ namespace LORREVEX.RT
 
             for (int i = 0; i < result.Length; i++)
             {
-                result[i].Value = this.measurementConverter.ConvertRepToPhys(result[i].Value);
+                result[i] = new MeasurementSample() { Value = this.measurementConverter.ConvertRepToPhys(result[i].Value), Timestamp = result[i].Timestamp };
             }
 
             return result;
@@ -200,7 +200,7 @@ namespace LORREVEX.RT
         {
             // Sized for a full ring. Only the first count entries are returned, and any exception
             // gives empty arrays.
-            double[] bufferPhysical = new double[this.BufferLength];
+            double[] bufferPhysical = new double[this.buffer.Length];
 
             uint count = calculateFunction(ref bufferPhysical, dataCursor);
 
@@ -215,8 +215,8 @@ namespace LORREVEX.RT
         }
         private void GetRange(out long[] Xs, out double[] Ys, CircularBufferCursor<MeasurementSample> dataCursor, CalculateFunc calculateFunction)
         {
-            double[] bufferPhysical = new double[this.BufferLength];
-            long[] timeStamps = new long[this.BufferLength];
+            double[] bufferPhysical = new double[this.buffer.Length];
+            long[] timeStamps = new long[this.buffer.Length];
 
             uint count = calculateFunction(ref bufferPhysical, ref timeStamps, dataCursor);
  
