@@ -506,13 +506,13 @@ namespace LORREVEX.RT
             pos2 = 0;
             for (int i = 0; i < addressArray.Length; i++)
             {
-                // Bytes are placed at granularity + j + running offset; a 1-byte item adds one
+                // Bytes are placed at granularity + j + running offset; an odd-length item at granularity 2 adds one
                 // extra position, so with granularity 2 and lengths {1, 2} the first value is read
                 // at index 2 and the second at index 4.
                 for (int j = 0; j < length_bytes_array[i]; j++)
                     responseArray[i][j] = response[addressGranuality + j + pos2];
                 pos2 += length_bytes_array[i];
-                if (length_bytes_array[i] == 1)
+                if (addressGranuality == 2 && (length_bytes_array[i] % 2) == 1)
                     pos2++;
             }
             return responseArray;
@@ -593,17 +593,17 @@ namespace LORREVEX.RT
 
             for (int i = 0; i < messages.Length; i++)
             {
-                messages[i] = new byte[2 + data[i].Length];
-                totalBytes += 2 + data[i].Length;
+                messages[i] = new byte[2 + data[i].Length + (addressGranuality == 2 ? data[i].Length % 2 : 0)];
+                totalBytes += messages[i].Length;
             }
 
             for (int i = 0; i < data.Length; i++)
             {
                 if (addressGranuality == 2)
                 {
-                    // Integer division, so at granularity 2 an odd-length item reports one element
-                    // fewer than the number of bytes it carries.
-                    message_size = (byte)(data[i].Length / 2);
+                    // Rounded up, so at granularity 2 an odd-length item is padded with one zero
+                    // byte to a whole element.
+                    message_size = (byte)((data[i].Length + 1) / 2);
                 }
                 else
                 {
