@@ -120,7 +120,10 @@ namespace BelbeZa.MotionBench.Standard.Domain
                 {
                     using (MemoryStream ms = new MemoryStream(value))
                     {
-                        this.Image = new Bitmap(ms);
+                        using (Bitmap loaded = new Bitmap(ms))
+                        {
+                            this.Image = new Bitmap(loaded);
+                        }
                     }
                 }
             }
