@@ -154,7 +154,7 @@ namespace BelbeZa.MotionBench.Standard.Domain
       }
 
       Motor existingItem = this.GetByName(item.Name);
-      if (existingItem == null)
+      if (item.Name != null && existingItem == null)
       {
         this.items.Add(item);
         // New items are marked dirty so that SaveChanges writes their files.
