@@ -251,7 +251,7 @@ namespace BelbeZa.MotionBench.Standard.Domain
         /// <param name="columnType">move segment data column to set the units for</param>
         public void SetUnitString(MoveSegmentTypes columnType, string unitString)
         {
-            moveData.UnitsLookup.Add(columnType, unitString);
+            moveData.UnitsLookup[columnType] = unitString;
         }
 
         /// <summary>
