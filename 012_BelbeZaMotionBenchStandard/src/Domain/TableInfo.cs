@@ -162,7 +162,8 @@ namespace BelbeZa.MotionBench.Standard.Domain
                     }
                     else if (DeviceParameter.ParameterType == typeof(System.Int32[]))
                     {
-                        val = DeviceParameter.Value.ToString();
+                        int[] ints = DeviceParameter.Value as int[];
+                        val = ints != null ? string.Join(", ", Array.ConvertAll(ints, i => i.ToString())) : DeviceParameter.Value.ToString();
                     }
                     else if (DeviceParameter.ParameterType == typeof(System.Enum))
                     {
