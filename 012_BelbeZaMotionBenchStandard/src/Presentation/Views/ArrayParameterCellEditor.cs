@@ -128,9 +128,11 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views
                         if (e.NewValue != null && data.Value != e.NewValue)
                         {
                             double val = 0;
-                            // The default text editor hands in a string. If it does not parse as a
-                            // double, nothing is stored or written.
-                            if (double.TryParse((string)e.NewValue, out val))
+                            // The editor hands in either a double or a string. If a string does not
+                            // parse as a double, nothing is stored or written.
+                            if (e.NewValue is double)
+                                val = (double)e.NewValue;
+                            if (e.NewValue is double || double.TryParse(e.NewValue as string, out val))
                             {
                                 data.Value = val;
                                 parameter.Value = val;
