@@ -175,6 +175,7 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views.IoConfiguration
                                                 ? Polarity.ActiveLow
                                                 : Polarity.ActiveHigh;
                             ctrl.IOConfigService = this.DigitalIOConfigService;
+                            ctrl.Visible = true;
                         }
                         else
                         {
