@@ -191,6 +191,7 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views.IoConfiguration
                     {
                         var ctrl = control;
                         ctrl.SetAvailableFunctionList(functionList);
+                        ctrl.PropertyChanged -= this.control_PropertyChanged;
                         ctrl.PropertyChanged += this.control_PropertyChanged;
                     }
                 }

@@ -199,6 +199,7 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views.IoConfiguration
                 foreach (IoDefinitionCtrl tmpControl in ioDefinitionControlList)
                 {
                     noOfOutputs--;
+                    tmpControl.PropertyChanged -= TmpControl_PropertyChanged;
                     tmpControl.IOConfigService = DigitalIOConfigService;
                     tmpControl.SelectedIdn = DigitalIOConfigService.GetOutputIdnData(noOfOutputs);
 
