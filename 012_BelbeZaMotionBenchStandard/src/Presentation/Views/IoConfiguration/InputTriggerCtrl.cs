@@ -128,6 +128,12 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views.IoConfiguration
                 // Triggers compare by ToString. Any value is taken while none is set. An equal
                 // value changes nothing and raises no event, which also stops the text assignment
                 // below from feeding the same trigger back in.
+                if (value == null)
+                {
+                    // A combo box with nothing selected keeps the current trigger.
+                    return;
+                }
+
                 if (currentDcsFuntionTrigger == null || !this.currentDcsFuntionTrigger.ToString().Equals(value.ToString()))
                 {
                     this.currentDcsFuntionTrigger = value;
