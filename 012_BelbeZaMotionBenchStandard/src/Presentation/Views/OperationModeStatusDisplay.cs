@@ -74,7 +74,7 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views
             // Each row gets its own cursor, so GetSamples returns only the samples that row has
             // not yet read.
             MeasurmentData meterData = new MeasurmentData(parameter, measurementService.CreateCursor(parameter, this.device));
-            measurmentDataList.Add(meterData);
+            lock (measurmentDataList) { measurmentDataList.Add(meterData); }
 
             // This runs on the list's UI thread and needs its handle to exist.
             this.listView_Measurments.Invoke((Action)(() =>
@@ -95,7 +95,7 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views
             }
 
             MeasurmentData meterData = new MeasurmentData(parameter, measurementService.CreateCursor(parameter, this.device), formater);
-            measurmentDataList.Add(meterData);
+            lock (measurmentDataList) { measurmentDataList.Add(meterData); }
 
             this.listView_Measurments.Invoke((Action)(() =>
             {
@@ -129,7 +129,9 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views
 
         private void OnMeasurement_Updated(object sender, EventArgs e)
         {
-            foreach (MeasurmentData data in measurmentDataList)
+            MeasurmentData[] snapshot;
+            lock (measurmentDataList) { snapshot = measurmentDataList.ToArray(); }
+            foreach (MeasurmentData data in snapshot)
             {
                 IEnumerable<MeasurementSample> samples = this.measurementService.GetSamples(data.Parameter, this.device, data.Cursor);
                 if (samples != null && samples.Count() > 0)
