@@ -112,7 +112,10 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views
                             if (cursor.XPosition < this.plotGraph.XAxes[0].Range.Minimum)
                             {
                                 double[] XValues = cursor.Plot.GetXData();
-                                cursor.XPosition = XValues[XValues.Length / 2];
+                                if (XValues.Length > 0)
+                                {
+                                    cursor.XPosition = XValues[XValues.Length / 2];
+                                }
                             }
                         }
                     }
@@ -300,7 +303,10 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views
 
             // The order here must match plotGraph.Plots, because the update handler pairs them by
             // index.
-            this.deviceParameterList.Add(parameter);
+            lock (this.deviceParameterList)
+            {
+                this.deviceParameterList.Add(parameter);
+            }
             
             if (EventPlotAdded != null)
             {
@@ -337,7 +343,12 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views
         private void OnMeasurement_Updated(object sender, EventArgs e)
         {
             int plotIndex = 0;
-            foreach (DeviceParameter parameter in deviceParameterList)
+            Parameter[] parameters;
+            lock (deviceParameterList)
+            {
+                parameters = deviceParameterList.ToArray();
+            }
+            foreach (DeviceParameter parameter in parameters)
             {
                 var measurementSamples = measurementService.GetSamples(parameter, device);
                 // The queued delegates run in order and share plotIndex, so the n-th one appends
