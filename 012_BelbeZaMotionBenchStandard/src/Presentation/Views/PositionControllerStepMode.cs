@@ -649,7 +649,13 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views
                     this.Drive.Disable();
                 }
 
+                if (!this.Drive.IsEnabled)
+                {
+                    driveIsDisabled.Set();
+                }
+
                 driveIsDisabled.WaitOne();
+                this.Drive.PropertyChanged -= handler;
 
                 using (var writer = this.Drive.CreateWriter())
                 {
