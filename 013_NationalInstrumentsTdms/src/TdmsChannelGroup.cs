@@ -1935,7 +1935,8 @@ namespace NationalInstruments.Tdms
                     for (int timeStampIndex = 0; timeStampIndex < timeStampArray.Length;
                                  timeStampIndex++)
                     {
-                        doubleTimeStampArray[timeStampIndex] = timeStampArray[timeStampIndex].WholeSeconds;
+                        doubleTimeStampArray[timeStampIndex] = timeStampArray[timeStampIndex].WholeSeconds +
+                                                               timeStampArray[timeStampIndex].FractionalSeconds;
                     }
                     timingChannel.AppendData(
                         doubleTimeStampArray,
@@ -2158,9 +2159,10 @@ namespace NationalInstruments.Tdms
                         for (int timeStampIndex = 0; timeStampIndex < timeStampsArray.Length;
                                      timeStampIndex++)
                         {
-                            // A double timing channel stores only the whole-second part of each
-                            // precision time stamp.
-                            timeStampDoublesArray[timeStampIndex] = timeStampsArray[timeStampIndex].WholeSeconds;
+                            // A double timing channel stores each precision time stamp in seconds,
+                            // fraction included.
+                            timeStampDoublesArray[timeStampIndex] = timeStampsArray[timeStampIndex].WholeSeconds +
+                                                                    timeStampsArray[timeStampIndex].FractionalSeconds;
                         }
                         AppendData(timingChannels, timeStampDoublesArray, TdmsDataLayout.NonInterleaved,
                            waveformWriteOptions.SaveFile);
@@ -2188,7 +2190,8 @@ namespace NationalInstruments.Tdms
                             for (int i = 0; i < timeStampsArray.Length;
                                          i++)
                             {
-                                doubleTimeStampArray[i] = timeStampsArray[i].WholeSeconds;
+                                doubleTimeStampArray[i] = timeStampsArray[i].WholeSeconds +
+                                                          timeStampsArray[i].FractionalSeconds;
                             }
                             timingChannels[waveformIndex].AppendData(
                                 doubleTimeStampArray,

@@ -49,6 +49,11 @@ namespace NationalInstruments
             get { return _seconds; }
         }
 
+        public double FractionalSeconds
+        {
+            get { return _fraction / FractionsPerSecond; }
+        }
+
         public static PrecisionDateTime FromLabViewTime(long seconds, ulong fractions, DateTimeKind kind)
         {
             return new PrecisionDateTime(seconds + LabViewEpochSeconds, fractions, kind);
