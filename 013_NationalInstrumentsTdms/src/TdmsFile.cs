@@ -55,8 +55,15 @@ namespace NationalInstruments.Tdms
         [EditorBrowsable(EditorBrowsableState.Never)]
         [Obsolete("Use TdmsFile(string, TdmsFileOptions) to achieve the same functionality.")]
         public TdmsFile(string path, TdmsFileAccess access)
-            : this(path, new TdmsFileOptions(TdmsFileFormat.Version10, access))
+            : this(path, CreateAccessOptions(access))
         {
+        }
+
+        private static TdmsFileOptions CreateAccessOptions(TdmsFileAccess access)
+        {
+            TdmsFileOptions options = new TdmsFileOptions();
+            options.Access = access;
+            return options;
         }
 
         private string _originalPath = string.Empty;
