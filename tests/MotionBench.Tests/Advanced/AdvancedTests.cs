@@ -217,6 +217,10 @@ namespace MotionBench.Tests.Advanced
                 ((GraphWindow)windows[1]).AddMeasurementItem(position);
                 ((MatrixWindow)windows[2]).AddCharacteristic(bench.Device.BaseDevice.rtCharacteristics["HWDIO__au16Output_Idn"]);
                 ((RmsWindow)windows[3]).AddMeasurementItem(position);
+                // A colour with no name of its own is saved by its ARGB value.
+                var colour = System.Drawing.Color.FromArgb(255, 128, 64, 32);
+                position.Colour = colour;
+                ((GraphWindow)windows[1]).GraphSignalList[0].UpdatePlotStyle();
                 foreach (var window in windows)
                 {
                     window.StoreState(document.DocumentElement.AppendChild(document.CreateElement("form")));
@@ -235,6 +239,7 @@ namespace MotionBench.Tests.Advanced
                 Assert.Equal("Stand-in SoE drive.DCM__as32MoveTbl_TargetPos[3]", Find<DataViewElement>(loaded[0]).NameLabel.Text);
                 Assert.Empty(((CalibrationWindow)loaded[0]).MissingDataList);
                 Assert.Same(position, ((GraphWindow)loaded[1]).GraphSignalList[0].RtMeasurementItem);
+                Assert.Equal(colour.ToArgb(), position.Colour.ToArgb());
                 Assert.Equal("Stand-in SoE drive.HWDIO__au16Output_Idn", Find<DataGridView>(loaded[2]).Rows[0].Cells[0].Value);
                 Assert.Equal(position.Display_name, Find<DataGridView>(loaded[3]).Rows[0].Cells[0].Value);
 

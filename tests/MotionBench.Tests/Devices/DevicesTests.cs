@@ -179,6 +179,19 @@ namespace MotionBench.Tests.Devices
         }
 
         [Fact]
+        public void TimeStampsAreAlignedFromTheFirstCommonSample()
+        {
+            MeasurementSample[] Samples(params long[] stamps) => stamps.Select(x => new MeasurementSample(x, x)).ToArray();
+            MeasurementSample[] first = null, second = null;
+            MeasurementUtility.AlignTimeStamps(Samples(5, 6, 7), Samples(3, 4, 5, 6, 7), ref first, ref second);
+            Assert.Equal(new long[] { 5, 6, 7 }, second.Select(x => x.Timestamp));
+
+            first = second = null;
+            MeasurementUtility.AlignTimeStamps(Samples(1, 2, 3, 4, 5, 6), Samples(5, 6), ref first, ref second);
+            Assert.Equal(new long[] { 5, 6 }, first.Select(x => x.Timestamp));
+        }
+
+        [Fact]
         public void MeasurementSamplesArriveAndAreBufferedToFile()
         {
             using (var bench = new DriveBench("SoEDrive.xml"))

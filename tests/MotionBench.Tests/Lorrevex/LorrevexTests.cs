@@ -63,6 +63,12 @@ namespace MotionBench.Tests.Lorrevex
                 identifier.WriteAll();
                 Assert.Equal("Bench\0", new string(Enumerable.Range(0, 6).Select(i => (char)drive.ReadRaw("VER__au8DriveIdentifier", i)).ToArray()));
 
+                // One request writes a byte and a word together.
+                identifier.SetCachedValue(new LORREVEX_Value(identifier) { Physical = 'C' }, new[] { 0 });
+                gains.SetCachedValue(new LORREVEX_Value(gains) { Physical = 5 }, new[] { 1 });
+                LORREVEX_RTCharacteristic.MultipleWrite(new[] { new[] { 0 }, new[] { 1 } }, new[] { identifier, gains });
+                Assert.Equal(new double[] { 'C', 5 }, new[] { drive.ReadRaw("VER__au8DriveIdentifier", 0), drive.ReadRaw("PEST__as16EncoderCosSin_Gain_External", 1) });
+
                 device.Disconnect();
             }
         }
@@ -99,6 +105,9 @@ namespace MotionBench.Tests.Lorrevex
                 Assert.All(timestamps.Zip(timestamps.Skip(1), (a, b) => b - a), step => Assert.Equal(2500, step));
                 Assert.All(values, value => Assert.InRange(value, -1000, 1000));
                 Assert.True(values.Distinct().Count() > 1);
+                // Reading the buffer in physical units leaves the raw samples as they were.
+                var physical = item.rtMeasurementItemBuffer.GetBufferAsPhysical().Select(x => x.Value).ToArray();
+                Assert.Equal(physical, item.rtMeasurementItemBuffer.GetBufferAsPhysical().Select(x => x.Value));
             }
         }
 
@@ -112,6 +121,12 @@ namespace MotionBench.Tests.Lorrevex
 
             long before = clock.Process_timestamp(65000);
             Assert.Equal((65536 - 65000 + 500) * 10, clock.Process_timestamp(500) - before);
+
+            device.dbDevice.dbDAQTimestamp.size = Address_Size.DWord;
+            device.dbDevice.dbDAQTimestamp.CalculateParameters();
+            clock = new ClockDevice(device);
+            before = clock.Process_timestamp(0xFFFFFF00);
+            Assert.Equal((0x100 + 0x100) * 10, clock.Process_timestamp(0x100) - before);
         }
 
         [Fact]
@@ -125,7 +140,17 @@ namespace MotionBench.Tests.Lorrevex
                 RunToEnd(set, () => set.ReadValues_From_LORREVEX_Device(device));
                 var document = new XmlDocument();
                 var root = document.AppendChild(document.CreateElement("set"));
-                Assert.Equal(0, set.SaveToXml(root));
+                // Saved where the decimal separator is a comma; the file is read back invariantly.
+                var culture = Thread.CurrentThread.CurrentCulture;
+                Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                try
+                {
+                    Assert.Equal(0, set.SaveToXml(root));
+                }
+                finally
+                {
+                    Thread.CurrentThread.CurrentCulture = culture;
+                }
 
                 var gains = device.rtCharacteristics["PEST__as16EncoderCosSin_Gain_External"];
                 device.GetCharacteristic_COM("OSSTIM_s32Stimulus_Amplitude").Value = 9;

@@ -97,7 +97,7 @@ namespace MotionBench.Tests.Program
         {
             using (var bench = new ShellBench())
             {
-                bench.ConnectDrive("SoEDrive.xml");
+                bench.ConnectDriveOfGateway();
                 var main = bench.MainWindow;
                 var tree = bench.Field<TreeView>(main, "treeView1");
                 var pages = bench.Field<SplitContainer>(main, "splitContainer1").Panel2;
@@ -127,9 +127,12 @@ namespace MotionBench.Tests.Program
                 // the drive's tree and keeps its root selected.
                 var device = bench.Field<ToolStripMenuItem>(main, "deviceToolStripMenuItem");
                 var guided = bench.Field<ToolStripMenuItem>(main, "guidedConfigurationToolStripMenuItem");
+                Assert.True(((Drive)bench.Locator.GetInstance<INavigationService>().SelectedNode.Device).TrySetWriteAccess(DriveWriteAccess.Full));
                 ((MainWindow)main).OnDropDownOpening(device, EventArgs.Empty);
                 Assert.True(guided.Enabled);
                 Assert.Equal(Resources.DefaultState, guided.DropDownItems[0].Text);
+                // With full write access and one drive the gantry configuration is offered.
+                Assert.Contains(StandardResources.GantryGuidedConfigContextName, guided.DropDownItems.Cast<ToolStripItem>().Select(x => x.Text));
                 var root = tree.Nodes[0];
                 guided.DropDown.Show();
                 guided.DropDownItems[0].PerformClick();
@@ -246,7 +249,9 @@ static class CrashHost {
             }
         };
         bool thrown = false;
-        form.Paint += (s, e) => { if (!thrown) { thrown = true; throw new InvalidOperationException(""Test failure""); } };
+        var failure = new InvalidOperationException(""Test failure"");
+        failure.Data[""failed step""] = 1;
+        form.Paint += (s, e) => { if (!thrown) { thrown = true; throw failure; } };
         form.Shown += (s, e) => answer.Start();
         Application.Run(form);
     }
@@ -271,6 +276,7 @@ static class CrashHost {
             var report = XDocument.Load(Directory.GetFiles(Path.Combine(config, "BelbeZa", "MotionBench", "errors"), "dump-*.xml").Single()).Root;
             Assert.Equal("Clicked the test button", report.Element("Feedback").Value);
             Assert.Equal("Test failure", report.Element("System.InvalidOperationException").Element("Message").Value);
+            Assert.Equal("1", report.Element("System.InvalidOperationException").Element("Data").Element(System.Xml.XmlConvert.EncodeLocalName("failed step")).Value);
             Assert.NotEmpty(report.Element("Image").Value);
             Directory.Delete(config, true);
         }
