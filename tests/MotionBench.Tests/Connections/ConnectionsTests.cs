@@ -20,7 +20,7 @@ using Xunit;
 namespace MotionBench.Tests.Connections
 {
     /// <summary>
-    /// The connection jobs as MEF composes 006: the Standalone plug-in starts the stand-in
+    /// The connection jobs as MEF composes the Connections module: the Standalone plug-in starts the stand-in
     /// EtherCAT master, whose slaves are the stand-in drives at 127.0.0.2 (SoE) and 127.0.0.3 (CoE).
     /// Test classes that start drives at these addresses join the collection, so they run one
     /// after the other.
@@ -216,7 +216,7 @@ namespace MotionBench.Tests.Connections
 
 
         /// <summary>
-        /// The main window's command and status bars, as 005's shell service offers them.
+        /// The main window's command and status bars, as the program's shell service offers them.
         /// </summary>
         [Export]
         [Export(typeof(IShellService))]

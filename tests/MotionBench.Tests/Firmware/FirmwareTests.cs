@@ -21,7 +21,7 @@ using static MotionBench.Tests.Connections.ConnectionsTests;
 namespace MotionBench.Tests.Firmware
 {
     /// <summary>
-    /// The firmware jobs as MEF composes 006, against the stand-in master and drives. The cache
+    /// The firmware jobs as MEF composes the Connections module, against the stand-in master and drives. The cache
     /// is the program's own (program data); the tests leave both drives' packages in it.
     /// </summary>
     [Collection("Stand-in drives at 127.0.0.2 and 127.0.0.3")]

@@ -19,7 +19,7 @@ namespace MotionBench.Tests.Lorrevex
     public class LorrevexTests
     {
         private static readonly string Description = Path.Combine(DriveBench.Root(), "stubs", "DriveSimulator", "Drives", "SoEDrive.xml");
-        private static readonly string Profile = Path.Combine(DriveBench.Root(), "005_BelbeZaMotionBench", "Profiles", "SoECommsProfile.xml");
+        private static readonly string Profile = Path.Combine(DriveBench.Root(), "BelbeZa.MotionBench", "Profiles", "SoECommsProfile.xml");
 
         [Fact]
         public void DescriptionConvertsBetweenRawAndPhysical()
