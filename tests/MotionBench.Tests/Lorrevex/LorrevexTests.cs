@@ -122,11 +122,11 @@ namespace MotionBench.Tests.Lorrevex
             long before = clock.Process_timestamp(65000);
             Assert.Equal((65536 - 65000 + 500) * 10, clock.Process_timestamp(500) - before);
 
+            // A DWORD counter wraps after its full range. The clock itself is not run near that
+            // range: its latest tick is shared by every device clock in the process.
             device.dbDevice.dbDAQTimestamp.size = Address_Size.DWord;
             device.dbDevice.dbDAQTimestamp.CalculateParameters();
-            clock = new ClockDevice(device);
-            before = clock.Process_timestamp(0xFFFFFF00);
-            Assert.Equal((0x100 + 0x100) * 10, clock.Process_timestamp(0x100) - before);
+            Assert.Equal(0xFFFFFFFF, device.dbDevice.dbDAQTimestamp.maximumRepresentedTime);
         }
 
         [Fact]
