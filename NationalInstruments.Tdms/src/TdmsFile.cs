@@ -55,15 +55,8 @@ namespace NationalInstruments.Tdms
         [EditorBrowsable(EditorBrowsableState.Never)]
         [Obsolete("Use TdmsFile(string, TdmsFileOptions) to achieve the same functionality.")]
         public TdmsFile(string path, TdmsFileAccess access)
-            : this(path, CreateAccessOptions(access))
+            : this(path, new TdmsFileOptions(TdmsFileFormat.Version20, access))
         {
-        }
-
-        private static TdmsFileOptions CreateAccessOptions(TdmsFileAccess access)
-        {
-            TdmsFileOptions options = new TdmsFileOptions();
-            options.Access = access;
-            return options;
         }
 
         private string _originalPath = string.Empty;

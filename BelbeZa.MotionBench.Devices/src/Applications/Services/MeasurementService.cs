@@ -350,9 +350,8 @@ namespace BelbeZa.MotionBench.Devices.Applications.Services
                     if (measurement.SampleRate.ToString() != taskName)
                     {
                         // Task4 is used if the event name matches no supported rate, as when adding.
-                        measurement.SampleRate = SampleRate.SupportedSampleRates.Any(x => x.ToString() == taskName)
-                            ? SampleRate.SupportedSampleRates.First(x => x.ToString() == taskName)
-                            : SampleRate.Task4;
+                        measurement.SampleRate = SampleRate.SupportedSampleRates.Where(x => x.ToString() == taskName)
+                            .DefaultIfEmpty(SampleRate.Task4).First();
                     }
 
                     if ((measurement.Parameter.Index.HasValue && item.IndexX != measurement.Parameter.Index.Value) ||

@@ -127,12 +127,9 @@ namespace BelbeZa.MotionBench.Standard.Presentation.Views
                     {
                         if (e.NewValue != null && data.Value != e.NewValue)
                         {
-                            double val = 0;
                             // The editor hands in either a double or a string. If a string does not
                             // parse as a double, nothing is stored or written.
-                            if (e.NewValue is double)
-                                val = (double)e.NewValue;
-                            if (e.NewValue is double || double.TryParse(e.NewValue as string, out val))
+                            if (e.NewValue is double val || double.TryParse(e.NewValue as string, out val))
                             {
                                 data.Value = val;
                                 parameter.Value = val;

@@ -178,8 +178,8 @@ namespace BelbeZa.MotionBench.Common.Domain
 	}
 
 	/// <summary>
-	/// An XML element for one exception: the element name is the encoded full type name, and it holds the
-	/// message, the stack frames, the Data entries and each inner exception nested in turn.
+	/// An XML element for one exception: the element name is the encoded full type name, and it
+	/// holds the message, the stack frames, the Data entries and each inner exception nested in turn.
 	/// </summary>
 	public class ExceptionXElement : XElement
 	{

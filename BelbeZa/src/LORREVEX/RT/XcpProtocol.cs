@@ -506,9 +506,9 @@ namespace LORREVEX.RT
             pos2 = 0;
             for (int i = 0; i < addressArray.Length; i++)
             {
-                // Bytes are placed at granularity + j + running offset; an odd-length item at granularity 2 adds one
-                // extra position, so with granularity 2 and lengths {1, 2} the first value is read
-                // at index 2 and the second at index 4.
+                // Bytes are placed at granularity + j + running offset; at granularity 2 an odd-length
+                // item adds one extra position, so with lengths {1, 2} the first value is read at
+                // index 2 and the second at index 4.
                 for (int j = 0; j < length_bytes_array[i]; j++)
                     responseArray[i][j] = response[addressGranuality + j + pos2];
                 pos2 += length_bytes_array[i];

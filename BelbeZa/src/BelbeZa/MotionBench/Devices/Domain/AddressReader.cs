@@ -33,15 +33,14 @@ namespace BelbeZa.MotionBench.Devices.Domain
                 // size.
                 returnedByteArrays = conversionData.RtDevice.rtLink.ReadRaw(addresses, addressExtensions, sizes);
                 returnValue = BitConverter.ToUInt32(returnedByteArrays[0], 0);
-                // The cached value is boxed as uint; the unboxing cast on a later hit must match
-                // the type that was stored.
+                // The cached value is boxed as uint; a later hit converts it whatever type was
+                // stored.
                 profile.AddressCache.Add(address, returnValue);
 
             }
             else
             {
-                object cached = profile.AddressCache[address];
-                returnValue = cached is int ? unchecked((uint)(int)cached) : (uint)cached;
+                returnValue = unchecked((uint)Convert.ToInt64(profile.AddressCache[address]));
             }
             return returnValue;
         }
@@ -61,9 +60,8 @@ namespace BelbeZa.MotionBench.Devices.Domain
             else
             {
                 // This address may have been first cached by ReadUInt32 or ReadUInt16, which
-                // store a uint, so the value is unboxed by its stored type.
-                object cached = profile.AddressCache[address];
-                returnValue = cached is uint ? unchecked((int)(uint)cached) : (int)cached;
+                // store a uint, so the value is converted whatever its stored type.
+                returnValue = unchecked((int)Convert.ToInt64(profile.AddressCache[address]));
             }
             return returnValue;
         }
@@ -77,15 +75,13 @@ namespace BelbeZa.MotionBench.Devices.Domain
                 addresses[0] = address;
                 sizes[0] = sizeof(ushort);
                 returnedByteArrays = conversionData.RtDevice.rtLink.ReadRaw(addresses, addressExtensions, sizes);
-                // The ushort widens to uint before caching, so ReadUInt16 and ReadUInt32 hits on
-                // the same address unbox without error.
+                // The ushort widens to uint before caching, as ReadUInt32 stores it.
                 returnValue = BitConverter.ToUInt16(returnedByteArrays[0], 0);
                 profile.AddressCache.Add(address, returnValue);
             }
             else
             {
-                object cached = profile.AddressCache[address];
-                returnValue = (cached is int ? unchecked((uint)(int)cached) : (uint)cached) & 0xFFFFu;
+                returnValue = unchecked((ushort)Convert.ToInt64(profile.AddressCache[address]));
             }
             return returnValue;
         }
@@ -105,8 +101,7 @@ namespace BelbeZa.MotionBench.Devices.Domain
             }
             else
             {
-                object cached = profile.AddressCache[address];
-                returnValue = unchecked((short)(cached is uint ? (int)(uint)cached : (int)cached));
+                returnValue = unchecked((short)Convert.ToInt64(profile.AddressCache[address]));
             }
             return returnValue;
         }

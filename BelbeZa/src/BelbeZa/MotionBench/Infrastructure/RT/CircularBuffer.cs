@@ -294,7 +294,8 @@ namespace BelbeZa.MotionBench.Infrastructure.RT
 			int dstIndex = offset;
 			for (int i = 0; i < toRead; i++, this.head++, dstIndex++)
 			{
-				// head is wrapped before each read and once more after the loop, so it never stays at capacity.
+				// head is wrapped before each read and once more after the loop, so it never stays
+				// at capacity.
 				if (this.head == this.capacity)
 				{
 					this.head = 0;
