@@ -74,9 +74,12 @@ namespace BelbeZa.MotionBench.Connections.Gateways.AMCore
 
         public DeviceAccessControl GetAccessControl(DeviceEndPoint endPoint)
         {
-            if (this.endPointControlStateList.ContainsKey(endPoint))
+            lock (this)
             {
-                return this.endPointControlStateList[endPoint];
+                if (this.endPointControlStateList.ContainsKey(endPoint))
+                {
+                    return this.endPointControlStateList[endPoint];
+                }
             }
 
             return DeviceAccessControl.None;
@@ -101,14 +104,23 @@ namespace BelbeZa.MotionBench.Connections.Gateways.AMCore
                 if (this.AccessControlChanged != null)
                 {
                     // Iterates over a snapshot of the keys because entries are overwritten inside
-                    // the loop.
-                    foreach (var endpoint in this.endPointControlStateList.Keys.ToArray())
+                    // the loop. The list is read and written under the lock TrySetAccessControl
+                    // takes; the handlers run outside it.
+                    DeviceEndPoint[] endpoints;
+                    lock (this)
                     {
-                        if (this.endPointControlStateList.ContainsKey(endpoint))
+                        endpoints = this.endPointControlStateList.Keys.ToArray();
+                    }
+
+                    foreach (var endpoint in endpoints)
+                    {
+                        DeviceAccessControl state = MapControlState(accessControl);
+                        lock (this)
                         {
-                            this.endPointControlStateList[endpoint] = MapControlState(accessControl);
-                            this.AccessControlChanged.Invoke(this, new DeviceAccessControlChangedEventArgs(endpoint, this.endPointControlStateList[endpoint]));
+                            this.endPointControlStateList[endpoint] = state;
                         }
+
+                        this.AccessControlChanged.Invoke(this, new DeviceAccessControlChangedEventArgs(endpoint, state));
                     }
                 }
             }

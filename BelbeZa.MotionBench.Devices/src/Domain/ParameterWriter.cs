@@ -315,12 +315,10 @@ namespace BelbeZa.MotionBench.Devices.Domain
             if (devicePar.ParameterType == typeof(Enum))
             {
                 var represented = new RT.LORREVEX_Value(devicePar);
-                var currentValue = devicePar.Value;
-                // When the parameter's current value is an int, that value is cached and the
-                // passed value is not used.
-                if (currentValue is int)
+                // An int value is the enum key itself and is cached as it is.
+                if (value is int)
                 {
-                    represented.Represented = (int)currentValue;
+                    represented.Represented = (int)value;
                 }
                 else
                 {
@@ -548,8 +546,11 @@ namespace BelbeZa.MotionBench.Devices.Domain
 
             foreach (var devParameterAndValue in devParametersAndValues)
             {
-                // The result of each of these writes does not change the return value.
-                this.Write(devParameterAndValue.Item1, devParameterAndValue.Item2);
+                // A failed write makes the result false; the remaining entries are still written.
+                if (!this.Write(devParameterAndValue.Item1, devParameterAndValue.Item2))
+                {
+                    success = false;
+                }
             }
 
             return success;
@@ -672,7 +673,10 @@ namespace BelbeZa.MotionBench.Devices.Domain
 
             foreach (var devParameterAndValue in devParametersAndValues)
             {
-                this.Write(devParameterAndValue.Item1, devParameterAndValue.Item2);
+                if (!this.Write(devParameterAndValue.Item1, devParameterAndValue.Item2))
+                {
+                    success = false;
+                }
             }
 
             return success;

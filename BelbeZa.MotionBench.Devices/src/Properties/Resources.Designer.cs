@@ -144,7 +144,7 @@ namespace BelbeZa.MotionBench.Devices.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Error Code &amp; Messages.
+        ///   Looks up a localized string similar to Error Code {0}: {1}.
         /// </summary>
         internal static string LabelErrorCodeErrorMessage {
             get {

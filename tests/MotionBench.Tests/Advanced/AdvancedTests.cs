@@ -158,6 +158,9 @@ namespace MotionBench.Tests.Advanced
                     plot.Cursors[0].XPosition = plot.Plots[0].GetXData()[10];
                     graph.GraphWindow_AfterMove(plot.Cursors[0], null);
                     Assert.Contains(position.CurrentDataPoint, values.Skip(8).Take(4));
+                    plot.Cursors[0].XPosition = plot.Plots[0].GetXData().Last();
+                    graph.GraphWindow_AfterMove(plot.Cursors[0], null);
+                    Assert.Equal(values.Last(), position.CurrentDataPoint);
                 }
             }
         }

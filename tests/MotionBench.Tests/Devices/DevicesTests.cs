@@ -116,8 +116,9 @@ namespace MotionBench.Tests.Devices
                 bench.Drive.WriteRaw("DCSM_biControlWord", 1);
                 bench.Drive.WriteRaw("DIAG_u16DiagnosticsMessage_Code", 0x4711);
                 bench.Drive.WriteRaw("NC_biDriveStatusWord", 0xE000);
-                DriveBench.Until(() => items["labelSto"].Text == "STO Fault" && items["labelError"].Text == "Error Code & Messages");
+                DriveBench.Until(() => items["labelSto"].Text == "STO Fault" && items["labelError"].Text.StartsWith("Error Code "));
                 Assert.Equal(0x4711, drive.ErrorCode);
+                Assert.Equal("Error Code 18193: " + drive.ErrorMessage, items["labelError"].Text);
                 Assert.True(drive.IsBypassMode);
                 Assert.True(drive.IsStandaloneModeEnabled);
             }
@@ -159,6 +160,8 @@ namespace MotionBench.Tests.Devices
                     Assert.True(writer.Write(new Parameter("NC_en16OperatingMode_Primary"), "Position2"));
                     Assert.Equal(4, bench.Drive.ReadRaw("NC_en16OperatingMode_Primary"));
                     Assert.Equal("Position2", Read(reader, new Parameter("NC_en16OperatingMode_Primary")));
+                    Assert.True(writer.Write(new Parameter("NC_en16OperatingMode_Primary") { Value = 4 }, 3));
+                    Assert.Equal(3, bench.Drive.ReadRaw("NC_en16OperatingMode_Primary"));
 
                     var list = new Parameter("OSNVP_au16OperationalDataList_Selected");
                     Assert.True(writer.Write(new ProgrammedLengthParameter(list, drive), new double[] { 36, 47 }));

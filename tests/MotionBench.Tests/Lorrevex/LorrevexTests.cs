@@ -35,6 +35,16 @@ namespace MotionBench.Tests.Lorrevex
             var gains = new LORREVEX_ValueArray(device.rtCharacteristics["PEST__as16EncoderCosSin_Gain_External"]) { Physical = new double[] { 1, -2 } };
             Assert.Equal(new byte[] { 0xFE, 0xFF }, gains.Raw[1]);
             Assert.Equal(2, gains.Size);
+
+            // A characteristic without a compu method has no unit; a parameter set still lists it.
+            var plain = System.Xml.Linq.XDocument.Load(Description);
+            plain.Descendants("characteristic").Single(x => (string)x.Element("name") == "VER__au8DriveIdentifier").Element("conversion").Value = "NO_COMPU_METHOD";
+            var file = Path.GetTempFileName();
+            plain.Save(file);
+            var set = new ParameterSet();
+            set.Instantiate_From_LORREVEX_Device(LORREVEX_RTDevice.Load(file, Profile).dbDevice);
+            File.Delete(file);
+            Assert.Equal(string.Empty, set.Parameters["VER__au8DriveIdentifier"].units);
         }
 
         [Fact]

@@ -59,13 +59,14 @@ namespace LORREVEX.DB
 
         public bool ProtectedWrite { get; set; }
         /// <summary>
-        /// Requires DbCompuMethod. A conversion of NO_COMPU_METHOD leaves it null.
+        /// The compu method's unit. A conversion of NO_COMPU_METHOD leaves DbCompuMethod null and
+        /// has no unit.
         /// </summary>
         public string Unit
         {
             get
             {
-                return DbCompuMethod.Unit;
+                return DbCompuMethod != null ? DbCompuMethod.Unit : string.Empty;
             }
         }
         public List<ElementAnnotation> ElementAnnotations { get; set; } = new List<ElementAnnotation>();

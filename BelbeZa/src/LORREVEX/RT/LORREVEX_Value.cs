@@ -71,7 +71,7 @@ namespace LORREVEX.RT
 		{
 			dbCharacteristic = newRTCharacteristic.dbCharacteristic;
 			rtCharacteristic = newRTCharacteristic;
-			physicalUnit = newRTCharacteristic.dbCharacteristic.DbCompuMethod.Unit;
+			physicalUnit = newRTCharacteristic.dbCharacteristic.Unit;
 
 			UpdateScaling();
 
@@ -193,11 +193,10 @@ namespace LORREVEX.RT
 					return data;
 				}
 
-				if(validAscii)
+				if(validAscii && ascii.Length > 0)
 				{
 					// Only the first character's byte is used as the data, so a multi-character
-					// ASCII value yields a single byte. An empty string throws an index exception
-					// here.
+					// ASCII value yields a single byte, one element. An empty string has no data.
 					data = ASCIIToByte(ascii)[0];
 					return data;
 				}

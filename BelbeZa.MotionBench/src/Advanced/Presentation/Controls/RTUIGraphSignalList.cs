@@ -359,13 +359,14 @@ namespace BelbeZa.MotionBench.Advanced.Presentation.Controls
             // With zero or one point no period can be estimated and the first point is used.
             if (i < j)
             {
-                // Calculate a rough value for the period.
-                double samplesPeriod = (xvalues[j] - xvalues[i]) / xvalues.Length; // Time period of each data point for the item
+                // Calculate a rough value for the period: j periods lie between the first and last point.
+                double samplesPeriod = (xvalues[j] - xvalues[i]) / j; // Time period of each data point for the item
                 cursorPoints = (int)((xPos - xvalues[i]) / samplesPeriod); // Number of time points from start point to reference
+                // A cursor left of the first or right of the last point reports that point.
+                cursorPoints = Math.Max(0, Math.Min(j, cursorPoints));
             }
             double[] datayvalues = NiPlot.GetYData();   // Value for this measurement item
-            // The index is not clamped, so a cursor left of the first or right of the last point,
-            // or an empty plot, will not map to a valid element.
+            // An empty plot has no element to report.
             double temp = datayvalues[cursorPoints]; // Value of Measurement Item at reference
             RtMeasurementItem.CurrentDataPoint = temp;
         }
@@ -482,9 +483,12 @@ namespace BelbeZa.MotionBench.Advanced.Presentation.Controls
         {
             get { return true; }
         }
+        /// <summary>
+        /// A signal can't exist without its measurement item, so bound controls add none.
+        /// </summary>
         bool IBindingList.AllowNew
         {
-            get { return true; }
+            get { return false; }
         }
         bool IBindingList.AllowRemove
         {
