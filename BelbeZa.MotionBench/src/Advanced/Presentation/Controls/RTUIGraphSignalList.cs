@@ -361,7 +361,7 @@ namespace BelbeZa.MotionBench.Advanced.Presentation.Controls
             {
                 // Calculate a rough value for the period: j periods lie between the first and last point.
                 double samplesPeriod = (xvalues[j] - xvalues[i]) / j; // Time period of each data point for the item
-                cursorPoints = (int)((xPos - xvalues[i]) / samplesPeriod); // Number of time points from start point to reference
+                cursorPoints = (int)Math.Round((xPos - xvalues[i]) / samplesPeriod); // Number of time points from start point to reference
                 // A cursor left of the first or right of the last point reports that point.
                 cursorPoints = Math.Max(0, Math.Min(j, cursorPoints));
             }
